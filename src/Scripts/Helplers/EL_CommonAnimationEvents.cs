@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class EL_CommonAnimationEvents : MonoBehaviour
+{
+	void Destroy()
+	{
+		Destroy( gameObject );
+	}
+}
