@@ -33,6 +33,11 @@ public abstract class AbstractPartsData {
 	public const int IS_NEWLYOPEN 	= 1; 	//パーツ最初に手に入れた時
 	public const int IS_OPENED	 	= 2;	//パーツ確認済みの時
 	public const int IS_EQUIPPED    = 3;    //パーツ使用状態の時
+	public const int COLLECTSTATUS_LOCKED   = IS_LOCKED;
+	public const int COLLECTSTATUS_NEW      = IS_NEWLYOPEN;
+	public const int COLLECTSTATUS_OPENED   = IS_OPENED;
+	public const int COLLECTSTATUS_EQUIPPED = IS_EQUIPPED;
+	public const int COLLECT_STATUS_NEW     = IS_NEWLYOPEN;
 	private int collectStatus = 0;
 	
 	protected int partsType;
@@ -110,4 +115,17 @@ public abstract class AbstractPartsData {
     {
         givenByDropItem = given;
     }
+}
+
+public class PartsCollectStatus {
+	public const int IS_OPENED   = AbstractPartsData.IS_OPENED;
+	public const int IS_EQUIPPED = AbstractPartsData.IS_EQUIPPED;
+}
+
+//PlayerManager.mPartsの添字(当たり判定: 上段/下段、カメラ注視点)とパーツ種別
+public class PartsType {
+	public const int BODY   = Consts.PART_HIGH;
+	public const int HEAD   = Consts.PART_LOW;
+	public const int C1     = 2;
+	public const int Weapon = AbstractPartsData.PARTSTYPE_WEAPON;
 }

@@ -17,6 +17,9 @@ public class UITutorial : EL_Singleton<UITutorial> {
 	public const int TUTORIALSTATUS_BACK2MAIN1 = 15;
 	public const int TUTORIALSTATUS_BACK2MAIN2 = 16;
 	public const int TUTORIALSTATUS_FINISHED = 17;
+	public const int TUTORIAL_GO_MISSION_BT = TUTORIALSTATUS_BATTLETUTORIAL;
+	public const int TUTORIAL_CUSTOMIZE_MENU_BT = TUTORIALSTATUS_CUSTOMIZEMENU;
+	public const int TUTORIAL_ENHANCE_INFO = TUTORIALSTATUS_BACK2MAIN1;
 	public const int DIALOG_OPEN = 0;
 	public const int DIALOG_CLOSE = 1;
 	

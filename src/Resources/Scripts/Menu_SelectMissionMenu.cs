@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Galaxy;
 using UnityEngine;
-using C = Constants;
 
 public class Menu_SelectMissionMenu : Menu,PagingInterface
 {

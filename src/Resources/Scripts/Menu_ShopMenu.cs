@@ -1,7 +1,5 @@
 using System;
-using Galaxy;
 using UnityEngine;
-using C = Constants;
 
 public class Menu_ShopMenu : Menu {
 	public const string BACK_BUTTON       = "BackButton";

@@ -1,7 +1,5 @@
 using System;
-using Galaxy;
 using UnityEngine;
-using C = Constants;
 
 public class Menu_PauseMenu : Menu
 {
@@ -162,7 +160,7 @@ public class Menu_PauseMenu : Menu
 	public static void useBooster(SpriteText boosterNumText)
 	{
 		GameData.SetBoost(GameData.GetBoost() - 1);
-		GameData.Save();
+		GameData.Save(false);
 		boosterNumText.Text = string.Format(GameString.GetString("BoosterAndDropNum"),GameData.GetBoost());
 		SetBoosterText(boosterNumText);
 		GameData.setIsBoostUsed(true);
@@ -177,7 +175,7 @@ public class Menu_PauseMenu : Menu
 	public static void useDrop(SpriteText dropNumText)
 	{
 		GameData.SetDrop(GameData.GetDrop() - 1);
-		GameData.Save();
+		GameData.Save(false);
 		dropNumText.Text = string.Format(GameString.GetString("BoosterAndDropNum"),GameData.GetDrop());
 		SetDropText(dropNumText);
 		GameData.setIsDropUsed(true);

@@ -77,6 +77,7 @@ public class GameData : EL_Singleton<GameData>
 	public const int TUTORIALSTATUS_BATTLETUTORIAL = 2;
 	public const int TUTORIALSTATUS_UITUTORIAL2 = 3;
 	public const int TUTORIALSTATUS_FINISHED = 4;
+	public const int TUTORIAL_FINISH = TUTORIALSTATUS_FINISHED;
 
 	public const int BOOTTYPE_NOCONNECT		= 0;
 	public const int BOOTTYPE_FIRST			= 1;
@@ -843,4 +844,10 @@ public class GameData : EL_Singleton<GameData>
 
 
 	#endregion ファイル処理
+}
+
+public static class TutorialManager {
+	public static class TutorialType {
+		public const int GameOver = GameData.TUTORIALSTATUS_FINISHED;
+	}
 }

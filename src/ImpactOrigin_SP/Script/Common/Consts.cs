@@ -52,3 +52,13 @@ public class Consts : MonoBehaviour {
 	public const float TIME_SCALE=1.0f;
 
 }
+
+//GameSystemが使うプレイヤー状態(PlayerManagerの状態番号)
+public enum PlayerState {
+	NONE = Consts.STATE_WAIT,
+	ATTACK = Consts.STATE_IDLE, //行動可能
+	WIN = Consts.STATE_LOSE, //勝敗ポーズ(HPで決まる)
+	LOSE = Consts.STATE_LOSE,
+	FINAAL = Consts.STATE_AFTER,
+	HAPPYBIRTHDAY2 = Consts.STATE_DOWN
+}
