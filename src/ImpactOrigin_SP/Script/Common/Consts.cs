@@ -57,7 +57,7 @@ public class Consts : MonoBehaviour {
 public enum PlayerState {
 	NONE = Consts.STATE_WAIT,
 	ATTACK = Consts.STATE_IDLE, //行動可能
-	WIN = Consts.STATE_LOSE, //勝敗ポーズ(HPで決まる)
+	WIN = Consts.STATE_AFTER, //勝ちポーズ
 	LOSE = Consts.STATE_LOSE,
 	FINAAL = Consts.STATE_AFTER,
 	HAPPYBIRTHDAY2 = Consts.STATE_DOWN
