@@ -29,13 +29,13 @@ public class UIButton : MonoBehaviour
 	public Color mColor = Color.white;
 	public Vector3 mOffset;
 	public Rect mUVs = new Rect(0f, 0f, 1f, 1f);
-	private bool mStarted;
+	private bool mHasStarted;
 
 	public bool controlIsEnabled { get { return mControlIsEnabled; } set { mControlIsEnabled = value; } }
-	public bool Started { get { return mStarted; } }
+	public bool Started { get { return mHasStarted; } }
 	public Color Color { set { mColor = value; } }
 
-	protected virtual void Start() { mStarted = true; }
+	protected virtual void Start() { mHasStarted = true; }
 
 	public void Hide(bool tf) { hidden = tf; }
 	public bool IsHidden() { return hidden; }

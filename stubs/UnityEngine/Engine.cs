@@ -163,8 +163,9 @@ namespace UnityEngine
 			while (sDestroyQueue.Count > 0) {
 				Object obj = sDestroyQueue[0];
 				sDestroyQueue.RemoveAt(0);
-				GameObject go = obj as GameObject;
-				if (go != null) {
+				if (obj.mDestroyed) { continue; }
+				if (obj is GameObject) {
+					GameObject go = (GameObject)obj;
 					if (go.transform.mParent != null) { go.transform.mParent.mChildren.Remove(go.transform); }
 					DestroyNow(go);
 				} else if (obj is Transform) {

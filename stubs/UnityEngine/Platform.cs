@@ -74,12 +74,12 @@ namespace UnityEngine
 		internal static void Reset() { EndFrame(); }
 	}
 
-	// Assets: what the player program registers, else a blank placeholder (the art is missing).
+	// Assets: what the player program provides, else a blank placeholder (the art is missing).
 	public static class Resources
 	{
 		private static readonly Dictionary<string, Object> sAssets = new Dictionary<string, Object>();
 
-		public static void Register(string path, Object asset) { sAssets[path] = asset; }
+		public static Func<string, Type, Object> Provider;
 		internal static void Reset() { sAssets.Clear(); }
 
 		public static Object Load(string path) { return Load(path, typeof(GameObject)); }
@@ -87,15 +87,18 @@ namespace UnityEngine
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			Object asset;
-			if (sAssets.TryGetValue(path, out asset) && systemTypeInstance.IsInstanceOfType(asset)) { return asset; }
-			string name = path.Substring(path.LastIndexOf('/') + 1);
-			if (systemTypeInstance == typeof(GameObject)) {
-				asset = Engine.NewAsset(name);
-			} else {
-				asset = (Object)Activator.CreateInstance(systemTypeInstance == typeof(Texture) ? typeof(Texture2D) : systemTypeInstance, true);
-				asset.name = name;
+			if (sAssets.TryGetValue(path + ":" + systemTypeInstance.Name, out asset)) { return asset; }
+			asset = Provider != null ? Provider(path, systemTypeInstance) : null;
+			if (asset == null) {
+				string name = path.Substring(path.LastIndexOf('/') + 1);
+				if (systemTypeInstance == typeof(GameObject)) {
+					asset = Engine.NewAsset(name);
+				} else {
+					asset = (Object)Activator.CreateInstance(systemTypeInstance == typeof(Texture) ? typeof(Texture2D) : systemTypeInstance, true);
+					asset.name = name;
+				}
 			}
-			sAssets[path] = asset;
+			sAssets[path + ":" + systemTypeInstance.Name] = asset;
 			return asset;
 		}
 

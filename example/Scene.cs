@@ -1,0 +1,288 @@
+// The scene that Unity would load: the objects the game's code expects, their serialized fields filled
+// as the scene and its prefabs fill them, and the game data from src/Data/GameData.json. The art is
+// missing: references to art get blank placeholder objects. One generic rule (Fill) and short tables.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text.Json;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+public static class Scene
+{
+	// The scene's objects: path -> components. Menus are added by name (Menus).
+	static readonly (string path, Type[] components)[] Objects = {
+		("GameManager", new[] { typeof(GameManager) }),
+		("GameData", new[] { typeof(GameData) }),
+		("GameData/StageDataList", new[] { typeof(StageDataList) }),
+		("GameData/HeadPartsDataList", new[] { typeof(HeadPartsDataList) }),
+		("GameData/BodyPartsDataList", new[] { typeof(BodyPartsDataList) }),
+		("GameData/ArmPartsDataList", new[] { typeof(ArmPartsDataList) }),
+		("GameData/LegPartsDataList", new[] { typeof(LegPartsDataList) }),
+		("GameData/WeaponDataList", new[] { typeof(WeaponDataList) }),
+		("GameData/EnemyDataList", new[] { typeof(EnemyDataList) }),
+		("GameData/EnemyEncounterList", new[] { typeof(EnemyEncounterList) }),
+		("GameData/WeaponEncounterList", new[] { typeof(WeaponEncounterList) }),
+		("GameString", new[] { typeof(GameString) }),
+		("SoundPool", new[] { typeof(SoundPool) }),
+		("EL_InputManager", new[] { typeof(EL_InputManager) }),
+		("GameSystem", new[] { typeof(GameSystem), typeof(Controller) }),
+		("GameSystem/MainCamera", new[] { typeof(Camera) }),
+		("GameSystem/Player1", new[] { typeof(PlayerManager) }),
+		("GameSystem/Player2", new[] { typeof(PlayerManager) }),
+		("GameSystem/BattleTutorial", new[] { typeof(BattleTutorial) }),
+		("GameSystem/DebugInfo", new[] { typeof(DebugInfo) }),
+		("GUI", new[] { typeof(GUIManager) }),
+		("GUI/UICamera", new[] { typeof(Camera) }),
+		("GUI/MenuManager", new[] { typeof(MenuManager) }),
+		("GUI/MenuManager/GameInfo/GameInfo", new[] { typeof(GameInfo) }),
+		("GUI/MenuManager/GameInfo/GameInfo/P1_Won/Won", new Type[0]),
+		("GUI/MenuManager/GameInfo/GameInfo/P2_Won/Won", new Type[0]),
+		("GUI/MenuManager/GameInfo/GameInfo/ItemDropNum/Text", new[] { typeof(SpriteText) }),
+		("GUI/UITutorial", new[] { typeof(UITutorial) }),
+		("ItemShop", new[] { typeof(ItemShop) }),
+		("ED", new[] { typeof(ED) }),
+		("OP", new[] { typeof(OP) }),
+	};
+
+	// One child of the GUI root per menu that the code opens by name.
+	static readonly (string name, Type menu)[] Menus = {
+		("StartMenu", typeof(Menu_StartMenu)), ("MainMenu", typeof(Menu_MainMenu)), ("OptionMenu", typeof(Menu_OptionMenu)),
+		("HelpMenu", typeof(Menu_HelpMenu)), ("ShopMenu", typeof(Menu_ShopMenu)), ("MissionSelectMenu", typeof(Menu_SelectMissionMenu)),
+		("PauseMenu", typeof(Menu_PauseMenu)), ("AlertWindow", typeof(Menu_AlertMenu)), ("ItemBuyWindow", typeof(Menu_ItemBuyMenu)),
+		("ItemUsedWindow", typeof(Menu_ItemUsedMenu)), ("DailyPresentWindow", typeof(Menu_DailyPresentMenu)), ("DebugMenu", typeof(Menu_DebugMenu)),
+		("BattleStartWindow2", typeof(Menu_BattleStartMenu2)), ("ContinueWindow", typeof(Menu_ContinueMenu)),
+		("ContinueConfirmWindow", typeof(Menu_ContinueConfirmMenu)), ("BattleResultWindow", typeof(Menu_BattleResultMenu)),
+		("StageClearWindow", typeof(Menu_StageClearMenu)), ("DroppedItemListWindow", typeof(Menu_DroppedItemListMenu)),
+		("WeaponCategoryWindow", typeof(WeaponCategoryWindow)), ("Tips", typeof(Tips)), ("WorldMenu", typeof(Menu_WorldMenu)),
+	};
+
+	// Paths the code finds under an object of a type: path -> components of the last object.
+	static readonly (Type owner, string path, Type[] components)[] Paths = {
+		(typeof(Menu_MainMenu), "CoinStatus/CoinBg/Text", new[] { typeof(SpriteText) }),
+		(typeof(Menu_MainMenu), "CoinStatus/BoostBg/Text", new[] { typeof(SpriteText) }),
+		(typeof(Menu_MainMenu), "CoinStatus/DropBg/Text", new[] { typeof(SpriteText) }),
+		(typeof(Menu_MainMenu), "CustomizeGear/PlayerModelParent/ModelUI", new Type[0]),
+		(typeof(Menu_MainMenu), "CustomizeGear/PlayerStatusBg/ATKImage/PlayerATK", new[] { typeof(SpriteText) }),
+		(typeof(Menu_MainMenu), "CustomizeGear/PlayerStatusBg/BARImage/PlayerBAR", new[] { typeof(SpriteText) }),
+		(typeof(Menu_MainMenu), "CustomizeGear/PlayerStatusBg/DEFImage/PlayerDEF", new[] { typeof(SpriteText) }),
+		(typeof(Menu_MainMenu), "CustomizeGear/PlayerStatusBg/HPImage/PlayerHP", new[] { typeof(SpriteText) }),
+		(typeof(Menu_SelectMissionMenu), "CoinStatus/CoinBg/Text", new[] { typeof(SpriteText) }),
+		(typeof(Menu_SelectMissionMenu), "CoinStatus/BoostBg/Text", new[] { typeof(SpriteText) }),
+		(typeof(Menu_SelectMissionMenu), "CoinStatus/DropBg/Text", new[] { typeof(SpriteText) }),
+		(typeof(Menu_SelectMissionMenu), "MissionControlContainer/StagePages", new Type[0]),
+		(typeof(Menu_SelectMissionMenu), "MissionControlContainer/MissionButtonContainer", new[] { typeof(MissionButtonContainer) }),
+		(typeof(MissionButtonContainer), "CoinStatus/CoinBg/Text", new[] { typeof(SpriteText) }),
+		(typeof(PlayerManager), "Model", new Type[0]),
+		(typeof(CoinCountUpControl), "Text", new[] { typeof(SpriteText) }),
+		(typeof(PartsButtonParent), "NewIcon", new Type[0]),
+	};
+
+	// Components that a referenced object carries beyond the placeholder's (Type.field).
+	static readonly Dictionary<string, Type[]> FieldComponents = new Dictionary<string, Type[]> {
+		{ "Menu_MainMenu.coinCountUpControlObject", new[] { typeof(CoinCountUpControl) } },
+		{ "Menu_MainMenu.partsListContainerPrefab", new[] { typeof(PartsListContainer) } },
+		{ "Menu_SelectMissionMenu.missionButtonPrefab", new[] { typeof(MissionButton), typeof(MissionButtonOnPress) } },
+		{ "Menu_SelectMissionMenu.missionButtonPrefabMidBoss", new[] { typeof(MissionButton), typeof(MissionButtonOnPress) } },
+		{ "Menu_SelectMissionMenu.missionButtonPrefabBigBoss", new[] { typeof(MissionButton), typeof(MissionButtonOnPress) } },
+		{ "Menu.blackBgWindowPrefab", new[] { typeof(UIButton) } },
+		{ "UITutorial.blackBgWindowPrefab", new[] { typeof(UIButton) } },
+		{ "PartsDetailWindow.blackBgWindowPrefab", new[] { typeof(UIButton) } },
+	};
+
+	// Array lengths the code indexes (Type.field).
+	static readonly Dictionary<string, int> ArraySizes = new Dictionary<string, int> {
+		{ "PlayerManager.mParts", 3 }, { "PlayerManager.HitEffectPoint", 2 }, { "PlayerManager.mHitEffect", 5 },
+		{ "GameSystem.mAudioSource", 10 }, { "OP.mAudioSource", 10 },
+		{ "Menu_OptionMenu.button", 4 }, { "Menu_OptionMenu.buttonText", 4 }, { "Menu_HelpMenu.HelpButtons", 4 },
+		{ "Menu_BattleStartMenu2.enemyFaceImages", 3 }, { "Menu_BattleStartMenu2.defeatIcons", 3 }, { "Menu_BattleStartMenu2.rareIcons", 3 },
+		{ "ItemShop.RemovedAds", 1 },
+	};
+
+	// References between the scene's own objects that are not the only one of their type (Type.field -> path).
+	static readonly Dictionary<string, string> Links = new Dictionary<string, string> {
+		{ "GameSystem.mPlayer1", "GameSystem/Player1" }, { "GameSystem.mPlayer2", "GameSystem/Player2" },
+		{ "GameSystem.myPlayer", "GameSystem/Player1" }, { "GameSystem.mCamera", "GameSystem/MainCamera" },
+		{ "BattleTutorial.mCamera", "GameSystem/MainCamera" }, { "OP.mCamera", "GameSystem/MainCamera" },
+		{ "GameInfo.mUICamera", "GUI/UICamera" }, { "OP.UICamera", "GUI/UICamera" }, { "OP.mPlayer", "GameSystem/Player1" },
+		{ "GameData.stageDataList", "GameData/StageDataList" },
+		{ "GameSystem/Player1.mRival", "GameSystem/Player2" }, { "GameSystem/Player2.mRival", "GameSystem/Player1" },
+	};
+
+	// The scene's tuning values (Type.field -> value).
+	static readonly Dictionary<string, object> Values = new Dictionary<string, object> {
+		{ "Menu.DisableOnClose", true },
+		{ "GameSystem.BattleTime", 60 }, { "GameSystem.TIME_UP_FRAME", 120 }, { "GameSystem.RESULT_FRAME", 120 }, { "GameSystem.CNT_MOVE", 10 },
+		{ "BattleTutorial.WAIT_TIME", 60 },
+		{ "GUIManager.BasedResolution", new Vector2(800f, 480f) },
+	};
+
+	public static GameObject GUIRoot { get; private set; }
+	public static Camera UICamera { get; private set; }
+	public static Camera MainCamera { get; private set; }
+
+	public static void Build()
+	{
+		Engine.BeginScene();
+		Resources.Provider = Assets.Load;
+		Dictionary<string, GameObject> made = new Dictionary<string, GameObject>();
+		foreach (var (path, components) in Objects) { AddComponents(Make(made, path), components); }
+		foreach (var (name, menu) in Menus) { Make(made, "GUI/" + name).AddComponent(menu); }
+		GUIRoot = made["GUI"];
+		UICamera = made["GUI/UICamera"].GetComponent<Camera>();
+		UICamera.orthographic = true;
+		UICamera.transform.position = new Vector3(0f, 0f, -1000f);
+		MainCamera = made["GameSystem/MainCamera"].GetComponent<Camera>();
+		LoadData();
+		Dictionary<Type, Component> unique = made.Values.SelectMany(o => o.GetComponentsInChildren<Component>()).Distinct()
+			.GroupBy(c => c.GetType()).Where(g => g.Count() == 1 && g.Key.Assembly == typeof(GameData).Assembly).ToDictionary(g => g.Key, g => g.First());
+		Queue<Component> todo = new Queue<Component>(made.Values.SelectMany(o => o.GetComponentsInChildren<Component>()).Distinct());
+		while (todo.Count > 0) { Fill(todo.Dequeue(), made, unique, todo); }
+		Engine.EndScene();
+	}
+
+	static GameObject Make(Dictionary<string, GameObject> made, string path)
+	{
+		GameObject go;
+		if (made.TryGetValue(path, out go)) { return go; }
+		int slash = path.LastIndexOf('/');
+		go = new GameObject(path.Substring(slash + 1));
+		if (slash > 0) { go.transform.parent = Make(made, path.Substring(0, slash)).transform; }
+		made[path] = go;
+		return go;
+	}
+
+	static void AddComponents(GameObject go, IEnumerable<Type> components)
+	{
+		foreach (Type t in components) { if (go.GetComponent(t) == null) { go.AddComponent(t); } }
+	}
+
+	// The generic rule: every serialized field the scene leaves empty is filled as Unity would fill it.
+	static void Fill(Component c, Dictionary<string, GameObject> made, Dictionary<Type, Component> unique, Queue<Component> todo)
+	{
+		Type type = c.GetType();
+		foreach (var (owner, path, components) in Paths) {
+			if (!owner.IsAssignableFrom(type)) { continue; }
+			Transform t = c.transform;
+			foreach (string part in path.Split('/')) { t = t.Find(part) ?? Child(t.gameObject, part).transform; }
+			Enqueue(AddAll(t.gameObject, components), todo);
+		}
+		if (c is Menu) { AddButtons(c, todo); }
+		foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public)) {
+			if (f.DeclaringType.Assembly != typeof(GameData).Assembly) { continue; }
+			string key = Key(f, type);
+			object value;
+			if (key != null && Values.TryGetValue(key, out value)) { f.SetValue(c, value); continue; }
+			if (f.GetValue(c) != null && !(f.GetValue(c) is Array a0 && a0.Length == 0 && ArraySizes.ContainsKey(Key(f, type, ArraySizes) ?? ""))) { continue; }
+			string link = Links.ContainsKey(PathOf(c.gameObject) + "." + f.Name) ? PathOf(c.gameObject) + "." + f.Name : Key(f, type, Links);
+			if (link != null) { f.SetValue(c, Convert(made[Links[link]], f.FieldType)); continue; }
+			Type ft = f.FieldType;
+			if (typeof(Component).IsAssignableFrom(ft) && unique.ContainsKey(ft)) { f.SetValue(c, unique[ft]); continue; }
+			if (ft.IsArray) {
+				string sizeKey = Key(f, type, ArraySizes);
+				int n = sizeKey != null ? ArraySizes[sizeKey] : 0;
+				Array array = Array.CreateInstance(ft.GetElementType(), n);
+				for (int i = 0; i < n; i++) { array.SetValue(Placeholder(c, f.Name + i, ft.GetElementType(), type, f, todo), i); }
+				f.SetValue(c, array);
+			} else if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) || typeof(Object).IsAssignableFrom(ft)) {
+				f.SetValue(c, Placeholder(c, f.Name, ft, type, f, todo));
+			} else if (ft.IsClass && ft != typeof(string) && ft.GetConstructor(Type.EmptyTypes) != null) {
+				f.SetValue(c, Activator.CreateInstance(ft));
+			}
+		}
+	}
+
+	static object Placeholder(Component owner, string name, Type type, Type ownerType, FieldInfo f, Queue<Component> todo)
+	{
+		if (type == typeof(Material) || type == typeof(AudioClip) || type == typeof(Texture) || type == typeof(Texture2D)) {
+			Object o = (Object)Activator.CreateInstance(type);
+			o.name = name;
+			return o;
+		}
+		bool prefab = name.EndsWith("Prefab");
+		GameObject go = prefab ? Engine.NewAsset(name) : Child(owner.gameObject, name);
+		List<Type> components = new List<Type> { type == typeof(GameObject) ? typeof(Transform) : type };
+		if (type == typeof(GameObject) || type == typeof(UIButton) || type == typeof(SpriteText)) { components.AddRange(new[] { typeof(Animation), typeof(Renderer) }); }
+		string extra = Key(f, ownerType, FieldComponents);
+		if (extra != null) { components.AddRange(FieldComponents[extra]); }
+		AddAll(go, components);
+		foreach (Component c in go.mComponents.ToArray()) { todo.Enqueue(c); }
+		return type == typeof(GameObject) ? (object)go : type == typeof(Transform) ? go.transform : go.GetComponent(type);
+	}
+
+	static GameObject Child(GameObject parent, string name)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		go.transform.localPosition = Vector3.zero;
+		return go;
+	}
+
+	static Component[] AddAll(GameObject go, IEnumerable<Type> components)
+	{
+		AddComponents(go, components);
+		return go.mComponents.ToArray();
+	}
+
+	static void Enqueue(Component[] components, Queue<Component> todo) { foreach (Component c in components) { todo.Enqueue(c); } }
+
+	// The buttons a menu tells apart by name: its constant names of buttons (XXX_BUTTON = "Name").
+	static void AddButtons(Component menu, Queue<Component> todo)
+	{
+		foreach (FieldInfo f in menu.GetType().GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy)) {
+			if (!f.IsLiteral || f.FieldType != typeof(string) || !(f.Name.Contains("BUTTON") || f.Name.EndsWith("_LIST"))) { continue; }
+			string name = (string)f.GetRawConstantValue();
+			if (menu.transform.Find(name) != null) { continue; }
+			Enqueue(AddAll(Button(menu.gameObject, name), new Type[0]), todo);
+		}
+	}
+
+	public static GameObject Button(GameObject parent, string name)
+	{
+		GameObject go = Child(parent, name);
+		go.AddComponent<BoxCollider>().size = new Vector3(100f, 40f, 1f);
+		go.AddComponent<EZGUI_Button>();
+		go.AddComponent<Renderer>();
+		go.GetComponent<UIButton>().SetSize(100f, 40f);
+		return go;
+	}
+
+	static string Key(FieldInfo f, Type type) { return Key(f, type, Values); }
+
+	static string Key<T>(FieldInfo f, Type type, Dictionary<string, T> table)
+	{
+		for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType) {
+			if (table.ContainsKey(t.Name + "." + f.Name)) { return t.Name + "." + f.Name; }
+		}
+		return null;
+	}
+
+	static string PathOf(GameObject go) { return go.transform.parent == null ? go.name : PathOf(go.transform.parent.gameObject) + "/" + go.name; }
+
+	static object Convert(GameObject go, Type type)
+	{
+		return type == typeof(GameObject) ? (object)go : type == typeof(Transform) ? go.transform : go.GetComponent(type);
+	}
+
+	// src/Data/GameData.json: component type -> its fields, loaded before Awake as the scene's values.
+	static void LoadData()
+	{
+		JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
+		using (Stream s = typeof(GameData).Assembly.GetManifestResourceStream("BatoRobo.Data.GameData.json")) {
+			JsonDocument doc = JsonDocument.Parse(s);
+			foreach (JsonProperty component in doc.RootElement.EnumerateObject()) {
+				Type type = typeof(GameData).Assembly.GetType(component.Name);
+				Component target = Engine.SceneObjects.Select(o => o.GetComponent(type)).First(c => c != null);
+				foreach (JsonProperty field in component.Value.EnumerateObject()) {
+					FieldInfo f = type.GetField(field.Name);
+					f.SetValue(target, field.Value.Deserialize(f.FieldType, options));
+				}
+			}
+		}
+		SoundPool pool = Engine.SceneObjects.Select(o => o.GetComponent<SoundPool>()).First(c => c != null);
+		foreach (SoundPool.SoundKeyValuePair pair in pool.Sounds) { pair.Object = Assets.Sound(pair.ID, false); }
+		foreach (SoundPool.SoundKeyValuePair pair in pool.BGMs) { pair.Object = Assets.Sound(pair.ID, true); }
+	}
+}
