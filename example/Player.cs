@@ -24,6 +24,7 @@ public class Player
 	public Player(string prefsPath, TextWriter output)
 	{
 		mOut = output;
+		Console.SetOut(output);
 		Engine.UnloadScene();
 		PlayerPrefs.path = prefsPath;
 		Scene.Build();
