@@ -32,7 +32,7 @@ public static class Scene
 		("GameSystem/MainCamera", new[] { typeof(Camera) }),
 		("GameSystem/Player1", new[] { typeof(PlayerManager) }),
 		("GameSystem/Player2", new[] { typeof(PlayerManager) }),
-		("GameSystem/BattleTutorial", new[] { typeof(BattleTutorial) }),
+		("GUI/BattleTutorial", new[] { typeof(BattleTutorial) }),
 		("GameSystem/DebugInfo", new[] { typeof(DebugInfo) }),
 		("GUI", new[] { typeof(GUIManager) }),
 		("GUI/UICamera", new[] { typeof(Camera) }),
@@ -45,6 +45,7 @@ public static class Scene
 		("ItemShop", new[] { typeof(ItemShop) }),
 		("ED", new[] { typeof(ED) }),
 		("OP", new[] { typeof(OP) }),
+		("GUI/MissionSelectMenu/MissionControlContainer/MissionButtonContainer", new[] { typeof(MissionButtonContainer), typeof(Animation) }),
 	};
 
 	// One child of the GUI root per menu that the code opens by name.
@@ -84,24 +85,63 @@ public static class Scene
 	static readonly Dictionary<string, Type[]> FieldComponents = new Dictionary<string, Type[]> {
 		{ "Menu_MainMenu.coinCountUpControlObject", new[] { typeof(CoinCountUpControl) } },
 		{ "Menu_MainMenu.partsListContainerPrefab", new[] { typeof(PartsListContainer) } },
-		{ "Menu_SelectMissionMenu.missionButtonPrefab", new[] { typeof(MissionButton), typeof(MissionButtonOnPress) } },
-		{ "Menu_SelectMissionMenu.missionButtonPrefabMidBoss", new[] { typeof(MissionButton), typeof(MissionButtonOnPress) } },
-		{ "Menu_SelectMissionMenu.missionButtonPrefabBigBoss", new[] { typeof(MissionButton), typeof(MissionButtonOnPress) } },
+		{ "Menu_SelectMissionMenu.missionButtonPrefab", new[] { typeof(MissionButton), typeof(MissionButtonOnPress), typeof(UIButton) } },
+		{ "Menu_SelectMissionMenu.missionButtonPrefabMidBoss", new[] { typeof(MissionButton), typeof(MissionButtonOnPress), typeof(UIButton) } },
+		{ "Menu_SelectMissionMenu.missionButtonPrefabBigBoss", new[] { typeof(MissionButton), typeof(MissionButtonOnPress), typeof(UIButton) } },
+		{ "MissionButton.bossImage", new[] { typeof(UIButton) } },
+		{ "Menu_BattleStartMenu2.stageNum_hundreds", new[] { typeof(NumberImage) } }, { "Menu_BattleStartMenu2.stageNum_tenth", new[] { typeof(NumberImage) } },
+		{ "Menu_BattleStartMenu2.stageNum_ones", new[] { typeof(NumberImage) } },
+		{ "GameInfo.mGuardButton", new[] { typeof(BoxCollider) } },
 		{ "Menu.blackBgWindowPrefab", new[] { typeof(UIButton) } },
 		{ "UITutorial.blackBgWindowPrefab", new[] { typeof(UIButton) } },
 		{ "PartsDetailWindow.blackBgWindowPrefab", new[] { typeof(UIButton) } },
 	};
 
+	// Placeholders that hang under another object of the same owner (Type.field -> the owner's field of the parent).
+	static readonly Dictionary<string, string> Parents = new Dictionary<string, string> {
+		{ "MissionButton.star1Object", "starContainerObject" }, { "MissionButton.star2Object", "starContainerObject" },
+		{ "MissionButton.star3Object", "starContainerObject" },
+	};
+
+	// Placeholders that are sprites with an image of their own (Type.field -> the image's name).
+	static readonly Dictionary<string, string> Images = new Dictionary<string, string> {
+		{ "MissionButton.star1Object", "star" }, { "MissionButton.star2Object", "star" }, { "MissionButton.star3Object", "star" },
+		{ "MissionButton.newObject", "new" },
+		{ "NumberImage.zero", "0" }, { "NumberImage.one", "1" }, { "NumberImage.two", "2" }, { "NumberImage.three", "3" }, { "NumberImage.four", "4" },
+		{ "NumberImage.five", "5" }, { "NumberImage.six", "6" }, { "NumberImage.seven", "7" }, { "NumberImage.eight", "8" }, { "NumberImage.nine", "9" },
+		{ "NumberImage.slash", "/" }, { "Menu_BattleStartMenu2.defeatIcons", "defeat" }, { "Menu_BattleStartMenu2.rareIcons", "rare" },
+		{ "BattleTutorial.mPage1", "page1" }, { "BattleTutorial.mTap", "tap" }, { "BattleTutorial.mSwipe", "swipe" }, { "BattleTutorial.mGuard", "guard" },
+		{ "BattleTutorial.mBS", "backstep" }, { "BattleTutorial.mSpe", "special" }, { "BattleTutorial.mSwipeH", "swipe" }, { "BattleTutorial.mPointer", "pointer" },
+	};
+
+	// Buttons that the scene wires to a script's method (path -> script, method); with no script, a menu's own
+	// button, which reaches the menu as an EZGUI_Button. Missing ones are made.
+	static readonly (string path, Type script, string method)[] Wired = {
+		("GUI/BattleStartWindow2/ScreenTapButton", null, null),
+		("GUI/MenuManager/GameInfo/GameInfo/mBSButton", typeof(GameSystem), "OnPressedBS"),
+		("GUI/MenuManager/GameInfo/GameInfo/PauseButton", typeof(GameSystem), "OnPressedPause"),
+		("GUI/MenuManager/GameInfo/GameInfo/P1_EX", typeof(GameInfo), "OnP1ExPressed"),
+		("GUI/BattleTutorial/mPage1", typeof(BattleTutorial), "OnPage1Pressed"),
+		("GUI/BattleTutorial/mBg", typeof(BattleTutorial), "OnPage1Pressed"),
+	};
+
+	// Where the scene puts an object (path -> local position); the rest sit at their parent's origin.
+	static readonly Dictionary<string, Vector3> Positions = new Dictionary<string, Vector3> {
+		{ "GUI/MenuManager/GameInfo/GameInfo/mGuardButton", new Vector3(-330f, -170f, 0f) },
+		{ "GameSystem/Player2/mParts0", new Vector3(0f, 2.6f, 0f) }, { "GameSystem/Player2/mParts1", new Vector3(0f, 1.2f, 0f) },
+	};
+
 	// Array lengths the code indexes (Type.field).
 	static readonly Dictionary<string, int> ArraySizes = new Dictionary<string, int> {
-		{ "PlayerManager.mParts", 3 }, { "PlayerManager.HitEffectPoint", 2 }, { "PlayerManager.mHitEffect", 5 },
+		{ "PlayerManager.mParts", 3 }, { "PlayerManager.HitEffectPoint", 2 }, { "PlayerManager.mHitEffect", 9 },
 		{ "GameSystem.mAudioSource", 10 }, { "OP.mAudioSource", 10 },
 		{ "Menu_OptionMenu.button", 4 }, { "Menu_OptionMenu.buttonText", 4 }, { "Menu_HelpMenu.HelpButtons", 4 },
 		{ "Menu_BattleStartMenu2.enemyFaceImages", 3 }, { "Menu_BattleStartMenu2.defeatIcons", 3 }, { "Menu_BattleStartMenu2.rareIcons", 3 },
 		{ "ItemShop.RemovedAds", 1 },
 	};
 
-	// References between the scene's own objects that are not the only one of their type (Type.field -> path).
+	// References between the scene's own objects that are not the only one of their type (Type.field -> path;
+	// "." is the object itself, as a prefab's own component).
 	static readonly Dictionary<string, string> Links = new Dictionary<string, string> {
 		{ "GameSystem.mPlayer1", "GameSystem/Player1" }, { "GameSystem.mPlayer2", "GameSystem/Player2" },
 		{ "GameSystem.myPlayer", "GameSystem/Player1" }, { "GameSystem.mCamera", "GameSystem/MainCamera" },
@@ -109,6 +149,8 @@ public static class Scene
 		{ "GameInfo.mUICamera", "GUI/UICamera" }, { "OP.UICamera", "GUI/UICamera" }, { "OP.mPlayer", "GameSystem/Player1" },
 		{ "GameData.stageDataList", "GameData/StageDataList" },
 		{ "GameSystem/Player1.mRival", "GameSystem/Player2" }, { "GameSystem/Player2.mRival", "GameSystem/Player1" },
+		{ "Menu_SelectMissionMenu.missionButtonContainer", "GUI/MissionSelectMenu/MissionControlContainer/MissionButtonContainer" },
+		{ "MissionButtonOnPress.missionButton", "." },
 	};
 
 	// The scene's tuning values (Type.field -> value).
@@ -140,6 +182,13 @@ public static class Scene
 			.GroupBy(c => c.GetType()).Where(g => g.Count() == 1 && g.Key.Assembly == typeof(GameData).Assembly).ToDictionary(g => g.Key, g => g.First());
 		Queue<Component> todo = new Queue<Component>(made.Values.SelectMany(o => o.GetComponentsInChildren<Component>()).Distinct());
 		while (todo.Count > 0) { Fill(todo.Dequeue(), made, unique, todo); }
+		foreach (var (path, script, method) in Wired) {
+			GameObject parent = made[path.Substring(0, path.LastIndexOf('/'))];
+			string name = path.Substring(path.LastIndexOf('/') + 1);
+			GameObject go = parent.transform.Find(name) != null ? parent.transform.Find(name).gameObject : Button(parent, name);
+			if (script != null) { go.GetComponent<UIButton>().scriptWithMethodToInvoke = (MonoBehaviour)unique[script]; go.GetComponent<UIButton>().methodToInvoke = method; }
+		}
+		foreach (GameObject go in Engine.SceneObjects.ToArray()) { if (Positions.ContainsKey(PathOf(go))) { go.transform.localPosition = Positions[PathOf(go)]; } }
 		Engine.EndScene();
 	}
 
@@ -177,7 +226,7 @@ public static class Scene
 			if (key != null && Values.TryGetValue(key, out value)) { f.SetValue(c, value); continue; }
 			if (f.GetValue(c) != null && !(f.GetValue(c) is Array a0 && a0.Length == 0 && ArraySizes.ContainsKey(Key(f, type, ArraySizes) ?? ""))) { continue; }
 			string link = Links.ContainsKey(PathOf(c.gameObject) + "." + f.Name) ? PathOf(c.gameObject) + "." + f.Name : Key(f, type, Links);
-			if (link != null) { f.SetValue(c, Convert(made[Links[link]], f.FieldType)); continue; }
+			if (link != null) { f.SetValue(c, Convert(Links[link] == "." ? c.gameObject : made[Links[link]], f.FieldType)); continue; }
 			Type ft = f.FieldType;
 			if (typeof(Component).IsAssignableFrom(ft) && unique.ContainsKey(ft)) { f.SetValue(c, unique[ft]); continue; }
 			if (ft.IsArray) {
@@ -201,13 +250,16 @@ public static class Scene
 			o.name = name;
 			return o;
 		}
-		bool prefab = name.EndsWith("Prefab");
-		GameObject go = prefab ? Engine.NewAsset(name) : Child(owner.gameObject, name);
+		bool prefab = name.Contains("Prefab");
+		string parent = Key(f, ownerType, Parents);
+		GameObject go = prefab ? Engine.NewAsset(name) : Child(parent != null ? (GameObject)ownerType.GetField(Parents[parent]).GetValue(owner) : owner.gameObject, name);
 		List<Type> components = new List<Type> { type == typeof(GameObject) ? typeof(Transform) : type };
 		if (type == typeof(GameObject) || type == typeof(UIButton) || type == typeof(SpriteText)) { components.AddRange(new[] { typeof(Animation), typeof(Renderer) }); }
 		string extra = Key(f, ownerType, FieldComponents);
 		if (extra != null) { components.AddRange(FieldComponents[extra]); }
 		AddAll(go, components);
+		string image = Key(f, ownerType, Images);
+		if (image != null) { go.GetComponent<Renderer>().mSharedMaterials = new[] { new Material { mainTexture = new Texture { name = Images[image] } } }; }
 		foreach (Component c in go.mComponents.ToArray()) { todo.Enqueue(c); }
 		return type == typeof(GameObject) ? (object)go : type == typeof(Transform) ? go.transform : go.GetComponent(type);
 	}

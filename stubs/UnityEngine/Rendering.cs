@@ -16,17 +16,27 @@ namespace UnityEngine
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public void SetColor(string propertyName, Color color) { mColors[propertyName] = color; }
 		internal Color GetColor(string propertyName) { Color c; return mColors.TryGetValue(propertyName, out c) ? c : Color.white; }
+
+		internal Material Copy()
+		{
+			Material m = new Material { name = name, mainTexture = mainTexture };
+			foreach (var pair in mColors) { m.mColors[pair.Key] = pair.Value; }
+			return m;
+		}
 	}
 
+	// The materials the object was given (shared with its Instantiate clones, as in Unity); the first use
+	// of material(s) gives the renderer copies of its own, as Unity instantiates them.
 	public class Renderer : Component
 	{
+		internal Material[] mSharedMaterials;
 		[NonSerialized] private Material[] mMaterials;
 		public Material material { get { return materials[0]; } set { materials[0] = value; } }
 		public Material[] materials
 		{
 			get
 			{
-				if (mMaterials == null) { mMaterials = new Material[] { new Material(), new Material() }; }
+				if (mMaterials == null) { mMaterials = mSharedMaterials != null ? mSharedMaterials.Select(m => m.Copy()).ToArray() : new Material[] { new Material(), new Material() }; }
 				return mMaterials;
 			}
 		}

@@ -308,7 +308,7 @@ public class GameSystem : EL_Singleton<GameSystem> {
                     mPlayer2.OnResume();
                     if(exPlayer == 1) mPlayer1.SetOra();
                     else mPlayer2.SetOra();
-                    mode = 1;
+                    mode = GameData.GetTutorialStatus() == 0 ? 5 : 1;
                 }
                 break;
 
