@@ -1,7 +1,6 @@
 // The Unity player's part: loads the scene, runs the frames at 60 a second, feeds the user's input and
 // prints the screen as text. One command a line:
-//   press <button> [n]             press a visible button by name (or a path suffix, "MainMenu/BackButton");
-//                                  n: the n-th of several of that name (clones of one prefab), in scene order
+//   press <button> [n]             press a visible button by name (or a path suffix, "MainMenu/BackButton"), the n-th where the same path repeats
 //   tap <x> <y> | tap <object>     touch and release at screen coordinates, or on a named object
 //   swipe <x> <y> <dx> <dy> | swipe <object> <dx> <dy>    drag from there by (dx, dy) pixels
 //   hold <x> <y> <frames> | hold <object> <frames>        touch and keep the finger down
@@ -84,19 +83,19 @@ public class Player
 		RunFrames(2);
 	}
 
-	void Press(string name, int n)
+	void Press(string name, int nth)
 	{
-		GameObject go = Find(name, o => o.GetComponent<UIButton>() != null && o.GetComponent<UIButton>().IsPressable(), n);
+		GameObject go = Find(name, o => o.GetComponent<UIButton>() != null && o.GetComponent<UIButton>().IsPressable(), nth);
 		go.GetComponent<UIButton>().Press();
 		RunFrames(1);
 	}
 
-	// A visible object whose path ends with the given name.
-	GameObject Find(string name, Func<GameObject, bool> filter, int n = 0)
+	// A visible object whose path ends with the given name (the n-th, in the screen's order, if n > 0).
+	GameObject Find(string name, Func<GameObject, bool> filter, int nth = 0)
 	{
 		GameObject[] found = Engine.SceneObjects.Where(o => Visible(o) && ("/" + PathOf(o)).EndsWith("/" + name) && filter(o)).ToArray();
-		if (found.Length < Math.Max(n, 1)) { throw new ArgumentException("nothing visible named " + name + (n > 0 ? " " + n : "")); }
-		if (n > 0) { return found[n - 1]; }
+		if (found.Length == 0) { throw new ArgumentException("nothing visible named " + name); }
+		if (nth > 0) { return nth <= found.Length ? found[nth - 1] : throw new ArgumentException("no " + name + " " + nth); }
 		if (found.Length > 1) { throw new ArgumentException(name + " is ambiguous: " + string.Join(", ", found.Select(PathOf))); }
 		return found[0];
 	}

@@ -79,6 +79,8 @@ public static class Scene
 		(typeof(PlayerManager), "Model", new Type[0]),
 		(typeof(CoinCountUpControl), "Text", new[] { typeof(SpriteText) }),
 		(typeof(PartsButtonParent), "NewIcon", new Type[0]),
+		(typeof(MissionButton), "starContainerObject/star1Object", new Type[0]), (typeof(MissionButton), "starContainerObject/star2Object", new Type[0]),
+		(typeof(MissionButton), "starContainerObject/star3Object", new Type[0]),
 	};
 
 	// Components that a referenced object carries beyond the placeholder's (Type.field).
@@ -97,13 +99,7 @@ public static class Scene
 		{ "PartsDetailWindow.blackBgWindowPrefab", new[] { typeof(UIButton) } },
 	};
 
-	// Placeholders that hang under another object of the same owner (Type.field -> the owner's field of the parent).
-	static readonly Dictionary<string, string> Parents = new Dictionary<string, string> {
-		{ "MissionButton.star1Object", "starContainerObject" }, { "MissionButton.star2Object", "starContainerObject" },
-		{ "MissionButton.star3Object", "starContainerObject" },
-	};
-
-	// Placeholders that are sprites with an image of their own (Type.field -> the image's name).
+	// Referenced objects that show a picture (Type.field -> the art's name; the art itself is missing).
 	static readonly Dictionary<string, string> Images = new Dictionary<string, string> {
 		{ "MissionButton.star1Object", "star" }, { "MissionButton.star2Object", "star" }, { "MissionButton.star3Object", "star" },
 		{ "MissionButton.newObject", "new" },
@@ -251,17 +247,26 @@ public static class Scene
 			return o;
 		}
 		bool prefab = name.Contains("Prefab");
-		string parent = Key(f, ownerType, Parents);
-		GameObject go = prefab ? Engine.NewAsset(name) : Child(parent != null ? (GameObject)ownerType.GetField(Parents[parent]).GetValue(owner) : owner.gameObject, name);
+		GameObject go = prefab ? Engine.NewAsset(name) : (Descendant(owner.transform, name) ?? Child(owner.gameObject, name));
 		List<Type> components = new List<Type> { type == typeof(GameObject) ? typeof(Transform) : type };
 		if (type == typeof(GameObject) || type == typeof(UIButton) || type == typeof(SpriteText)) { components.AddRange(new[] { typeof(Animation), typeof(Renderer) }); }
 		string extra = Key(f, ownerType, FieldComponents);
 		if (extra != null) { components.AddRange(FieldComponents[extra]); }
 		AddAll(go, components);
-		string image = Key(f, ownerType, Images);
-		if (image != null) { go.GetComponent<Renderer>().mSharedMaterials = new[] { new Material { mainTexture = new Texture { name = Images[image] } } }; }
+		string key = Key(f, ownerType, Images);
+		if (key != null) { go.GetComponent<Renderer>().material.mainTexture = new Texture2D { name = Images[key] }; }
 		foreach (Component c in go.mComponents.ToArray()) { todo.Enqueue(c); }
 		return type == typeof(GameObject) ? (object)go : type == typeof(Transform) ? go.transform : go.GetComponent(type);
+	}
+
+	// The object of that name under the owner that a table has already placed (a field may point into the tree).
+	static GameObject Descendant(Transform t, string name)
+	{
+		foreach (Transform child in t) {
+			GameObject go = child.name == name ? child.gameObject : Descendant(child, name);
+			if (go != null) { return go; }
+		}
+		return null;
 	}
 
 	static GameObject Child(GameObject parent, string name)
