@@ -398,7 +398,7 @@ public class PlayerManager : MonoBehaviour {
 					AddEx(1);
 				}else{
 					state = 3;
-					mRival.AddDamage(mWeapon.atk, 
+					mRival.AddDamage(attack, 
 					                 ArtData.Art[currentAttack, atIndex], 
 					                 ArtData.Art[currentAttack, atIndex + 2],
 					                 ArtData.Art[currentAttack, atIndex + 6],
