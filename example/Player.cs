@@ -149,6 +149,9 @@ public class Player
 		if (buttons.Count > 0) { sb.AppendLine("  buttons: " + string.Join(" ", buttons)); }
 	}
 
+	// EZ GUI's control states (UIButton.CONTROL_STATE) as a button shows them.
+	static readonly string[] ButtonStates = { "normal", "over", "active", "disabled" };
+
 	static void Walk(GameObject root, GameObject go, List<string> lines, List<string> buttons)
 	{
 		if (!go.active) { return; }
@@ -157,7 +160,9 @@ public class Player
 		SpriteText text = go.GetComponent<SpriteText>();
 		if (text != null && !string.IsNullOrEmpty(text.Text)) { lines.Add(path + ": " + text.Text.Replace("\n", " / ")); }
 		UIButton button = go.GetComponent<UIButton>();
-		if (button != null && button.IsPressable() && !string.IsNullOrEmpty(button.methodToInvoke)) { buttons.Add(path); }
+		if (button != null && button.IsPressable() && !string.IsNullOrEmpty(button.methodToInvoke)) { buttons.Add(path + (button.mState != 0 ? "(" + ButtonStates[button.mState] + ")" : "")); }
+		UIScrollList list = go.GetComponent<UIScrollList>();
+		if (list != null) { lines.Add(path + ": items " + string.Join(" ", go.transform.Cast<Transform>().Select(t => t.name.Replace("(Clone)", "")))); }
 		Renderer renderer = go.GetComponent<Renderer>();
 		if (renderer != null && renderer.material.mainTexture != null && IsUnder(go, Scene.GUIRoot)) { lines.Add(path + ": <" + renderer.material.mainTexture.name + ">"); }
 		foreach (Transform child in go.transform) { Walk(root, child.gameObject, lines, buttons); }

@@ -109,6 +109,23 @@ public static class Scene
 		{ "GameInfo.mUICamera", "GUI/UICamera" }, { "OP.UICamera", "GUI/UICamera" }, { "OP.mPlayer", "GameSystem/Player1" },
 		{ "GameData.stageDataList", "GameData/StageDataList" },
 		{ "GameSystem/Player1.mRival", "GameSystem/Player2" }, { "GameSystem/Player2.mRival", "GameSystem/Player1" },
+		{ "Menu_MainMenu.debugModeObject", "DebugButton" },
+	};
+
+	// Buttons the scene names and wires to their menu, the elements of an array field (Type.field -> names).
+	static readonly Dictionary<string, string[]> ButtonNames = new Dictionary<string, string[]> {
+		{ "Menu_OptionMenu.button", new[] { "BgmOn", "BgmOff", "SeOn", "SeOff" } },
+		{ "Menu_HelpMenu.HelpButtons", new[] { "ButtonFlow", "ButtonOper", "ButtonCust", "ButtonItem" } },
+	};
+
+	// Array elements that lie under the same element of another array field of their object (Type.field -> field).
+	static readonly Dictionary<string, string> Under = new Dictionary<string, string> {
+		{ "Menu_OptionMenu.buttonText", "button" },
+	};
+
+	// Initial active state of referenced objects that the scene saves otherwise than active (Type.field -> active).
+	static readonly Dictionary<string, bool> Active = new Dictionary<string, bool> {
+		{ "OP.mSpecialBG", false },
 	};
 
 	// The scene's tuning values (Type.field -> value).
@@ -177,14 +194,18 @@ public static class Scene
 			if (key != null && Values.TryGetValue(key, out value)) { f.SetValue(c, value); continue; }
 			if (f.GetValue(c) != null && !(f.GetValue(c) is Array a0 && a0.Length == 0 && ArraySizes.ContainsKey(Key(f, type, ArraySizes) ?? ""))) { continue; }
 			string link = Links.ContainsKey(PathOf(c.gameObject) + "." + f.Name) ? PathOf(c.gameObject) + "." + f.Name : Key(f, type, Links);
-			if (link != null) { f.SetValue(c, Convert(made[Links[link]], f.FieldType)); continue; }
+			if (link != null) { f.SetValue(c, Convert(made.ContainsKey(Links[link]) ? made[Links[link]] : c.transform.Find(Links[link]).gameObject, f.FieldType)); continue; }
 			Type ft = f.FieldType;
 			if (typeof(Component).IsAssignableFrom(ft) && unique.ContainsKey(ft)) { f.SetValue(c, unique[ft]); continue; }
 			if (ft.IsArray) {
 				string sizeKey = Key(f, type, ArraySizes);
 				int n = sizeKey != null ? ArraySizes[sizeKey] : 0;
+				string names = Key(f, type, ButtonNames), under = Key(f, type, Under);
 				Array array = Array.CreateInstance(ft.GetElementType(), n);
-				for (int i = 0; i < n; i++) { array.SetValue(Placeholder(c, f.Name + i, ft.GetElementType(), type, f, todo), i); }
+				for (int i = 0; i < n; i++) {
+					Component parent = under != null ? (Component)((Array)type.GetField(Under[under]).GetValue(c)).GetValue(i) : c;
+					array.SetValue(Placeholder(parent, names != null ? ButtonNames[names][i] : f.Name + i, ft.GetElementType(), type, f, todo), i);
+				}
 				f.SetValue(c, array);
 			} else if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) || typeof(Object).IsAssignableFrom(ft)) {
 				f.SetValue(c, Placeholder(c, f.Name, ft, type, f, todo));
@@ -202,7 +223,9 @@ public static class Scene
 			return o;
 		}
 		bool prefab = name.EndsWith("Prefab");
-		GameObject go = prefab ? Engine.NewAsset(name) : Child(owner.gameObject, name);
+		GameObject go = prefab ? Engine.NewAsset(name) : Key(f, ownerType, ButtonNames) != null ? Button(owner.gameObject, name) : Child(owner.gameObject, name);
+		string active = Key(f, ownerType, Active);
+		if (active != null) { go.active = Active[active]; }
 		List<Type> components = new List<Type> { type == typeof(GameObject) ? typeof(Transform) : type };
 		if (type == typeof(GameObject) || type == typeof(UIButton) || type == typeof(SpriteText)) { components.AddRange(new[] { typeof(Animation), typeof(Renderer) }); }
 		string extra = Key(f, ownerType, FieldComponents);

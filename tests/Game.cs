@@ -19,6 +19,9 @@ public sealed class Game
 		Do("wait 420");
 	}
 
+	// A first boot as it starts: the opening has just begun.
+	public static Game FirstBoot() { return new Game(Path.Combine(Path.GetTempPath(), "batorobo-" + Guid.NewGuid() + ".prefs")); }
+
 	private Game(string prefsPath)
 	{
 		PrefsPath = prefsPath;
