@@ -101,7 +101,7 @@ public static class Scene
 		{ "ItemShop.RemovedAds", 1 },
 	};
 
-	// References between the scene's own objects that are not the only one of their type (Type.field -> path).
+	// References between the scene's own objects that are not the only one of their type (Type.field -> path, or the name of a child of the referring object).
 	static readonly Dictionary<string, string> Links = new Dictionary<string, string> {
 		{ "GameSystem.mPlayer1", "GameSystem/Player1" }, { "GameSystem.mPlayer2", "GameSystem/Player2" },
 		{ "GameSystem.myPlayer", "GameSystem/Player1" }, { "GameSystem.mCamera", "GameSystem/MainCamera" },
