@@ -12,6 +12,8 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		private readonly System.Collections.Generic.Dictionary<string, Color> mColors = new System.Collections.Generic.Dictionary<string, Color>();
+		public Material() { }
+		internal Material(Material source) { mainTexture = source.mainTexture; foreach (var c in source.mColors) { mColors[c.Key] = c.Value; } }
 		public Texture mainTexture { get; set; }
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public void SetColor(string propertyName, Color color) { mColors[propertyName] = color; }
@@ -20,13 +22,18 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
+		// A clone starts from the original's materials (Unity's sharedMaterials); .material gives it its own copies.
+		private Material[] mShared;
 		[NonSerialized] private Material[] mMaterials;
 		public Material material { get { return materials[0]; } set { materials[0] = value; } }
 		public Material[] materials
 		{
 			get
 			{
-				if (mMaterials == null) { mMaterials = new Material[] { new Material(), new Material() }; }
+				if (mMaterials == null) {
+					mMaterials = mShared != null ? mShared.Select(m => new Material(m)).ToArray() : new Material[] { new Material(), new Material() };
+					mShared = mMaterials;
+				}
 				return mMaterials;
 			}
 		}
