@@ -82,6 +82,7 @@ public class Menu_MainMenu : Menu
 		
 		loadPlayerParameters();
 		setupPlayerModel();
+		partsCategoryButtonContainer = mainMenuButtonContainer;
 		animateMenuButtonContainer(mainMenuButtonContainer, MENUBUTTONCONTAINER_OPEN);
 		checkNewPartsItems();
 		checkNewWeaponItems();
