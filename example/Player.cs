@@ -1,6 +1,6 @@
 // The Unity player's part: loads the scene, runs the frames at 60 a second, feeds the user's input and
 // prints the screen as text. One command a line:
-//   press <button>                 press a visible button by name (or a path suffix, "MainMenu/BackButton")
+//   press <button> [n]             press a visible button by name (or a path suffix, "MainMenu/BackButton"), the n-th where the same path repeats
 //   tap <x> <y> | tap <object>     touch and release at screen coordinates, or on a named object
 //   swipe <x> <y> <dx> <dy> | swipe <object> <dx> <dy>    drag from there by (dx, dy) pixels
 //   hold <x> <y> <frames> | hold <object> <frames>        touch and keep the finger down
@@ -42,7 +42,7 @@ public class Player
 		string[] a = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
 		if (a.Length == 0 || a[0].StartsWith("#")) { return true; }
 		switch (a[0]) {
-		case "press": Press(a[1]); break;
+		case "press": Press(a[1], a.Length > 2 ? int.Parse(a[2]) : 0); break;
 		case "tap": Touch(Target(a, 1), 0f, 0f, 1); break;
 		case "swipe": { int i = TargetArgs(a); Touch(Target(a, 1), F(a[i]), F(a[i + 1]), 6); break; }
 		case "hold": Touch(Target(a, 1), 0f, 0f, int.Parse(a[TargetArgs(a)])); break;
@@ -83,18 +83,19 @@ public class Player
 		RunFrames(2);
 	}
 
-	void Press(string name)
+	void Press(string name, int nth)
 	{
-		GameObject go = Find(name, o => o.GetComponent<UIButton>() != null && o.GetComponent<UIButton>().IsPressable());
+		GameObject go = Find(name, o => o.GetComponent<UIButton>() != null && o.GetComponent<UIButton>().IsPressable(), nth);
 		go.GetComponent<UIButton>().Press();
 		RunFrames(1);
 	}
 
-	// A visible object whose path ends with the given name.
-	GameObject Find(string name, Func<GameObject, bool> filter)
+	// A visible object whose path ends with the given name (the n-th, in the screen's order, if n > 0).
+	GameObject Find(string name, Func<GameObject, bool> filter, int nth = 0)
 	{
 		GameObject[] found = Engine.SceneObjects.Where(o => Visible(o) && ("/" + PathOf(o)).EndsWith("/" + name) && filter(o)).ToArray();
 		if (found.Length == 0) { throw new ArgumentException("nothing visible named " + name); }
+		if (nth > 0) { return nth <= found.Length ? found[nth - 1] : throw new ArgumentException("no " + name + " " + nth); }
 		if (found.Length > 1) { throw new ArgumentException(name + " is ambiguous: " + string.Join(", ", found.Select(PathOf))); }
 		return found[0];
 	}
@@ -159,7 +160,7 @@ public class Player
 		UIButton button = go.GetComponent<UIButton>();
 		if (button != null && button.IsPressable() && !string.IsNullOrEmpty(button.methodToInvoke)) { buttons.Add(path); }
 		Renderer renderer = go.GetComponent<Renderer>();
-		if (renderer != null && renderer.material.mainTexture != null && IsUnder(go, Scene.GUIRoot)) { lines.Add(path + ": <" + renderer.material.mainTexture.name + ">"); }
+		if (renderer != null && renderer.material.mainTexture != null) { lines.Add(path + ": <" + renderer.material.mainTexture.name + ">"); }
 		foreach (Transform child in go.transform) { Walk(root, child.gameObject, lines, buttons); }
 	}
 

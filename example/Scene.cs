@@ -77,7 +77,31 @@ public static class Scene
 		(typeof(MissionButtonContainer), "CoinStatus/CoinBg/Text", new[] { typeof(SpriteText) }),
 		(typeof(PlayerManager), "Model", new Type[0]),
 		(typeof(CoinCountUpControl), "Text", new[] { typeof(SpriteText) }),
-		(typeof(PartsButtonParent), "NewIcon", new Type[0]),
+		(typeof(PartsButtonParent), "newButton/NewIcon", new[] { typeof(Animation) }),
+		(typeof(PartsButtonParent), "newButton/newIconText", new[] { typeof(SpriteText) }),
+		(typeof(PartsButtonParent), "equippedButton/equippedIconText", new[] { typeof(SpriteText) }),
+		(typeof(PartsListContainer), "BackButton", new[] { typeof(BoxCollider), typeof(UIButton), typeof(PartsBackNextButton) }),
+		(typeof(PartsListContainer), "NextButton", new[] { typeof(BoxCollider), typeof(UIButton), typeof(PartsBackNextButton) }),
+		(typeof(PartsListContainer), "BackMenuButton", new[] { typeof(BoxCollider), typeof(UIButton), typeof(CustomizeBackButton) }),
+		(typeof(PartsListContainer), "headObject/headText", new[] { typeof(SpriteText) }),
+		(typeof(PartsListContainer), "bodyObject/bodyText", new[] { typeof(SpriteText) }),
+		(typeof(PartsListContainer), "armObject/armText", new[] { typeof(SpriteText) }),
+		(typeof(PartsListContainer), "legObject/legText", new[] { typeof(SpriteText) }),
+		(typeof(PartsDetailWindow), "BackButton", new[] { typeof(BoxCollider), typeof(UIButton), typeof(PartsDetailWindowButtons) }),
+		(typeof(PartsDetailWindow), "EquipButton", new[] { typeof(BoxCollider), typeof(UIButton), typeof(PartsDetailWindowButtons) }),
+		(typeof(PartsDetailWindow), "EquipButton/equipButtonText", new[] { typeof(SpriteText) }),
+		(typeof(WeaponTypeDisplay), "typeSlash/typeSlashTxt", new[] { typeof(SpriteText) }),
+		(typeof(WeaponTypeDisplay), "typeBlunt/typeBluntTxt", new[] { typeof(SpriteText) }),
+		(typeof(Menu_MainMenu), "HeadButton", new[] { typeof(BoxCollider), typeof(UIButton), typeof(PartsCategoryButton) }),
+		(typeof(Menu_MainMenu), "BodyButton", new[] { typeof(BoxCollider), typeof(UIButton), typeof(PartsCategoryButton) }),
+		(typeof(Menu_MainMenu), "ArmButton", new[] { typeof(BoxCollider), typeof(UIButton), typeof(PartsCategoryButton) }),
+		(typeof(Menu_MainMenu), "LegButton", new[] { typeof(BoxCollider), typeof(UIButton), typeof(PartsCategoryButton) }),
+		(typeof(Menu_MainMenu), "WeaponButton", new[] { typeof(BoxCollider), typeof(UIButton), typeof(PartsCategoryButton) }),
+	};
+
+	// Paths the code finds under a referenced object (Type.field): path -> components of the last object.
+	static readonly Dictionary<string, (string path, Type[] components)> FieldPaths = new Dictionary<string, (string path, Type[] components)> {
+		{ "PartsListContainer.partsDetailWindowPrefab", ("PartsDetailWindow", new[] { typeof(PartsDetailWindow) }) },
 	};
 
 	// Components that a referenced object carries beyond the placeholder's (Type.field).
@@ -90,6 +114,17 @@ public static class Scene
 		{ "Menu.blackBgWindowPrefab", new[] { typeof(UIButton) } },
 		{ "UITutorial.blackBgWindowPrefab", new[] { typeof(UIButton) } },
 		{ "PartsDetailWindow.blackBgWindowPrefab", new[] { typeof(UIButton) } },
+		{ "PartsListContainer.partsButtonPrefab", new[] { typeof(PartsButtonParent) } },
+		{ "PartsListContainer.partsButtonContainer", new[] { typeof(Animation) } },
+		{ "PartsButtonParent.touchDetectButton", new[] { typeof(BoxCollider), typeof(UIButton), typeof(PartsButton) } },
+		{ "PartsButtonParent.imageUIButtonObject", new[] { typeof(UIButton) } },
+		{ "PartsDetailWindow.weaponTypeObject", new[] { typeof(WeaponTypeDisplay) } },
+	};
+
+	// Objects that show a sprite of the missing art (Type.field): a blank texture named after the field.
+	static readonly HashSet<string> Sprites = new HashSet<string> {
+		"PartsButtonParent.newButton", "PartsButtonParent.openedButton", "PartsButtonParent.equippedButton", "PartsButtonParent.lockedButton",
+		"BluntSlashDef.gradeAObject", "BluntSlashDef.gradeBObject", "BluntSlashDef.gradeCObject", "BluntSlashDef.gradeDObject", "BluntSlashDef.gradeEObject",
 	};
 
 	// Array lengths the code indexes (Type.field).
@@ -109,6 +144,7 @@ public static class Scene
 		{ "GameInfo.mUICamera", "GUI/UICamera" }, { "OP.UICamera", "GUI/UICamera" }, { "OP.mPlayer", "GameSystem/Player1" },
 		{ "GameData.stageDataList", "GameData/StageDataList" },
 		{ "GameSystem/Player1.mRival", "GameSystem/Player2" }, { "GameSystem/Player2.mRival", "GameSystem/Player1" },
+		{ "PartsButton.partsButtonParent", ".." }, { "PartsDetailWindow.menuBackground", ".." },
 	};
 
 	// The scene's tuning values (Type.field -> value).
@@ -117,6 +153,7 @@ public static class Scene
 		{ "GameSystem.BattleTime", 60 }, { "GameSystem.TIME_UP_FRAME", 120 }, { "GameSystem.RESULT_FRAME", 120 }, { "GameSystem.CNT_MOVE", 10 },
 		{ "BattleTutorial.WAIT_TIME", 60 },
 		{ "GUIManager.BasedResolution", new Vector2(800f, 480f) },
+		{ "partsDetailWindowPrefab/PartsDetailWindow/bluntDefObject.isSlashGrade", false },
 	};
 
 	public static GameObject GUIRoot { get; private set; }
@@ -172,12 +209,12 @@ public static class Scene
 		if (c is Menu) { AddButtons(c, todo); }
 		foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public)) {
 			if (f.DeclaringType.Assembly != typeof(GameData).Assembly) { continue; }
-			string key = Key(f, type);
+			string key = Values.ContainsKey(PathOf(c.gameObject) + "." + f.Name) ? PathOf(c.gameObject) + "." + f.Name : Key(f, type);
 			object value;
 			if (key != null && Values.TryGetValue(key, out value)) { f.SetValue(c, value); continue; }
 			if (f.GetValue(c) != null && !(f.GetValue(c) is Array a0 && a0.Length == 0 && ArraySizes.ContainsKey(Key(f, type, ArraySizes) ?? ""))) { continue; }
 			string link = Links.ContainsKey(PathOf(c.gameObject) + "." + f.Name) ? PathOf(c.gameObject) + "." + f.Name : Key(f, type, Links);
-			if (link != null) { f.SetValue(c, Convert(made[Links[link]], f.FieldType)); continue; }
+			if (link != null) { f.SetValue(c, Convert(Links[link] == ".." ? c.transform.parent.gameObject : made[Links[link]], f.FieldType)); continue; }
 			Type ft = f.FieldType;
 			if (typeof(Component).IsAssignableFrom(ft) && unique.ContainsKey(ft)) { f.SetValue(c, unique[ft]); continue; }
 			if (ft.IsArray) {
@@ -202,14 +239,33 @@ public static class Scene
 			return o;
 		}
 		bool prefab = name.EndsWith("Prefab");
-		GameObject go = prefab ? Engine.NewAsset(name) : Child(owner.gameObject, name);
+		GameObject go = prefab ? Engine.NewAsset(name) : (Descendant(owner.transform, name) ?? Child(owner.gameObject, name));
 		List<Type> components = new List<Type> { type == typeof(GameObject) ? typeof(Transform) : type };
 		if (type == typeof(GameObject) || type == typeof(UIButton) || type == typeof(SpriteText)) { components.AddRange(new[] { typeof(Animation), typeof(Renderer) }); }
 		string extra = Key(f, ownerType, FieldComponents);
 		if (extra != null) { components.AddRange(FieldComponents[extra]); }
 		AddAll(go, components);
+		string under = Key(f, ownerType, FieldPaths);
+		if (under != null) {
+			Transform t = go.transform;
+			foreach (string part in FieldPaths[under].path.Split('/')) { t = t.Find(part) ?? Child(t.gameObject, part).transform; }
+			Enqueue(AddAll(t.gameObject, FieldPaths[under].components), todo);
+		}
+		if (Sprites.Contains(f.DeclaringType.Name + "." + f.Name)) {
+			go.GetComponent<Renderer>().material.mainTexture = new Texture2D { name = name };
+		}
 		foreach (Component c in go.mComponents.ToArray()) { todo.Enqueue(c); }
 		return type == typeof(GameObject) ? (object)go : type == typeof(Transform) ? go.transform : go.GetComponent(type);
+	}
+
+	// The object of that name under the owner that a table has already placed (a field may point into the tree).
+	static GameObject Descendant(Transform t, string name)
+	{
+		foreach (Transform child in t) {
+			GameObject go = child.name == name ? child.gameObject : Descendant(child, name);
+			if (go != null) { return go; }
+		}
+		return null;
 	}
 
 	static GameObject Child(GameObject parent, string name)
