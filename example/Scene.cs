@@ -78,9 +78,33 @@ public static class Scene
 		(typeof(MissionButtonContainer), "CoinStatus/CoinBg/Text", new[] { typeof(SpriteText) }),
 		(typeof(PlayerManager), "Model", new Type[0]),
 		(typeof(CoinCountUpControl), "Text", new[] { typeof(SpriteText) }),
-		(typeof(PartsButtonParent), "NewIcon", new Type[0]),
+		(typeof(PartsButtonParent), "newButton/NewIcon", new[] { typeof(Animation) }),
+		(typeof(PartsButtonParent), "newButton/newIconText", new[] { typeof(SpriteText) }),
+		(typeof(PartsButtonParent), "equippedButton/equippedIconText", new[] { typeof(SpriteText) }),
+		(typeof(PartsListContainer), "BackButton", new[] { typeof(BoxCollider), typeof(UIButton), typeof(PartsBackNextButton) }),
+		(typeof(PartsListContainer), "NextButton", new[] { typeof(BoxCollider), typeof(UIButton), typeof(PartsBackNextButton) }),
+		(typeof(PartsListContainer), "BackMenuButton", new[] { typeof(BoxCollider), typeof(UIButton), typeof(CustomizeBackButton) }),
+		(typeof(PartsListContainer), "headObject/headText", new[] { typeof(SpriteText) }),
+		(typeof(PartsListContainer), "bodyObject/bodyText", new[] { typeof(SpriteText) }),
+		(typeof(PartsListContainer), "armObject/armText", new[] { typeof(SpriteText) }),
+		(typeof(PartsListContainer), "legObject/legText", new[] { typeof(SpriteText) }),
+		(typeof(PartsDetailWindow), "BackButton", new[] { typeof(BoxCollider), typeof(UIButton), typeof(PartsDetailWindowButtons) }),
+		(typeof(PartsDetailWindow), "EquipButton", new[] { typeof(BoxCollider), typeof(UIButton), typeof(PartsDetailWindowButtons) }),
+		(typeof(PartsDetailWindow), "EquipButton/equipButtonText", new[] { typeof(SpriteText) }),
+		(typeof(WeaponTypeDisplay), "typeSlash/typeSlashTxt", new[] { typeof(SpriteText) }),
+		(typeof(WeaponTypeDisplay), "typeBlunt/typeBluntTxt", new[] { typeof(SpriteText) }),
+		(typeof(Menu_MainMenu), "HeadButton", new[] { typeof(BoxCollider), typeof(UIButton), typeof(PartsCategoryButton) }),
+		(typeof(Menu_MainMenu), "BodyButton", new[] { typeof(BoxCollider), typeof(UIButton), typeof(PartsCategoryButton) }),
+		(typeof(Menu_MainMenu), "ArmButton", new[] { typeof(BoxCollider), typeof(UIButton), typeof(PartsCategoryButton) }),
+		(typeof(Menu_MainMenu), "LegButton", new[] { typeof(BoxCollider), typeof(UIButton), typeof(PartsCategoryButton) }),
+		(typeof(Menu_MainMenu), "WeaponButton", new[] { typeof(BoxCollider), typeof(UIButton), typeof(PartsCategoryButton) }),
 		(typeof(MissionButton), "starContainerObject/star1Object", new Type[0]), (typeof(MissionButton), "starContainerObject/star2Object", new Type[0]),
 		(typeof(MissionButton), "starContainerObject/star3Object", new Type[0]),
+	};
+
+	// Paths the code finds under a referenced object (Type.field): path -> components of the last object.
+	static readonly Dictionary<string, (string path, Type[] components)> FieldPaths = new Dictionary<string, (string path, Type[] components)> {
+		{ "PartsListContainer.partsDetailWindowPrefab", ("PartsDetailWindow", new[] { typeof(PartsDetailWindow) }) },
 	};
 
 	// Components that a referenced object carries beyond the placeholder's (Type.field).
@@ -97,6 +121,17 @@ public static class Scene
 		{ "Menu.blackBgWindowPrefab", new[] { typeof(UIButton) } },
 		{ "UITutorial.blackBgWindowPrefab", new[] { typeof(UIButton) } },
 		{ "PartsDetailWindow.blackBgWindowPrefab", new[] { typeof(UIButton) } },
+		{ "PartsListContainer.partsButtonPrefab", new[] { typeof(PartsButtonParent) } },
+		{ "PartsListContainer.partsButtonContainer", new[] { typeof(Animation) } },
+		{ "PartsButtonParent.touchDetectButton", new[] { typeof(BoxCollider), typeof(UIButton), typeof(PartsButton) } },
+		{ "PartsButtonParent.imageUIButtonObject", new[] { typeof(UIButton) } },
+		{ "PartsDetailWindow.weaponTypeObject", new[] { typeof(WeaponTypeDisplay) } },
+	};
+
+	// Objects that show a sprite of the missing art (Type.field): a blank texture named after the field.
+	static readonly HashSet<string> Sprites = new HashSet<string> {
+		"PartsButtonParent.newButton", "PartsButtonParent.openedButton", "PartsButtonParent.equippedButton", "PartsButtonParent.lockedButton",
+		"BluntSlashDef.gradeAObject", "BluntSlashDef.gradeBObject", "BluntSlashDef.gradeCObject", "BluntSlashDef.gradeDObject", "BluntSlashDef.gradeEObject",
 	};
 
 	// Referenced objects that show a picture (Type.field -> the art's name; the art itself is missing).
@@ -136,8 +171,8 @@ public static class Scene
 		{ "ItemShop.RemovedAds", 1 },
 	};
 
-	// References between the scene's own objects that are not the only one of their type (Type.field -> path;
-	// "." is the object itself, as a prefab's own component).
+	// References between the scene's own objects that are not the only one of their type (Type.field -> path; ".." the referring object's parent,
+	// "." the object itself (a prefab's own component), or the name of its child).
 	static readonly Dictionary<string, string> Links = new Dictionary<string, string> {
 		{ "GameSystem.mPlayer1", "GameSystem/Player1" }, { "GameSystem.mPlayer2", "GameSystem/Player2" },
 		{ "GameSystem.myPlayer", "GameSystem/Player1" }, { "GameSystem.mCamera", "GameSystem/MainCamera" },
@@ -147,6 +182,24 @@ public static class Scene
 		{ "GameSystem/Player1.mRival", "GameSystem/Player2" }, { "GameSystem/Player2.mRival", "GameSystem/Player1" },
 		{ "Menu_SelectMissionMenu.missionButtonContainer", "GUI/MissionSelectMenu/MissionControlContainer/MissionButtonContainer" },
 		{ "MissionButtonOnPress.missionButton", "." },
+		{ "PartsButton.partsButtonParent", ".." }, { "PartsDetailWindow.menuBackground", ".." },
+		{ "Menu_MainMenu.debugModeObject", "DebugButton" },
+	};
+
+	// Buttons the scene names and wires to their menu, the elements of an array field (Type.field -> names).
+	static readonly Dictionary<string, string[]> ButtonNames = new Dictionary<string, string[]> {
+		{ "Menu_OptionMenu.button", new[] { "BgmOn", "BgmOff", "SeOn", "SeOff" } },
+		{ "Menu_HelpMenu.HelpButtons", new[] { "ButtonFlow", "ButtonOper", "ButtonCust", "ButtonItem" } },
+	};
+
+	// Array elements that lie under the same element of another array field of their object (Type.field -> field).
+	static readonly Dictionary<string, string> Under = new Dictionary<string, string> {
+		{ "Menu_OptionMenu.buttonText", "button" },
+	};
+
+	// Initial active state of referenced objects that the scene saves otherwise than active (Type.field -> active).
+	static readonly Dictionary<string, bool> Active = new Dictionary<string, bool> {
+		{ "OP.mSpecialBG", false },
 	};
 
 	// The scene's tuning values (Type.field -> value).
@@ -155,6 +208,7 @@ public static class Scene
 		{ "GameSystem.BattleTime", 60 }, { "GameSystem.TIME_UP_FRAME", 120 }, { "GameSystem.RESULT_FRAME", 120 }, { "GameSystem.CNT_MOVE", 10 },
 		{ "BattleTutorial.WAIT_TIME", 60 },
 		{ "GUIManager.BasedResolution", new Vector2(800f, 480f) },
+		{ "partsDetailWindowPrefab/PartsDetailWindow/bluntDefObject.isSlashGrade", false },
 	};
 
 	public static GameObject GUIRoot { get; private set; }
@@ -217,19 +271,23 @@ public static class Scene
 		if (c is Menu) { AddButtons(c, todo); }
 		foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public)) {
 			if (f.DeclaringType.Assembly != typeof(GameData).Assembly) { continue; }
-			string key = Key(f, type);
+			string key = Values.ContainsKey(PathOf(c.gameObject) + "." + f.Name) ? PathOf(c.gameObject) + "." + f.Name : Key(f, type);
 			object value;
 			if (key != null && Values.TryGetValue(key, out value)) { f.SetValue(c, value); continue; }
 			if (f.GetValue(c) != null && !(f.GetValue(c) is Array a0 && a0.Length == 0 && ArraySizes.ContainsKey(Key(f, type, ArraySizes) ?? ""))) { continue; }
 			string link = Links.ContainsKey(PathOf(c.gameObject) + "." + f.Name) ? PathOf(c.gameObject) + "." + f.Name : Key(f, type, Links);
-			if (link != null) { f.SetValue(c, Convert(Links[link] == "." ? c.gameObject : made[Links[link]], f.FieldType)); continue; }
+			if (link != null) { f.SetValue(c, Convert(Links[link] == ".." ? c.transform.parent.gameObject : Links[link] == "." ? c.gameObject : made.ContainsKey(Links[link]) ? made[Links[link]] : c.transform.Find(Links[link]).gameObject, f.FieldType)); continue; }
 			Type ft = f.FieldType;
 			if (typeof(Component).IsAssignableFrom(ft) && unique.ContainsKey(ft)) { f.SetValue(c, unique[ft]); continue; }
 			if (ft.IsArray) {
 				string sizeKey = Key(f, type, ArraySizes);
 				int n = sizeKey != null ? ArraySizes[sizeKey] : 0;
+				string names = Key(f, type, ButtonNames), under = Key(f, type, Under);
 				Array array = Array.CreateInstance(ft.GetElementType(), n);
-				for (int i = 0; i < n; i++) { array.SetValue(Placeholder(c, f.Name + i, ft.GetElementType(), type, f, todo), i); }
+				for (int i = 0; i < n; i++) {
+					Component parent = under != null ? (Component)((Array)type.GetField(Under[under]).GetValue(c)).GetValue(i) : c;
+					array.SetValue(Placeholder(parent, names != null ? ButtonNames[names][i] : f.Name + i, ft.GetElementType(), type, f, todo), i);
+				}
 				f.SetValue(c, array);
 			} else if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) || typeof(Object).IsAssignableFrom(ft)) {
 				f.SetValue(c, Placeholder(c, f.Name, ft, type, f, todo));
@@ -247,12 +305,23 @@ public static class Scene
 			return o;
 		}
 		bool prefab = name.Contains("Prefab");
-		GameObject go = prefab ? Engine.NewAsset(name) : (Descendant(owner.transform, name) ?? Child(owner.gameObject, name));
+		GameObject go = prefab ? Engine.NewAsset(name) : Key(f, ownerType, ButtonNames) != null ? Button(owner.gameObject, name) : (Descendant(owner.transform, name) ?? Child(owner.gameObject, name));
+		string active = Key(f, ownerType, Active);
+		if (active != null) { go.active = Active[active]; }
 		List<Type> components = new List<Type> { type == typeof(GameObject) ? typeof(Transform) : type };
 		if (type == typeof(GameObject) || type == typeof(UIButton) || type == typeof(SpriteText)) { components.AddRange(new[] { typeof(Animation), typeof(Renderer) }); }
 		string extra = Key(f, ownerType, FieldComponents);
 		if (extra != null) { components.AddRange(FieldComponents[extra]); }
 		AddAll(go, components);
+		string under = Key(f, ownerType, FieldPaths);
+		if (under != null) {
+			Transform t = go.transform;
+			foreach (string part in FieldPaths[under].path.Split('/')) { t = t.Find(part) ?? Child(t.gameObject, part).transform; }
+			Enqueue(AddAll(t.gameObject, FieldPaths[under].components), todo);
+		}
+		if (Sprites.Contains(f.DeclaringType.Name + "." + f.Name)) {
+			go.GetComponent<Renderer>().material.mainTexture = new Texture2D { name = name };
+		}
 		string key = Key(f, ownerType, Images);
 		if (key != null) { go.GetComponent<Renderer>().material.mainTexture = new Texture2D { name = Images[key] }; }
 		foreach (Component c in go.mComponents.ToArray()) { todo.Enqueue(c); }
