@@ -100,11 +100,14 @@ public static class Scene
 		(typeof(Menu_MainMenu), "WeaponButton", new[] { typeof(BoxCollider), typeof(UIButton), typeof(PartsCategoryButton) }),
 		(typeof(MissionButton), "starContainerObject/star1Object", new Type[0]), (typeof(MissionButton), "starContainerObject/star2Object", new Type[0]),
 		(typeof(MissionButton), "starContainerObject/star3Object", new Type[0]),
+		(typeof(Menu_BattleResultMenu), "dropAffectedImage/dropAffectedText", new[] { typeof(SpriteText) }),
+		(typeof(BattleEnemyParts), "dropUsedPopupObject/dropUsedText", new[] { typeof(SpriteText) }),
 	};
 
 	// Paths the code finds under a referenced object (Type.field): path -> components of the last object.
 	static readonly Dictionary<string, (string path, Type[] components)> FieldPaths = new Dictionary<string, (string path, Type[] components)> {
 		{ "PartsListContainer.partsDetailWindowPrefab", ("PartsDetailWindow", new[] { typeof(PartsDetailWindow) }) },
+		{ "CoinCountUpControl.coinCounterPrefab", ("Text", new[] { typeof(SpriteText) }) },
 	};
 
 	// Components that a referenced object carries beyond the placeholder's (Type.field).
@@ -126,6 +129,8 @@ public static class Scene
 		{ "PartsButtonParent.touchDetectButton", new[] { typeof(BoxCollider), typeof(UIButton), typeof(PartsButton) } },
 		{ "PartsButtonParent.imageUIButtonObject", new[] { typeof(UIButton) } },
 		{ "PartsDetailWindow.weaponTypeObject", new[] { typeof(WeaponTypeDisplay) } },
+		{ "Menu_StageClearMenu.enemyPartsImagePrefab", new[] { typeof(BattleEnemyParts) } }, { "BattleEnemyParts.knownPartsObject", new[] { typeof(UIButton) } },
+		{ "Menu_StageClearMenu.FBTWBlackScreen", new[] { typeof(UIButton), typeof(FBTWBackButtonController) } }, { "ED.mBlack", new[] { typeof(BoxCollider), typeof(UIButton) } },
 	};
 
 	// Objects that show a sprite of the missing art (Type.field): a blank texture named after the field.
@@ -133,6 +138,9 @@ public static class Scene
 		"PartsButtonParent.newButton", "PartsButtonParent.openedButton", "PartsButtonParent.equippedButton", "PartsButtonParent.lockedButton",
 		"BluntSlashDef.gradeAObject", "BluntSlashDef.gradeBObject", "BluntSlashDef.gradeCObject", "BluntSlashDef.gradeDObject", "BluntSlashDef.gradeEObject",
 	};
+
+	// Referenced objects that are prefabs though their field's name does not say so (Type.field).
+	static readonly HashSet<string> Prefabs = new HashSet<string> { "Menu_StageClearMenu.FBTWBlackScreen" };
 
 	// Referenced objects that show a picture (Type.field -> the art's name; the art itself is missing).
 	static readonly Dictionary<string, string> Images = new Dictionary<string, string> {
@@ -143,6 +151,8 @@ public static class Scene
 		{ "NumberImage.slash", "/" }, { "Menu_BattleStartMenu2.defeatIcons", "defeat" }, { "Menu_BattleStartMenu2.rareIcons", "rare" },
 		{ "BattleTutorial.mPage1", "page1" }, { "BattleTutorial.mTap", "tap" }, { "BattleTutorial.mSwipe", "swipe" }, { "BattleTutorial.mGuard", "guard" },
 		{ "BattleTutorial.mBS", "backstep" }, { "BattleTutorial.mSpe", "special" }, { "BattleTutorial.mSwipeH", "swipe" }, { "BattleTutorial.mPointer", "pointer" },
+		{ "Menu_BattleResultMenu.dropAffectedImage", "drop unit" }, { "Menu_BattleStartMenu2.dropUsedImage", "drop unit" }, { "BattleEnemyParts.dropUsedPopupObject", "drop unit" },
+		{ "ED.mThank", "thank you" }, { "BattleEnemyParts.bonusObject", "bonus" }, { "Menu_StageClearMenu.starObject1", "star" }, { "Menu_StageClearMenu.starObject2", "star" }, { "Menu_StageClearMenu.starObject3", "star" },
 	};
 
 	// Buttons that the scene wires to a script's method (path -> script, method); with no script, a menu's own
@@ -154,6 +164,7 @@ public static class Scene
 		("GUI/MenuManager/GameInfo/GameInfo/P1_EX", typeof(GameInfo), "OnP1ExPressed"),
 		("GUI/BattleTutorial/mPage1", typeof(BattleTutorial), "OnPage1Pressed"),
 		("GUI/BattleTutorial/mBg", typeof(BattleTutorial), "OnPage1Pressed"),
+		("ED/mBlack", typeof(ED), "OnPressed"),
 	};
 
 	// Where the scene puts an object (path -> local position); the rest sit at their parent's origin.
@@ -184,6 +195,7 @@ public static class Scene
 		{ "MissionButtonOnPress.missionButton", "." },
 		{ "PartsButton.partsButtonParent", ".." }, { "PartsDetailWindow.menuBackground", ".." },
 		{ "Menu_MainMenu.debugModeObject", "DebugButton" },
+		{ "Menu_ContinueMenu.buyButtonObject", "BuyButton" },
 	};
 
 	// Buttons the scene names and wires to their menu, the elements of an array field (Type.field -> names).
@@ -202,13 +214,14 @@ public static class Scene
 		{ "OP.mSpecialBG", false },
 	};
 
-	// The scene's tuning values (Type.field -> value).
+	// The scene's tuning values (Type.field -> value; null where the scene leaves a field empty).
 	static readonly Dictionary<string, object> Values = new Dictionary<string, object> {
 		{ "Menu.DisableOnClose", true },
 		{ "GameSystem.BattleTime", 60 }, { "GameSystem.TIME_UP_FRAME", 120 }, { "GameSystem.RESULT_FRAME", 120 }, { "GameSystem.CNT_MOVE", 10 },
 		{ "BattleTutorial.WAIT_TIME", 60 },
 		{ "GUIManager.BasedResolution", new Vector2(800f, 480f) },
 		{ "partsDetailWindowPrefab/PartsDetailWindow/bluntDefObject.isSlashGrade", false },
+		{ "Menu_DroppedItemListMenu.starObject1", null }, { "Menu_DroppedItemListMenu.starObject2", null }, { "Menu_DroppedItemListMenu.starObject3", null },
 	};
 
 	public static GameObject GUIRoot { get; private set; }
@@ -304,7 +317,7 @@ public static class Scene
 			o.name = name;
 			return o;
 		}
-		bool prefab = name.Contains("Prefab");
+		bool prefab = name.Contains("Prefab") || Prefabs.Contains(f.DeclaringType.Name + "." + f.Name);
 		GameObject go = prefab ? Engine.NewAsset(name) : Key(f, ownerType, ButtonNames) != null ? Button(owner.gameObject, name) : (Descendant(owner.transform, name) ?? Child(owner.gameObject, name));
 		string active = Key(f, ownerType, Active);
 		if (active != null) { go.active = Active[active]; }

@@ -37,7 +37,7 @@ public class StageStarLogic {
 	}
 	
 	public void setFightWonResult() {
-		float remHpPercent = EL_Singleton<GameSystem>.GetInstance().myPlayer.GetHp() / EL_Singleton<GameSystem>.GetInstance().myPlayer.GetMaxHp();
+		float remHpPercent = (float)EL_Singleton<GameSystem>.GetInstance().myPlayer.GetHp() / EL_Singleton<GameSystem>.GetInstance().myPlayer.GetMaxHp();
 		remHpPerFight.Add(remHpPercent);
 		wonNumStage++;
 	}
