@@ -1,7 +1,9 @@
 // Stand-in for the Unity engine (UnityEngine, Unity 3.5/4 API): legacy Animation timing, and
 // AudioSource / AudioClip / AudioListener state. Clips animate nothing (the art is missing): a state
 // only keeps time, so code that waits for an animation to end moves on. A state asked for by a name
-// that has no clip is a blank placeholder clip of PLACEHOLDER_LENGTH seconds.
+// that has no clip is a blank placeholder clip of PLACEHOLDER_LENGTH seconds. The one curve a clip may
+// carry is the object's local scale (linear from its first to its last key), sampled as Unity samples
+// a playing clip, the last key when a clip that plays once ends.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -15,11 +17,13 @@ namespace UnityEngine
 	public class AnimationClip : Object
 	{
 		public float length = Animation.PLACEHOLDER_LENGTH;
+		public Vector3[] localScale;
 	}
 
 	public class AnimationState
 	{
 		internal bool mPlaying;
+		internal AnimationClip mClip;
 		public string name { get; internal set; }
 		public float length { get; internal set; }
 		public float speed { get; set; } = 1f;
@@ -35,9 +39,10 @@ namespace UnityEngine
 	{
 		public const float PLACEHOLDER_LENGTH = 0.25f;
 
-		// name and length of each clip: what a clone copies
+		// name, length and clip of each clip: what a clone copies
 		public List<string> mClipNames = new List<string>();
 		public List<float> mClipLengths = new List<float>();
+		public List<AnimationClip> mClips = new List<AnimationClip>();
 		public WrapMode mWrapMode;
 		[NonSerialized] private Dictionary<string, AnimationState> mStates;
 
@@ -49,7 +54,7 @@ namespace UnityEngine
 			{
 				if (mStates == null) {
 					mStates = new Dictionary<string, AnimationState>();
-					for (int i = 0; i < mClipNames.Count; i++) { NewState(mClipNames[i], mClipLengths[i]); }
+					for (int i = 0; i < mClipNames.Count; i++) { NewState(mClipNames[i], mClipLengths[i]).mClip = i < mClips.Count ? mClips[i] : null; }
 				}
 				return mStates;
 			}
@@ -75,7 +80,8 @@ namespace UnityEngine
 		{
 			mClipNames.Add(newName);
 			mClipLengths.Add(clip.length);
-			if (mStates != null) { NewState(newName, clip.length); }
+			mClips.Add(clip);
+			if (mStates != null) { NewState(newName, clip.length).mClip = clip; }
 		}
 
 		public bool isPlaying { get { return States.Values.Any(s => s.mPlaying); } }
@@ -108,15 +114,24 @@ namespace UnityEngine
 				if (!s.mPlaying) { continue; }
 				s.time += dt * s.speed;
 				WrapMode mode = s.wrapMode != WrapMode.Default ? s.wrapMode : mWrapMode;
-				if (s.time < s.length || mode == WrapMode.ClampForever) { continue; }
+				if (s.time < s.length || mode == WrapMode.ClampForever) { Sample(s, s.time); continue; }
 				if (mode == WrapMode.Loop || mode == WrapMode.PingPong) {
 					s.time = s.length > 0f ? s.time % s.length : 0f;
+					Sample(s, s.time);
 				} else {
+					Sample(s, s.length);
 					s.mPlaying = false;
 					s.enabled = false;
 					s.time = 0f;
 				}
 			}
+		}
+
+		private void Sample(AnimationState s, float t)
+		{
+			if (s.mClip == null || s.mClip.localScale == null) { return; }
+			Vector3 from = s.mClip.localScale[0], to = s.mClip.localScale[s.mClip.localScale.Length - 1];
+			transform.localScale = from + (to - from) * (s.length > 0f ? Mathf.Clamp(t / s.length, 0f, 1f) : 1f);
 		}
 
 		public IEnumerator GetEnumerator() { return States.Values.ToArray().GetEnumerator(); }

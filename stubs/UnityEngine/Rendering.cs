@@ -104,6 +104,9 @@ namespace UnityEngine
 		private static bool Hit(BoxCollider box, Ray ray, out float distance)
 		{
 			Transform t = box.transform;
+			Vector3 s = t.lossyScale;
+			distance = 0f;
+			if (s.x == 0f || s.y == 0f || s.z == 0f) { return false; }
 			Vector3 o = t.InverseTransformPoint(ray.origin) - box.center;
 			Vector3 d = t.InverseTransformPoint(ray.origin + ray.direction) - box.center - o;
 			float tmin = 0f, tmax = float.MaxValue;
