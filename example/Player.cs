@@ -100,12 +100,14 @@ public class Player
 		return found[0];
 	}
 
-	// Active with all its parents, and its camera on (the GUI shows through the UI camera).
+	// Active and drawn (not scaled to nothing) with all its parents, and its camera on (the GUI shows through the UI camera).
 	static bool Visible(GameObject go)
 	{
-		for (Transform t = go.transform; t != null; t = t.parent) { if (!t.gameObject.active) { return false; } }
+		for (Transform t = go.transform; t != null; t = t.parent) { if (!Shown(t.gameObject)) { return false; } }
 		return !IsUnder(go, Scene.GUIRoot) || Scene.UICamera.gameObject.active;
 	}
+
+	static bool Shown(GameObject go) { return go.active && go.transform.localScale.x != 0f && go.transform.localScale.y != 0f; }
 
 	static bool IsUnder(GameObject go, GameObject root)
 	{
@@ -155,7 +157,7 @@ public class Player
 
 	static void Walk(GameObject root, GameObject go, List<string> lines, List<string> buttons)
 	{
-		if (!go.active) { return; }
+		if (!Shown(go)) { return; }
 		if (go != root && go.GetComponent<Menu>() != null) { return; }
 		string path = PathOf(go).Substring(PathOf(root).Length).TrimStart('/');
 		SpriteText text = go.GetComponent<SpriteText>();

@@ -37,11 +37,21 @@ public static class Scene
 		("GUI", new[] { typeof(GUIManager) }),
 		("GUI/UICamera", new[] { typeof(Camera) }),
 		("GUI/MenuManager", new[] { typeof(MenuManager) }),
+		("GUI/MainMenu/CoinStatus/CoinBg/Text", new[] { typeof(SpriteText) }),
 		("GUI/MenuManager/GameInfo/GameInfo", new[] { typeof(GameInfo) }),
 		("GUI/MenuManager/GameInfo/GameInfo/P1_Won/Won", new Type[0]),
 		("GUI/MenuManager/GameInfo/GameInfo/P2_Won/Won", new Type[0]),
 		("GUI/MenuManager/GameInfo/GameInfo/ItemDropNum/Text", new[] { typeof(SpriteText) }),
 		("GUI/UITutorial", new[] { typeof(UITutorial) }),
+		("GUI/UITutorial/tutorialStartObject/tutorialStartArrowObject", new Type[0]),
+		("GUI/UITutorial/tutorialEnd1Object/presentTitleText", new Type[0]), ("GUI/UITutorial/tutorialEnd1Object/tutorialEnd1ArrowObject", new Type[0]),
+		("GUI/UITutorial/tutorialDispCoinPresentObject/coinText", new Type[0]), ("GUI/UITutorial/tutorialDispCoinPresentObject/coinDescText", new Type[0]),
+		("GUI/UITutorial/tutorialDispCoinPresentObject/tutorialCoinPresentArrowObject", new Type[0]),
+		("GUI/UITutorial/tutorialDispBoosterPresentObject/boosterText", new Type[0]), ("GUI/UITutorial/tutorialDispBoosterPresentObject/boosterDescText", new Type[0]),
+		("GUI/UITutorial/tutorialDispBoosterPresentObject/tutorialBoosterPresentArrowObject", new Type[0]),
+		("GUI/UITutorial/tutorialDispDropPresentObject/dropText", new Type[0]), ("GUI/UITutorial/tutorialDispDropPresentObject/dropDescText", new Type[0]),
+		("GUI/UITutorial/tutorialDispDropPresentObject/tutorialDropPresentArrowObject", new Type[0]),
+		("GUI/MainMenu/CoinStatus/BoostBg/Text", new[] { typeof(SpriteText) }), ("GUI/MainMenu/CoinStatus/DropBg/Text", new[] { typeof(SpriteText) }),
 		("ItemShop", new[] { typeof(ItemShop) }),
 		("ED", new[] { typeof(ED) }),
 		("OP", new[] { typeof(OP) }),
@@ -126,12 +136,15 @@ public static class Scene
 		{ "PartsButtonParent.touchDetectButton", new[] { typeof(BoxCollider), typeof(UIButton), typeof(PartsButton) } },
 		{ "PartsButtonParent.imageUIButtonObject", new[] { typeof(UIButton) } },
 		{ "PartsDetailWindow.weaponTypeObject", new[] { typeof(WeaponTypeDisplay) } },
+		{ "Menu_StageClearMenu.enemyPartsImagePrefab", new[] { typeof(BattleEnemyParts) } }, { "BattleEnemyParts.knownPartsObject", new[] { typeof(UIButton) } },
 	};
 
 	// Objects that show a sprite of the missing art (Type.field): a blank texture named after the field.
 	static readonly HashSet<string> Sprites = new HashSet<string> {
 		"PartsButtonParent.newButton", "PartsButtonParent.openedButton", "PartsButtonParent.equippedButton", "PartsButtonParent.lockedButton",
 		"BluntSlashDef.gradeAObject", "BluntSlashDef.gradeBObject", "BluntSlashDef.gradeCObject", "BluntSlashDef.gradeDObject", "BluntSlashDef.gradeEObject",
+		"UITutorial.pointerObject", "UITutorial.tutorialStartArrowObject", "UITutorial.tutorialEnd1ArrowObject", "UITutorial.tutorialCoinPresentArrowObject",
+		"UITutorial.tutorialBoosterPresentArrowObject", "UITutorial.tutorialDropPresentArrowObject",
 	};
 
 	// Referenced objects that show a picture (Type.field -> the art's name; the art itself is missing).
@@ -154,6 +167,11 @@ public static class Scene
 		("GUI/MenuManager/GameInfo/GameInfo/P1_EX", typeof(GameInfo), "OnP1ExPressed"),
 		("GUI/BattleTutorial/mPage1", typeof(BattleTutorial), "OnPage1Pressed"),
 		("GUI/BattleTutorial/mBg", typeof(BattleTutorial), "OnPage1Pressed"),
+		("GUI/UITutorial/tutorialStartObject/StartTouchButton", typeof(UITutorial), "tutorialStartWindowTouched"),
+		("GUI/UITutorial/tutorialEnd1Object/End1TouchButton", typeof(UITutorial), "goDisplayCoinPresent"),
+		("GUI/UITutorial/tutorialDispCoinPresentObject/CoinPresentButton", typeof(UITutorial), "goDisplayBoosterPresent"),
+		("GUI/UITutorial/tutorialDispBoosterPresentObject/BoosterPresentButton", typeof(UITutorial), "goDisplayDropPresent"),
+		("GUI/UITutorial/tutorialDispDropPresentObject/DropPresentButton", typeof(UITutorial), "goBack2Main1"),
 	};
 
 	// Where the scene puts an object (path -> local position); the rest sit at their parent's origin.
@@ -179,6 +197,8 @@ public static class Scene
 		{ "BattleTutorial.mCamera", "GameSystem/MainCamera" }, { "OP.mCamera", "GameSystem/MainCamera" },
 		{ "GameInfo.mUICamera", "GUI/UICamera" }, { "OP.UICamera", "GUI/UICamera" }, { "OP.mPlayer", "GameSystem/Player1" },
 		{ "GameData.stageDataList", "GameData/StageDataList" },
+		{ "UITutorial.coinStatusText", "GUI/MainMenu/CoinStatus/CoinBg/Text" }, { "UITutorial.boosterStatusText", "GUI/MainMenu/CoinStatus/BoostBg/Text" },
+		{ "UITutorial.dropStatusText", "GUI/MainMenu/CoinStatus/DropBg/Text" },
 		{ "GameSystem/Player1.mRival", "GameSystem/Player2" }, { "GameSystem/Player2.mRival", "GameSystem/Player1" },
 		{ "Menu_SelectMissionMenu.missionButtonContainer", "GUI/MissionSelectMenu/MissionControlContainer/MissionButtonContainer" },
 		{ "MissionButtonOnPress.missionButton", "." },
@@ -200,6 +220,12 @@ public static class Scene
 	// Initial active state of referenced objects that the scene saves otherwise than active (Type.field -> active).
 	static readonly Dictionary<string, bool> Active = new Dictionary<string, bool> {
 		{ "OP.mSpecialBG", false },
+	};
+
+	// Dialogs that the scene saves closed (at scale 0) and that pop open and closed by scaling (Type.field).
+	static readonly HashSet<string> Popups = new HashSet<string> {
+		"UITutorial.tutorialStartObject", "UITutorial.tutorialEnd1Object", "UITutorial.tutorialDispCoinPresentObject",
+		"UITutorial.tutorialDispBoosterPresentObject", "UITutorial.tutorialDispDropPresentObject",
 	};
 
 	// The scene's tuning values (Type.field -> value).
@@ -313,6 +339,7 @@ public static class Scene
 		string extra = Key(f, ownerType, FieldComponents);
 		if (extra != null) { components.AddRange(FieldComponents[extra]); }
 		AddAll(go, components);
+		if (Popups.Contains(f.DeclaringType.Name + "." + f.Name)) { Popup(go); }
 		string under = Key(f, ownerType, FieldPaths);
 		if (under != null) {
 			Transform t = go.transform;
@@ -326,6 +353,14 @@ public static class Scene
 		if (key != null) { go.GetComponent<Renderer>().material.mainTexture = new Texture2D { name = Images[key] }; }
 		foreach (Component c in go.mComponents.ToArray()) { todo.Enqueue(c); }
 		return type == typeof(GameObject) ? (object)go : type == typeof(Transform) ? go.transform : go.GetComponent(type);
+	}
+
+	// A pop-up dialog: closed, with its open and close clips.
+	static void Popup(GameObject go)
+	{
+		go.transform.localScale = Vector3.zero;
+		go.GetComponent<Animation>().AddClip(new AnimationClip { localScale = new[] { Vector3.zero, Vector3.one } }, "DroppedPartsListMenu_Open");
+		go.GetComponent<Animation>().AddClip(new AnimationClip { localScale = new[] { Vector3.one, Vector3.zero } }, "DroppedPartsListMenu_Close");
 	}
 
 	// The object of that name under the owner that a table has already placed (a field may point into the tree).
