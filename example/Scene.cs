@@ -37,6 +37,7 @@ public static class Scene
 		("GUI", new[] { typeof(GUIManager) }),
 		("GUI/UICamera", new[] { typeof(Camera) }),
 		("GUI/MenuManager", new[] { typeof(MenuManager) }),
+		("GUI/MainMenu/CoinStatus/CoinBg/Text", new[] { typeof(SpriteText) }),
 		("GUI/MenuManager/GameInfo/GameInfo", new[] { typeof(GameInfo) }),
 		("GUI/MenuManager/GameInfo/GameInfo/P1_Won/Won", new Type[0]),
 		("GUI/MenuManager/GameInfo/GameInfo/P2_Won/Won", new Type[0]),
@@ -64,7 +65,7 @@ public static class Scene
 		(typeof(Menu_MainMenu), "CoinStatus/CoinBg/Text", new[] { typeof(SpriteText) }),
 		(typeof(Menu_MainMenu), "CoinStatus/BoostBg/Text", new[] { typeof(SpriteText) }),
 		(typeof(Menu_MainMenu), "CoinStatus/DropBg/Text", new[] { typeof(SpriteText) }),
-		(typeof(Menu_MainMenu), "CustomizeGear/PlayerModelParent/ModelUI", new Type[0]),
+		(typeof(Menu_MainMenu), "CustomizeGear/PlayerModelParent/ModelUI", new[] { typeof(ExtendFlickRotation) }),
 		(typeof(Menu_MainMenu), "CustomizeGear/PlayerStatusBg/ATKImage/PlayerATK", new[] { typeof(SpriteText) }),
 		(typeof(Menu_MainMenu), "CustomizeGear/PlayerStatusBg/BARImage/PlayerBAR", new[] { typeof(SpriteText) }),
 		(typeof(Menu_MainMenu), "CustomizeGear/PlayerStatusBg/DEFImage/PlayerDEF", new[] { typeof(SpriteText) }),
@@ -76,7 +77,9 @@ public static class Scene
 		(typeof(Menu_SelectMissionMenu), "MissionControlContainer/MissionButtonContainer", new[] { typeof(MissionButtonContainer) }),
 		(typeof(MissionButtonContainer), "CoinStatus/CoinBg/Text", new[] { typeof(SpriteText) }),
 		(typeof(PlayerManager), "Model", new Type[0]),
-		(typeof(CoinCountUpControl), "Text", new[] { typeof(SpriteText) }),
+		(typeof(Menu_ShopMenu), "CoinTouchScreen", new[] { typeof(EZGUI_Button) }), (typeof(Menu_ShopMenu), "BoosterTouchScreen", new[] { typeof(EZGUI_Button) }),
+		(typeof(Menu_ShopMenu), "DropTouchScreen", new[] { typeof(EZGUI_Button) }), (typeof(Menu_ShopMenu), "AdTouchScreen", new[] { typeof(EZGUI_Button) }),
+		(typeof(Menu_DailyPresentMenu), "ButtonReceive", new[] { typeof(EZGUI_Button) }),
 		(typeof(PartsButtonParent), "NewIcon", new Type[0]),
 	};
 
@@ -90,6 +93,31 @@ public static class Scene
 		{ "Menu.blackBgWindowPrefab", new[] { typeof(UIButton) } },
 		{ "UITutorial.blackBgWindowPrefab", new[] { typeof(UIButton) } },
 		{ "PartsDetailWindow.blackBgWindowPrefab", new[] { typeof(UIButton) } },
+	};
+
+	// Children that a referenced object carries (Type.field -> path, components of the last object).
+	static readonly Dictionary<string, (string path, Type[] components)> FieldChildren = new Dictionary<string, (string, Type[])> {
+		{ "CoinCountUpControl.coinCounterPrefab", ("Text", new[] { typeof(SpriteText) }) },
+	};
+
+	// Buttons that the scene wires to a method of the referencing component (Type.field -> method).
+	static readonly Dictionary<string, string> Wiring = new Dictionary<string, string> {
+		{ "CoinCountUpControl.coinCounterPrefab", "OnCoinCounterDialogPressed" },
+	};
+
+	// Referenced objects that show a picture (Type.field -> the art's name; the art itself is missing).
+	static readonly Dictionary<string, string> Images = new Dictionary<string, string> {
+		{ "Menu_MainMenu.partsNewIcon", "NewIcon" }, { "Menu_MainMenu.weaponNewIcon", "NewIcon" },
+		{ "Menu_MainMenu.dailyPresentsObject", "DailyPresentIcon" },
+		{ "Menu_DailyPresentMenu.boosterImage", "Booster" }, { "Menu_DailyPresentMenu.dropImage", "DropUnit" },
+	};
+
+	// The app's store (its billing plugin's settings): product ids in ItemShop's ITEMINDEX_* order, and
+	// the object and method that receive a paid purchase.
+	static readonly string[] Products = {
+		ItemShop.ADS_REMOVER, ItemShop.ITEM_COIN1, ItemShop.ITEM_COIN2, ItemShop.ITEM_COIN3, ItemShop.ITEM_COIN4,
+		ItemShop.ITEM_BOOSTER1, ItemShop.ITEM_BOOSTER2, ItemShop.ITEM_BOOSTER3, ItemShop.ITEM_BOOSTER4,
+		ItemShop.ITEM_DROP1, ItemShop.ITEM_DROP2, ItemShop.ITEM_DROP3, ItemShop.ITEM_DROP4,
 	};
 
 	// Array lengths the code indexes (Type.field).
@@ -108,6 +136,7 @@ public static class Scene
 		{ "BattleTutorial.mCamera", "GameSystem/MainCamera" }, { "OP.mCamera", "GameSystem/MainCamera" },
 		{ "GameInfo.mUICamera", "GUI/UICamera" }, { "OP.UICamera", "GUI/UICamera" }, { "OP.mPlayer", "GameSystem/Player1" },
 		{ "GameData.stageDataList", "GameData/StageDataList" },
+		{ "CoinCountUpControl.mainMenuCoinText", "GUI/MainMenu/CoinStatus/CoinBg/Text" },
 		{ "GameSystem/Player1.mRival", "GameSystem/Player2" }, { "GameSystem/Player2.mRival", "GameSystem/Player1" },
 	};
 
@@ -126,6 +155,10 @@ public static class Scene
 	public static void Build()
 	{
 		Engine.BeginScene();
+		AndroidPlugin.InAppBillingHelper.Products = Products.Select(id => Property.BundleIdentifier + "." + id).ToArray();
+		AndroidPlugin.InAppBillingHelper.AdsRemovalProduct = AndroidPlugin.InAppBillingHelper.Products[ItemShop.ITEMINDEX_ADDREMOVE];
+		AndroidPlugin.InAppBillingHelper.ReceiverObject = "ItemShop";
+		AndroidPlugin.InAppBillingHelper.ReceiverMethod = "buyItem";
 		Resources.Provider = Assets.Load;
 		Dictionary<string, GameObject> made = new Dictionary<string, GameObject>();
 		foreach (var (path, components) in Objects) { AddComponents(Make(made, path), components); }
@@ -208,6 +241,12 @@ public static class Scene
 		string extra = Key(f, ownerType, FieldComponents);
 		if (extra != null) { components.AddRange(FieldComponents[extra]); }
 		AddAll(go, components);
+		string key = Key(f, ownerType, FieldChildren);
+		if (key != null) { AddAll(Child(go, FieldChildren[key].path), FieldChildren[key].components); }
+		key = Key(f, ownerType, Wiring);
+		if (key != null) { UIButton b = go.AddComponent<UIButton>(); b.scriptWithMethodToInvoke = (MonoBehaviour)owner; b.methodToInvoke = Wiring[key]; }
+		key = Key(f, ownerType, Images);
+		if (key != null) { go.GetComponent<Renderer>().material.mainTexture = new Texture2D { name = Images[key] }; }
 		foreach (Component c in go.mComponents.ToArray()) { todo.Enqueue(c); }
 		return type == typeof(GameObject) ? (object)go : type == typeof(Transform) ? go.transform : go.GetComponent(type);
 	}

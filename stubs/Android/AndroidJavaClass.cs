@@ -44,7 +44,10 @@ namespace AndroidPlugin
 		public static Func<DateTime> Clock = () => DateTime.Now;
 
 		public static int getSoundResume() { return 0; }
-		public static int isAdsRemoved() { return 0; }
+		// Whether the store's ad removal has been bought (the plugin remembers it, see InAppBillingHelper).
+		public static bool AdsRemoved;
+
+		public static int isAdsRemoved() { return AdsRemoved ? 1 : 0; }
 		public static int isDailyPresentEnable() { return 1; }
 		public static int hasNewBrarovikRoundTrip() { return 0; }
 		public static string getApplicationBootTime() { return Clock().ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture); }
@@ -58,11 +61,13 @@ namespace AndroidPlugin
 	}
 
 	// The store. Unpaid unless a test's own call sets Paid: then a purchase is delivered as the store
-	// delivers it, by a message to the receiving object with the product id of that index.
+	// delivers it, by a message to the receiving object with the product id of that index; a paid ad
+	// removal (AdsRemovalProduct) is remembered by the plugin, as AppHelper.isAdsRemoved reports.
 	public static class InAppBillingHelper
 	{
 		public static bool Paid;
 		public static string[] Products = new string[0];
+		public static string AdsRemovalProduct = string.Empty;
 		public static string ReceiverObject = string.Empty;
 		public static string ReceiverMethod = string.Empty;
 
@@ -76,6 +81,7 @@ namespace AndroidPlugin
 				return;
 			}
 			Debug.Log("[store] purchase of " + product + " paid");
+			if (product == AdsRemovalProduct) { AppHelper.AdsRemoved = true; }
 			GameObject receiver = Engine.SceneObjects.FirstOrDefault(o => o.name == ReceiverObject);
 			if (receiver != null) { receiver.SendMessage(ReceiverMethod, product); }
 		}
