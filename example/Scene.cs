@@ -32,6 +32,7 @@ public static class Scene
 		("GameSystem/MainCamera", new[] { typeof(Camera) }),
 		("GameSystem/Player1", new[] { typeof(PlayerManager) }),
 		("GameSystem/Player2", new[] { typeof(PlayerManager) }),
+		("GameSystem/Player1/Model", new Type[0]), ("GameSystem/Player2/Model", new Type[0]),
 		("GameSystem/BattleTutorial", new[] { typeof(BattleTutorial) }),
 		("GameSystem/DebugInfo", new[] { typeof(DebugInfo) }),
 		("GUI", new[] { typeof(GUIManager) }),
@@ -137,6 +138,7 @@ public static class Scene
 		{ "GameInfo.mUICamera", "GUI/UICamera" }, { "OP.UICamera", "GUI/UICamera" }, { "OP.mPlayer", "GameSystem/Player1" },
 		{ "GameData.stageDataList", "GameData/StageDataList" },
 		{ "CoinCountUpControl.mainMenuCoinText", "GUI/MainMenu/CoinStatus/CoinBg/Text" },
+		{ "GameSystem/Player1.mModel", "GameSystem/Player1/Model" }, { "GameSystem/Player2.mModel", "GameSystem/Player2/Model" },
 		{ "GameSystem/Player1.mRival", "GameSystem/Player2" }, { "GameSystem/Player2.mRival", "GameSystem/Player1" },
 	};
 
