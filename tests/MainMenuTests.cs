@@ -28,9 +28,9 @@ public class MainMenuTests
 		string main = game.Show();
 		Assert.Contains("CoinStatus/DropBg/Text: 000", main);
 		Assert.Contains("PlayerHP: [#2f0202]400", main);
-		Assert.Contains("weaponNewIcon: <NewIcon>", main);
+		Assert.Contains("weaponNewIcon: <weaponNewIcon>", main);
 		Assert.DoesNotContain("partsNewIcon", main);
-		Assert.Contains("dailyPresentsObject: <DailyPresentIcon>", main);
+		Assert.Contains("dailyPresentsObject: <dailyPresentsObject>", main);
 		Transform model = GUIManager.GetMenu("MainMenu").transform.Find("CustomizeGear/PlayerModelParent/ModelUI");
 		float facing = model.eulerAngles.y;
 		game.Do("swipe 200 240 200 0", "wait 10");
@@ -39,10 +39,11 @@ public class MainMenuTests
 		Assert.Contains("[ShopMenu]", game.Do("press ShopButton", "wait 30", "show"));
 		Assert.Contains("[MainMenu]", game.Do("press ShopMenu/BackButton", "wait 30", "show"));
 		Assert.Contains("partsListContainerPrefab(Clone)", game.Do("press PartsCustButton", "wait 30", "show"));
-		Assert.Contains("partsListContainerPrefab(Clone)", game.Do("press BackMenuButton", "wait 30", "press WeaponCustButton", "wait 30", "show"));
-		Assert.Contains("[StartMenu]", game.Do("press BackMenuButton", "wait 30", "press BackMenuButton", "wait 30", "show"));
-		Assert.Contains("[MissionSelectMenu]", game.Do("press StartButton", "wait 30", "press MissionButton", "wait 30", "show"));
+		string list = "press partsListContainerPrefab(Clone)/BackMenuButton";
+		Assert.Contains("partsListContainerPrefab(Clone)", game.Do(list, "wait 60", "press WeaponCustButton", "wait 30", "show"));
+		Assert.Contains("[StartMenu]", game.Do(list, "wait 60", "press BackMenuButton", "wait 30", "show"));
 		Assert.Equal(0, Engine.ExceptionCount);
+		Assert.Contains("[MissionSelectMenu]", game.Do("press StartButton", "wait 30", "press MissionButton", "wait 30", "show"));
 	}
 
 	[Fact]

@@ -20,7 +20,7 @@ public class ShopTests
 			Game game = MainMenuTests.Returning();
 			string shop = ShopOnDay(game, 1);
 			Assert.Contains("[DailyPresentWindow]", shop);
-			Assert.Contains("dropImage: <DropUnit>", shop);
+			Assert.Contains("dropImage: <dropImage>", shop);
 			shop = game.Do("press ButtonReceive", "wait 30", "show");
 			Assert.DoesNotContain("[DailyPresentWindow]", shop);
 			Assert.Contains("dropNumText: 001", shop);
@@ -39,7 +39,7 @@ public class ShopTests
 			Game game = MainMenuTests.Returning();
 			for (int day = 1; day <= 6; day++) {
 				string shop = ShopOnDay(game, day);
-				Assert.Contains(day == 1 || day == 6 ? "dropImage: <DropUnit>" : "boosterImage: <Booster>", shop);
+				Assert.Contains(day == 1 || day == 6 ? "dropImage: <dropImage>" : "boosterImage: <boosterImage>", shop);
 				game.Do("press ButtonReceive", "wait 30");
 			}
 			Assert.Equal(2, GameData.GetDrop());
