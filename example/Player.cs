@@ -165,8 +165,16 @@ public class Player
 		UIScrollList list = go.GetComponent<UIScrollList>();
 		if (list != null) { lines.Add(path + ": items " + string.Join(" ", go.transform.Cast<Transform>().Select(t => t.name.Replace("(Clone)", "")))); }
 		Renderer renderer = go.GetComponent<Renderer>();
-		if (renderer != null && renderer.material.mainTexture != null) { lines.Add(path + ": <" + renderer.material.mainTexture.name + ">"); }
+		if (renderer != null && renderer.material.mainTexture != null) { lines.Add(path + ": <" + renderer.material.mainTexture.name + ">" + Tint(button)); }
 		foreach (Transform child in go.transform) { Walk(root, child.gameObject, lines, buttons); }
+	}
+
+	// A sprite's colour where it is not plain (channels clamped to 0..1, as drawn).
+	static string Tint(UIButton button)
+	{
+		if (button == null) { return ""; }
+		float[] c = { button.mColor.r, button.mColor.g, button.mColor.b };
+		return c.All(v => v >= 1f) ? "" : " tint " + string.Join(",", c.Select(v => Math.Clamp(v, 0f, 1f)));
 	}
 
 	static void Hud(StringBuilder sb, GameSystem gs)

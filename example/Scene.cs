@@ -32,7 +32,7 @@ public static class Scene
 		("GameSystem/MainCamera", new[] { typeof(Camera) }),
 		("GameSystem/Player1", new[] { typeof(PlayerManager) }),
 		("GameSystem/Player2", new[] { typeof(PlayerManager) }),
-		("GameSystem/BattleTutorial", new[] { typeof(BattleTutorial) }),
+		("GUI/BattleTutorial", new[] { typeof(BattleTutorial) }),
 		("GameSystem/DebugInfo", new[] { typeof(DebugInfo) }),
 		("GUI", new[] { typeof(GUIManager) }),
 		("GUI/UICamera", new[] { typeof(Camera) }),
@@ -46,6 +46,7 @@ public static class Scene
 		("ItemShop", new[] { typeof(ItemShop) }),
 		("ED", new[] { typeof(ED) }),
 		("OP", new[] { typeof(OP) }),
+		("GUI/MissionSelectMenu/MissionControlContainer/MissionButtonContainer", new[] { typeof(MissionButtonContainer), typeof(Animation) }),
 	};
 
 	// One child of the GUI root per menu that the code opens by name.
@@ -77,9 +78,6 @@ public static class Scene
 		(typeof(Menu_SelectMissionMenu), "MissionControlContainer/MissionButtonContainer", new[] { typeof(MissionButtonContainer) }),
 		(typeof(MissionButtonContainer), "CoinStatus/CoinBg/Text", new[] { typeof(SpriteText) }),
 		(typeof(PlayerManager), "Model", new Type[0]),
-		(typeof(Menu_ShopMenu), "CoinTouchScreen", new[] { typeof(EZGUI_Button) }), (typeof(Menu_ShopMenu), "BoosterTouchScreen", new[] { typeof(EZGUI_Button) }),
-		(typeof(Menu_ShopMenu), "DropTouchScreen", new[] { typeof(EZGUI_Button) }), (typeof(Menu_ShopMenu), "AdTouchScreen", new[] { typeof(EZGUI_Button) }),
-		(typeof(Menu_DailyPresentMenu), "ButtonReceive", new[] { typeof(EZGUI_Button) }),
 		(typeof(PartsButtonParent), "newButton/NewIcon", new[] { typeof(Animation) }),
 		(typeof(PartsButtonParent), "newButton/newIconText", new[] { typeof(SpriteText) }),
 		(typeof(PartsButtonParent), "equippedButton/equippedIconText", new[] { typeof(SpriteText) }),
@@ -100,6 +98,8 @@ public static class Scene
 		(typeof(Menu_MainMenu), "ArmButton", new[] { typeof(BoxCollider), typeof(UIButton), typeof(PartsCategoryButton) }),
 		(typeof(Menu_MainMenu), "LegButton", new[] { typeof(BoxCollider), typeof(UIButton), typeof(PartsCategoryButton) }),
 		(typeof(Menu_MainMenu), "WeaponButton", new[] { typeof(BoxCollider), typeof(UIButton), typeof(PartsCategoryButton) }),
+		(typeof(MissionButton), "starContainerObject/star1Object", new Type[0]), (typeof(MissionButton), "starContainerObject/star2Object", new Type[0]),
+		(typeof(MissionButton), "starContainerObject/star3Object", new Type[0]),
 	};
 
 	// Paths the code finds under a referenced object (Type.field): path -> components of the last object.
@@ -112,9 +112,13 @@ public static class Scene
 	static readonly Dictionary<string, Type[]> FieldComponents = new Dictionary<string, Type[]> {
 		{ "Menu_MainMenu.coinCountUpControlObject", new[] { typeof(CoinCountUpControl) } },
 		{ "Menu_MainMenu.partsListContainerPrefab", new[] { typeof(PartsListContainer) } },
-		{ "Menu_SelectMissionMenu.missionButtonPrefab", new[] { typeof(MissionButton), typeof(MissionButtonOnPress) } },
-		{ "Menu_SelectMissionMenu.missionButtonPrefabMidBoss", new[] { typeof(MissionButton), typeof(MissionButtonOnPress) } },
-		{ "Menu_SelectMissionMenu.missionButtonPrefabBigBoss", new[] { typeof(MissionButton), typeof(MissionButtonOnPress) } },
+		{ "Menu_SelectMissionMenu.missionButtonPrefab", new[] { typeof(MissionButton), typeof(MissionButtonOnPress), typeof(UIButton) } },
+		{ "Menu_SelectMissionMenu.missionButtonPrefabMidBoss", new[] { typeof(MissionButton), typeof(MissionButtonOnPress), typeof(UIButton) } },
+		{ "Menu_SelectMissionMenu.missionButtonPrefabBigBoss", new[] { typeof(MissionButton), typeof(MissionButtonOnPress), typeof(UIButton) } },
+		{ "MissionButton.bossImage", new[] { typeof(UIButton) } },
+		{ "Menu_BattleStartMenu2.stageNum_hundreds", new[] { typeof(NumberImage) } }, { "Menu_BattleStartMenu2.stageNum_tenth", new[] { typeof(NumberImage) } },
+		{ "Menu_BattleStartMenu2.stageNum_ones", new[] { typeof(NumberImage) } },
+		{ "GameInfo.mGuardButton", new[] { typeof(BoxCollider) } },
 		{ "Menu.blackBgWindowPrefab", new[] { typeof(UIButton) } },
 		{ "UITutorial.blackBgWindowPrefab", new[] { typeof(UIButton) } },
 		{ "PartsDetailWindow.blackBgWindowPrefab", new[] { typeof(UIButton) } },
@@ -132,7 +136,7 @@ public static class Scene
 		"Menu_MainMenu.partsNewIcon", "Menu_MainMenu.weaponNewIcon", "Menu_MainMenu.dailyPresentsObject", "Menu_DailyPresentMenu.boosterImage", "Menu_DailyPresentMenu.dropImage",
 	};
 
-	// Buttons that the scene wires to a method of the referencing component (Type.field -> method).
+	// Referenced objects that are buttons the scene wires to a method of the referring component (Type.field -> method).
 	static readonly Dictionary<string, string> Wiring = new Dictionary<string, string> {
 		{ "CoinCountUpControl.coinCounterPrefab", "OnCoinCounterDialogPressed" },
 	};
@@ -145,16 +149,47 @@ public static class Scene
 		ItemShop.ITEM_DROP1, ItemShop.ITEM_DROP2, ItemShop.ITEM_DROP3, ItemShop.ITEM_DROP4,
 	};
 
+	// Referenced objects that show a picture (Type.field -> the art's name; the art itself is missing).
+	static readonly Dictionary<string, string> Images = new Dictionary<string, string> {
+		{ "MissionButton.star1Object", "star" }, { "MissionButton.star2Object", "star" }, { "MissionButton.star3Object", "star" },
+		{ "MissionButton.newObject", "new" },
+		{ "NumberImage.zero", "0" }, { "NumberImage.one", "1" }, { "NumberImage.two", "2" }, { "NumberImage.three", "3" }, { "NumberImage.four", "4" },
+		{ "NumberImage.five", "5" }, { "NumberImage.six", "6" }, { "NumberImage.seven", "7" }, { "NumberImage.eight", "8" }, { "NumberImage.nine", "9" },
+		{ "NumberImage.slash", "/" }, { "Menu_BattleStartMenu2.defeatIcons", "defeat" }, { "Menu_BattleStartMenu2.rareIcons", "rare" },
+		{ "BattleTutorial.mPage1", "page1" }, { "BattleTutorial.mTap", "tap" }, { "BattleTutorial.mSwipe", "swipe" }, { "BattleTutorial.mGuard", "guard" },
+		{ "BattleTutorial.mBS", "backstep" }, { "BattleTutorial.mSpe", "special" }, { "BattleTutorial.mSwipeH", "swipe" }, { "BattleTutorial.mPointer", "pointer" },
+	};
+
+	// Buttons that the scene wires to a script's method (path -> script, method); with no script, a menu's own
+	// button, which reaches the menu as an EZGUI_Button. Missing ones are made.
+	static readonly (string path, Type script, string method)[] Wired = {
+		("GUI/BattleStartWindow2/ScreenTapButton", null, null),
+		("GUI/MenuManager/GameInfo/GameInfo/mBSButton", typeof(GameSystem), "OnPressedBS"),
+		("GUI/MenuManager/GameInfo/GameInfo/PauseButton", typeof(GameSystem), "OnPressedPause"),
+		("GUI/MenuManager/GameInfo/GameInfo/P1_EX", typeof(GameInfo), "OnP1ExPressed"),
+		("GUI/BattleTutorial/mPage1", typeof(BattleTutorial), "OnPage1Pressed"),
+		("GUI/BattleTutorial/mBg", typeof(BattleTutorial), "OnPage1Pressed"),
+		("GUI/ShopMenu/CoinTouchScreen", null, null), ("GUI/ShopMenu/BoosterTouchScreen", null, null), ("GUI/ShopMenu/DropTouchScreen", null, null),
+		("GUI/ShopMenu/AdTouchScreen", null, null), ("GUI/DailyPresentWindow/ButtonReceive", null, null),
+	};
+
+	// Where the scene puts an object (path -> local position); the rest sit at their parent's origin.
+	static readonly Dictionary<string, Vector3> Positions = new Dictionary<string, Vector3> {
+		{ "GUI/MenuManager/GameInfo/GameInfo/mGuardButton", new Vector3(-330f, -170f, 0f) },
+		{ "GameSystem/Player2/mParts0", new Vector3(0f, 2.6f, 0f) }, { "GameSystem/Player2/mParts1", new Vector3(0f, 1.2f, 0f) },
+	};
+
 	// Array lengths the code indexes (Type.field).
 	static readonly Dictionary<string, int> ArraySizes = new Dictionary<string, int> {
-		{ "PlayerManager.mParts", 3 }, { "PlayerManager.HitEffectPoint", 2 }, { "PlayerManager.mHitEffect", 5 },
+		{ "PlayerManager.mParts", 3 }, { "PlayerManager.HitEffectPoint", 2 }, { "PlayerManager.mHitEffect", 9 },
 		{ "GameSystem.mAudioSource", 10 }, { "OP.mAudioSource", 10 },
 		{ "Menu_OptionMenu.button", 4 }, { "Menu_OptionMenu.buttonText", 4 }, { "Menu_HelpMenu.HelpButtons", 4 },
 		{ "Menu_BattleStartMenu2.enemyFaceImages", 3 }, { "Menu_BattleStartMenu2.defeatIcons", 3 }, { "Menu_BattleStartMenu2.rareIcons", 3 },
 		{ "ItemShop.RemovedAds", 1 },
 	};
 
-	// References between the scene's own objects that are not the only one of their type (Type.field -> path; ".." the referring object's parent, or the name of its child).
+	// References between the scene's own objects that are not the only one of their type (Type.field -> path; ".." the referring object's parent,
+	// "." the object itself (a prefab's own component), or the name of its child).
 	static readonly Dictionary<string, string> Links = new Dictionary<string, string> {
 		{ "GameSystem.mPlayer1", "GameSystem/Player1" }, { "GameSystem.mPlayer2", "GameSystem/Player2" },
 		{ "GameSystem.myPlayer", "GameSystem/Player1" }, { "GameSystem.mCamera", "GameSystem/MainCamera" },
@@ -164,6 +199,8 @@ public static class Scene
 		{ "CoinCountUpControl.mainMenuCoinText", "GUI/MainMenu/CoinStatus/CoinBg/Text" },
 		{ "PlayerManager.mModel", "Model" },
 		{ "GameSystem/Player1.mRival", "GameSystem/Player2" }, { "GameSystem/Player2.mRival", "GameSystem/Player1" },
+		{ "Menu_SelectMissionMenu.missionButtonContainer", "GUI/MissionSelectMenu/MissionControlContainer/MissionButtonContainer" },
+		{ "MissionButtonOnPress.missionButton", "." },
 		{ "PartsButton.partsButtonParent", ".." }, { "PartsDetailWindow.menuBackground", ".." },
 		{ "Menu_MainMenu.debugModeObject", "DebugButton" },
 	};
@@ -218,6 +255,13 @@ public static class Scene
 			.GroupBy(c => c.GetType()).Where(g => g.Count() == 1 && g.Key.Assembly == typeof(GameData).Assembly).ToDictionary(g => g.Key, g => g.First());
 		Queue<Component> todo = new Queue<Component>(made.Values.SelectMany(o => o.GetComponentsInChildren<Component>()).Distinct());
 		while (todo.Count > 0) { Fill(todo.Dequeue(), made, unique, todo); }
+		foreach (var (path, script, method) in Wired) {
+			GameObject parent = made[path.Substring(0, path.LastIndexOf('/'))];
+			string name = path.Substring(path.LastIndexOf('/') + 1);
+			GameObject go = parent.transform.Find(name) != null ? parent.transform.Find(name).gameObject : Button(parent, name);
+			if (script != null) { go.GetComponent<UIButton>().scriptWithMethodToInvoke = (MonoBehaviour)unique[script]; go.GetComponent<UIButton>().methodToInvoke = method; }
+		}
+		foreach (GameObject go in Engine.SceneObjects.ToArray()) { if (Positions.ContainsKey(PathOf(go))) { go.transform.localPosition = Positions[PathOf(go)]; } }
 		Engine.EndScene();
 	}
 
@@ -255,7 +299,7 @@ public static class Scene
 			if (key != null && Values.TryGetValue(key, out value)) { f.SetValue(c, value); continue; }
 			if (f.GetValue(c) != null && !(f.GetValue(c) is Array a0 && a0.Length == 0 && ArraySizes.ContainsKey(Key(f, type, ArraySizes) ?? ""))) { continue; }
 			string link = Links.ContainsKey(PathOf(c.gameObject) + "." + f.Name) ? PathOf(c.gameObject) + "." + f.Name : Key(f, type, Links);
-			if (link != null) { f.SetValue(c, Convert(Links[link] == ".." ? c.transform.parent.gameObject : made.ContainsKey(Links[link]) ? made[Links[link]] : c.transform.Find(Links[link]).gameObject, f.FieldType)); continue; }
+			if (link != null) { f.SetValue(c, Convert(Links[link] == ".." ? c.transform.parent.gameObject : Links[link] == "." ? c.gameObject : made.ContainsKey(Links[link]) ? made[Links[link]] : c.transform.Find(Links[link]).gameObject, f.FieldType)); continue; }
 			Type ft = f.FieldType;
 			if (typeof(Component).IsAssignableFrom(ft) && unique.ContainsKey(ft)) { f.SetValue(c, unique[ft]); continue; }
 			if (ft.IsArray) {
@@ -283,7 +327,7 @@ public static class Scene
 			o.name = name;
 			return o;
 		}
-		bool prefab = name.EndsWith("Prefab");
+		bool prefab = name.Contains("Prefab");
 		GameObject go = prefab ? Engine.NewAsset(name) : Key(f, ownerType, ButtonNames) != null ? Button(owner.gameObject, name) : (Descendant(owner.transform, name) ?? Child(owner.gameObject, name));
 		string active = Key(f, ownerType, Active);
 		if (active != null) { go.active = Active[active]; }
@@ -301,6 +345,8 @@ public static class Scene
 		if (Sprites.Contains(f.DeclaringType.Name + "." + f.Name)) {
 			go.GetComponent<Renderer>().material.mainTexture = new Texture2D { name = name };
 		}
+		string key = Key(f, ownerType, Images);
+		if (key != null) { go.GetComponent<Renderer>().material.mainTexture = new Texture2D { name = Images[key] }; }
 		string wired = Key(f, ownerType, Wiring);
 		if (wired != null) { UIButton b = go.AddComponent<UIButton>(); b.scriptWithMethodToInvoke = (MonoBehaviour)owner; b.methodToInvoke = Wiring[wired]; }
 		foreach (Component c in go.mComponents.ToArray()) { todo.Enqueue(c); }

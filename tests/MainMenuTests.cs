@@ -42,8 +42,8 @@ public class MainMenuTests
 		string list = "press partsListContainerPrefab(Clone)/BackMenuButton";
 		Assert.Contains("partsListContainerPrefab(Clone)", game.Do(list, "wait 60", "press WeaponCustButton", "wait 30", "show"));
 		Assert.Contains("[StartMenu]", game.Do(list, "wait 60", "press BackMenuButton", "wait 30", "show"));
-		Assert.Equal(0, Engine.ExceptionCount);
 		Assert.Contains("[MissionSelectMenu]", game.Do("press StartButton", "wait 30", "press MissionButton", "wait 30", "show"));
+		Assert.Equal(0, Engine.ExceptionCount);
 	}
 
 	[Fact]
