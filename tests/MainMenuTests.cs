@@ -4,14 +4,14 @@ using Xunit;
 
 public class MainMenuTests
 {
-	// A returning player (tutorial finished) with this save, on the main menu.
-	internal static Game Returning(Action save = null)
+	// A returning player (tutorial finished) with this save, on the main menu (the opening skipped or seen out).
+	internal static Game Returning(Action save = null, string opening = "tap 400 240")
 	{
 		Game game = new Game();
 		GameData.SetTutorialStatus(GameData.TUTORIAL_FINISH);
 		save?.Invoke();
 		game.Restart();
-		game.Do("tap 400 240", "wait 30", "press StartButton", "wait 30");
+		game.Do(opening, "wait 30", "press StartButton", "wait 30");
 		return game;
 	}
 
@@ -24,23 +24,23 @@ public class MainMenuTests
 	[Fact]
 	public void MainMenuShowsThePlayerAndLeadsToTheScreens()
 	{
-		Game game = Returning(() => PlayerPrefs.SetInt("WeaponData_Long01", AbstractPartsData.COLLECT_STATUS_NEW));
+		Game game = Returning(() => PlayerPrefs.SetInt("WeaponData_Long01", AbstractPartsData.COLLECT_STATUS_NEW), "wait 420");
 		string main = game.Show();
 		Assert.Contains("CoinStatus/DropBg/Text: 000", main);
 		Assert.Contains("PlayerHP: [#2f0202]400", main);
 		Assert.Contains("weaponNewIcon: <weaponNewIcon>", main);
 		Assert.DoesNotContain("partsNewIcon", main);
 		Assert.Contains("dailyPresentsObject: <dailyPresentsObject>", main);
+		Assert.Contains("ModelUI/Model/sword(Clone)", main);
 		Transform model = GUIManager.GetMenu("MainMenu").transform.Find("CustomizeGear/PlayerModelParent/ModelUI");
 		float facing = model.eulerAngles.y;
 		game.Do("swipe 200 240 200 0", "wait 10");
-		Assert.NotNull(model.Find("Model/sword(Clone)"));
 		Assert.NotEqual(facing, model.eulerAngles.y);
 		Assert.Contains("[ShopMenu]", game.Do("press ShopButton", "wait 30", "show"));
-		Assert.Contains("[MainMenu]", game.Do("press ShopMenu/BackButton", "wait 30", "show"));
-		Assert.Contains("partsListContainerPrefab(Clone)", game.Do("press PartsCustButton", "wait 30", "show"));
+		Assert.Contains("[MainMenu]", game.Do("press ButtonReceive", "wait 30", "press ShopMenu/BackButton", "wait 30", "show"));
+		Assert.Contains("customizeTitleText: Parts", game.Do("press PartsCustButton", "wait 30", "show"));
 		string list = "press partsListContainerPrefab(Clone)/BackMenuButton";
-		Assert.Contains("partsListContainerPrefab(Clone)", game.Do(list, "wait 60", "press WeaponCustButton", "wait 30", "show"));
+		Assert.Contains("customizeTitleText: Weapons", game.Do(list, "wait 60", "press WeaponCustButton", "wait 30", "show"));
 		Assert.Contains("[StartMenu]", game.Do(list, "wait 60", "press BackMenuButton", "wait 30", "show"));
 		Assert.Contains("[MissionSelectMenu]", game.Do("press StartButton", "wait 30", "press MissionButton", "wait 30", "show"));
 		Assert.Equal(0, Engine.ExceptionCount);
