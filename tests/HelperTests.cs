@@ -199,4 +199,25 @@ public class HelperTests
 		GameSystem.GetInstance().mDebugInfo.SetFps(30);
 		Assert.Equal("30fps", GameSystem.GetInstance().mDebugInfo.Fps.Text);
 	}
+
+	[Fact]
+	public void ScrollListItemsShowEachPartInItsCollectState()
+	{
+		new Game();
+		GameObject prefab = GUIManager.GetMenu("MainMenu").GetComponent<Menu_MainMenu>().partsListContainerPrefab.GetComponent<PartsListContainer>().partsButtonPrefab;
+		ScrollListItems row = new GameObject("Row").AddComponent<ScrollListItems>();
+		PartsButtonParent[] buttons = new PartsButtonParent[4];
+		for (int i = 0; i < 4; i++) { buttons[i] = ((GameObject)UnityEngine.Object.Instantiate(prefab)).GetComponent<PartsButtonParent>(); }
+		row.headPartsButton = buttons[0]; row.bodyPartsButton = buttons[1]; row.armPartsButton = buttons[2]; row.legPartsButton = buttons[3];
+		AbstractPartsData[] parts = { new HeadPartsData(), new BodyPartsData(), new ArmPartsData(), new LegPartsData() };
+		for (int i = 0; i < 4; i++) { parts[i].id = "P" + i; parts[i].setCollectStatus(i); }
+		row.setHeadParts(parts[0]); row.setBodyParts(parts[1]); row.setArmParts(parts[2]); row.setLegParts(parts[3]);
+		Assert.True(buttons[0].lockedButton.active && !buttons[0].newButton.active);
+		Assert.True(buttons[1].newButton.active && !buttons[1].lockedButton.active);
+		Assert.True(buttons[2].openedButton.active && !buttons[2].newButton.active);
+		Assert.True(buttons[3].equippedButton.active && !buttons[3].openedButton.active);
+		parts[0].setCollectStatus(AbstractPartsData.IS_EQUIPPED);
+		row.updatePartsButton();
+		Assert.True(buttons[0].equippedButton.active && !buttons[0].lockedButton.active);
+	}
 }
