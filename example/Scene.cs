@@ -237,7 +237,7 @@ public static class Scene
 	public static void Build()
 	{
 		Engine.BeginScene();
-		AndroidPlugin.InAppBillingHelper.Products = Products.Select(id => Property.BundleIdentifier + "." + id).ToArray();
+		AndroidPlugin.InAppBillingHelper.Products = Products.Select(id => Property.BundleIdentifier + "g." + id).ToArray();
 		AndroidPlugin.InAppBillingHelper.AdsRemovalProduct = AndroidPlugin.InAppBillingHelper.Products[ItemShop.ITEMINDEX_ADDREMOVE];
 		AndroidPlugin.InAppBillingHelper.ReceiverObject = "ItemShop";
 		AndroidPlugin.InAppBillingHelper.ReceiverMethod = "buyItem";

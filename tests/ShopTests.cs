@@ -61,8 +61,8 @@ public class ShopTests
 		Assert.Contains("shopItem4Text: 60 Coins", buy);
 		Assert.Contains("buttons: BackButton ShopItem1 ShopItem2 ShopItem3 ShopItem4", buy);
 		shop = game.Do("press ShopItem2", "wait 30", "press AdTouchScreen", "wait 30", "show");
-		Assert.Contains("purchase of jp.brarovik.fighting_en.coin2 answered unpaid", shop);
-		Assert.Contains("purchase of jp.brarovik.fighting_en.adsremover answered unpaid", shop);
+		Assert.Contains("purchase of jp.brarovik.fighting_eng.coin2 answered unpaid", shop);
+		Assert.Contains("purchase of jp.brarovik.fighting_eng.adsremover answered unpaid", shop);
 		Assert.Contains("coinNumText: 005", shop);
 		Assert.Equal(5, GameData.GetCoin());
 		Assert.Contains("[MainMenu]", game.Do("press ShopMenu/BackButton", "wait 30", "show"));

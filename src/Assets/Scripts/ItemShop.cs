@@ -101,7 +101,7 @@ public class ItemShop : MonoBehaviour
 
     public void buyItem(string productId)
     {
-        string shortID = productId.Replace(Property.BundleIdentifier + ".", string.Empty);
+        string shortID = productId.Replace(Property.BundleIdentifier + "g.", string.Empty);
         addItem(shortID);
     }
 
