@@ -75,7 +75,7 @@ public static class Scene
 		(typeof(Menu_MainMenu), "CoinStatus/CoinBg/Text", new[] { typeof(SpriteText) }),
 		(typeof(Menu_MainMenu), "CoinStatus/BoostBg/Text", new[] { typeof(SpriteText) }),
 		(typeof(Menu_MainMenu), "CoinStatus/DropBg/Text", new[] { typeof(SpriteText) }),
-		(typeof(Menu_MainMenu), "CustomizeGear/PlayerModelParent/ModelUI", new Type[0]),
+		(typeof(Menu_MainMenu), "CustomizeGear/PlayerModelParent/ModelUI", new[] { typeof(ExtendFlickRotation) }),
 		(typeof(Menu_MainMenu), "CustomizeGear/PlayerStatusBg/ATKImage/PlayerATK", new[] { typeof(SpriteText) }),
 		(typeof(Menu_MainMenu), "CustomizeGear/PlayerStatusBg/BARImage/PlayerBAR", new[] { typeof(SpriteText) }),
 		(typeof(Menu_MainMenu), "CustomizeGear/PlayerStatusBg/DEFImage/PlayerDEF", new[] { typeof(SpriteText) }),
@@ -87,7 +87,6 @@ public static class Scene
 		(typeof(Menu_SelectMissionMenu), "MissionControlContainer/MissionButtonContainer", new[] { typeof(MissionButtonContainer) }),
 		(typeof(MissionButtonContainer), "CoinStatus/CoinBg/Text", new[] { typeof(SpriteText) }),
 		(typeof(PlayerManager), "Model", new Type[0]),
-		(typeof(CoinCountUpControl), "Text", new[] { typeof(SpriteText) }),
 		(typeof(PartsButtonParent), "newButton/NewIcon", new[] { typeof(Animation) }),
 		(typeof(PartsButtonParent), "newButton/newIconText", new[] { typeof(SpriteText) }),
 		(typeof(PartsButtonParent), "equippedButton/equippedIconText", new[] { typeof(SpriteText) }),
@@ -115,6 +114,7 @@ public static class Scene
 	// Paths the code finds under a referenced object (Type.field): path -> components of the last object.
 	static readonly Dictionary<string, (string path, Type[] components)> FieldPaths = new Dictionary<string, (string path, Type[] components)> {
 		{ "PartsListContainer.partsDetailWindowPrefab", ("PartsDetailWindow", new[] { typeof(PartsDetailWindow) }) },
+		{ "CoinCountUpControl.coinCounterPrefab", ("Text", new[] { typeof(SpriteText) }) },
 	};
 
 	// Components that a referenced object carries beyond the placeholder's (Type.field).
@@ -145,6 +145,20 @@ public static class Scene
 		"BluntSlashDef.gradeAObject", "BluntSlashDef.gradeBObject", "BluntSlashDef.gradeCObject", "BluntSlashDef.gradeDObject", "BluntSlashDef.gradeEObject",
 		"UITutorial.pointerObject", "UITutorial.tutorialStartArrowObject", "UITutorial.tutorialEnd1ArrowObject", "UITutorial.tutorialCoinPresentArrowObject",
 		"UITutorial.tutorialBoosterPresentArrowObject", "UITutorial.tutorialDropPresentArrowObject",
+		"Menu_MainMenu.partsNewIcon", "Menu_MainMenu.weaponNewIcon", "Menu_MainMenu.dailyPresentsObject", "Menu_DailyPresentMenu.boosterImage", "Menu_DailyPresentMenu.dropImage",
+	};
+
+	// Referenced objects that are buttons the scene wires to a method of the referring component (Type.field -> method).
+	static readonly Dictionary<string, string> Wiring = new Dictionary<string, string> {
+		{ "CoinCountUpControl.coinCounterPrefab", "OnCoinCounterDialogPressed" },
+	};
+
+	// The app's store (its billing plugin's settings): product ids in ItemShop's ITEMINDEX_* order, and
+	// the object and method that receive a paid purchase.
+	static readonly string[] Products = {
+		ItemShop.ADS_REMOVER, ItemShop.ITEM_COIN1, ItemShop.ITEM_COIN2, ItemShop.ITEM_COIN3, ItemShop.ITEM_COIN4,
+		ItemShop.ITEM_BOOSTER1, ItemShop.ITEM_BOOSTER2, ItemShop.ITEM_BOOSTER3, ItemShop.ITEM_BOOSTER4,
+		ItemShop.ITEM_DROP1, ItemShop.ITEM_DROP2, ItemShop.ITEM_DROP3, ItemShop.ITEM_DROP4,
 	};
 
 	// Referenced objects that show a picture (Type.field -> the art's name; the art itself is missing).
@@ -172,6 +186,8 @@ public static class Scene
 		("GUI/UITutorial/tutorialDispCoinPresentObject/CoinPresentButton", typeof(UITutorial), "goDisplayBoosterPresent"),
 		("GUI/UITutorial/tutorialDispBoosterPresentObject/BoosterPresentButton", typeof(UITutorial), "goDisplayDropPresent"),
 		("GUI/UITutorial/tutorialDispDropPresentObject/DropPresentButton", typeof(UITutorial), "goBack2Main1"),
+		("GUI/ShopMenu/CoinTouchScreen", null, null), ("GUI/ShopMenu/BoosterTouchScreen", null, null), ("GUI/ShopMenu/DropTouchScreen", null, null),
+		("GUI/ShopMenu/AdTouchScreen", null, null), ("GUI/DailyPresentWindow/ButtonReceive", null, null),
 	};
 
 	// Where the scene puts an object (path -> local position); the rest sit at their parent's origin.
@@ -199,6 +215,8 @@ public static class Scene
 		{ "GameData.stageDataList", "GameData/StageDataList" },
 		{ "UITutorial.coinStatusText", "GUI/MainMenu/CoinStatus/CoinBg/Text" }, { "UITutorial.boosterStatusText", "GUI/MainMenu/CoinStatus/BoostBg/Text" },
 		{ "UITutorial.dropStatusText", "GUI/MainMenu/CoinStatus/DropBg/Text" },
+		{ "CoinCountUpControl.mainMenuCoinText", "GUI/MainMenu/CoinStatus/CoinBg/Text" },
+		{ "PlayerManager.mModel", "Model" },
 		{ "GameSystem/Player1.mRival", "GameSystem/Player2" }, { "GameSystem/Player2.mRival", "GameSystem/Player1" },
 		{ "Menu_SelectMissionMenu.missionButtonContainer", "GUI/MissionSelectMenu/MissionControlContainer/MissionButtonContainer" },
 		{ "MissionButtonOnPress.missionButton", "." },
@@ -244,6 +262,10 @@ public static class Scene
 	public static void Build()
 	{
 		Engine.BeginScene();
+		AndroidPlugin.InAppBillingHelper.Products = Products.Select(id => Property.BundleIdentifier + "g." + id).ToArray();
+		AndroidPlugin.InAppBillingHelper.AdsRemovalProduct = AndroidPlugin.InAppBillingHelper.Products[ItemShop.ITEMINDEX_ADDREMOVE];
+		AndroidPlugin.InAppBillingHelper.ReceiverObject = "ItemShop";
+		AndroidPlugin.InAppBillingHelper.ReceiverMethod = "buyItem";
 		Resources.Provider = Assets.Load;
 		Dictionary<string, GameObject> made = new Dictionary<string, GameObject>();
 		foreach (var (path, components) in Objects) { AddComponents(Make(made, path), components); }
@@ -351,6 +373,8 @@ public static class Scene
 		}
 		string key = Key(f, ownerType, Images);
 		if (key != null) { go.GetComponent<Renderer>().material.mainTexture = new Texture2D { name = Images[key] }; }
+		string wired = Key(f, ownerType, Wiring);
+		if (wired != null) { UIButton b = go.AddComponent<UIButton>(); b.scriptWithMethodToInvoke = (MonoBehaviour)owner; b.methodToInvoke = Wiring[wired]; }
 		foreach (Component c in go.mComponents.ToArray()) { todo.Enqueue(c); }
 		return type == typeof(GameObject) ? (object)go : type == typeof(Transform) ? go.transform : go.GetComponent(type);
 	}
