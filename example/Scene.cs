@@ -37,11 +37,21 @@ public static class Scene
 		("GUI", new[] { typeof(GUIManager) }),
 		("GUI/UICamera", new[] { typeof(Camera) }),
 		("GUI/MenuManager", new[] { typeof(MenuManager) }),
+		("GUI/MainMenu/CoinStatus/CoinBg/Text", new[] { typeof(SpriteText) }),
 		("GUI/MenuManager/GameInfo/GameInfo", new[] { typeof(GameInfo) }),
 		("GUI/MenuManager/GameInfo/GameInfo/P1_Won/Won", new Type[0]),
 		("GUI/MenuManager/GameInfo/GameInfo/P2_Won/Won", new Type[0]),
 		("GUI/MenuManager/GameInfo/GameInfo/ItemDropNum/Text", new[] { typeof(SpriteText) }),
 		("GUI/UITutorial", new[] { typeof(UITutorial) }),
+		("GUI/UITutorial/tutorialStartObject/tutorialStartArrowObject", new Type[0]),
+		("GUI/UITutorial/tutorialEnd1Object/presentTitleText", new Type[0]), ("GUI/UITutorial/tutorialEnd1Object/tutorialEnd1ArrowObject", new Type[0]),
+		("GUI/UITutorial/tutorialDispCoinPresentObject/coinText", new Type[0]), ("GUI/UITutorial/tutorialDispCoinPresentObject/coinDescText", new Type[0]),
+		("GUI/UITutorial/tutorialDispCoinPresentObject/tutorialCoinPresentArrowObject", new Type[0]),
+		("GUI/UITutorial/tutorialDispBoosterPresentObject/boosterText", new Type[0]), ("GUI/UITutorial/tutorialDispBoosterPresentObject/boosterDescText", new Type[0]),
+		("GUI/UITutorial/tutorialDispBoosterPresentObject/tutorialBoosterPresentArrowObject", new Type[0]),
+		("GUI/UITutorial/tutorialDispDropPresentObject/dropText", new Type[0]), ("GUI/UITutorial/tutorialDispDropPresentObject/dropDescText", new Type[0]),
+		("GUI/UITutorial/tutorialDispDropPresentObject/tutorialDropPresentArrowObject", new Type[0]),
+		("GUI/MainMenu/CoinStatus/BoostBg/Text", new[] { typeof(SpriteText) }), ("GUI/MainMenu/CoinStatus/DropBg/Text", new[] { typeof(SpriteText) }),
 		("ItemShop", new[] { typeof(ItemShop) }),
 		("ED", new[] { typeof(ED) }),
 		("OP", new[] { typeof(OP) }),
@@ -65,7 +75,7 @@ public static class Scene
 		(typeof(Menu_MainMenu), "CoinStatus/CoinBg/Text", new[] { typeof(SpriteText) }),
 		(typeof(Menu_MainMenu), "CoinStatus/BoostBg/Text", new[] { typeof(SpriteText) }),
 		(typeof(Menu_MainMenu), "CoinStatus/DropBg/Text", new[] { typeof(SpriteText) }),
-		(typeof(Menu_MainMenu), "CustomizeGear/PlayerModelParent/ModelUI", new Type[0]),
+		(typeof(Menu_MainMenu), "CustomizeGear/PlayerModelParent/ModelUI", new[] { typeof(ExtendFlickRotation) }),
 		(typeof(Menu_MainMenu), "CustomizeGear/PlayerStatusBg/ATKImage/PlayerATK", new[] { typeof(SpriteText) }),
 		(typeof(Menu_MainMenu), "CustomizeGear/PlayerStatusBg/BARImage/PlayerBAR", new[] { typeof(SpriteText) }),
 		(typeof(Menu_MainMenu), "CustomizeGear/PlayerStatusBg/DEFImage/PlayerDEF", new[] { typeof(SpriteText) }),
@@ -77,7 +87,6 @@ public static class Scene
 		(typeof(Menu_SelectMissionMenu), "MissionControlContainer/MissionButtonContainer", new[] { typeof(MissionButtonContainer) }),
 		(typeof(MissionButtonContainer), "CoinStatus/CoinBg/Text", new[] { typeof(SpriteText) }),
 		(typeof(PlayerManager), "Model", new Type[0]),
-		(typeof(CoinCountUpControl), "Text", new[] { typeof(SpriteText) }),
 		(typeof(PartsButtonParent), "newButton/NewIcon", new[] { typeof(Animation) }),
 		(typeof(PartsButtonParent), "newButton/newIconText", new[] { typeof(SpriteText) }),
 		(typeof(PartsButtonParent), "equippedButton/equippedIconText", new[] { typeof(SpriteText) }),
@@ -137,6 +146,22 @@ public static class Scene
 	static readonly HashSet<string> Sprites = new HashSet<string> {
 		"PartsButtonParent.newButton", "PartsButtonParent.openedButton", "PartsButtonParent.equippedButton", "PartsButtonParent.lockedButton",
 		"BluntSlashDef.gradeAObject", "BluntSlashDef.gradeBObject", "BluntSlashDef.gradeCObject", "BluntSlashDef.gradeDObject", "BluntSlashDef.gradeEObject",
+		"UITutorial.pointerObject", "UITutorial.tutorialStartArrowObject", "UITutorial.tutorialEnd1ArrowObject", "UITutorial.tutorialCoinPresentArrowObject",
+		"UITutorial.tutorialBoosterPresentArrowObject", "UITutorial.tutorialDropPresentArrowObject",
+		"Menu_MainMenu.partsNewIcon", "Menu_MainMenu.weaponNewIcon", "Menu_MainMenu.dailyPresentsObject", "Menu_DailyPresentMenu.boosterImage", "Menu_DailyPresentMenu.dropImage",
+	};
+
+	// Referenced objects that are buttons the scene wires to a method of the referring component (Type.field -> method).
+	static readonly Dictionary<string, string> Wiring = new Dictionary<string, string> {
+		{ "CoinCountUpControl.coinCounterPrefab", "OnCoinCounterDialogPressed" },
+	};
+
+	// The app's store (its billing plugin's settings): product ids in ItemShop's ITEMINDEX_* order, and
+	// the object and method that receive a paid purchase.
+	static readonly string[] Products = {
+		ItemShop.ADS_REMOVER, ItemShop.ITEM_COIN1, ItemShop.ITEM_COIN2, ItemShop.ITEM_COIN3, ItemShop.ITEM_COIN4,
+		ItemShop.ITEM_BOOSTER1, ItemShop.ITEM_BOOSTER2, ItemShop.ITEM_BOOSTER3, ItemShop.ITEM_BOOSTER4,
+		ItemShop.ITEM_DROP1, ItemShop.ITEM_DROP2, ItemShop.ITEM_DROP3, ItemShop.ITEM_DROP4,
 	};
 
 	// Referenced objects that are prefabs though their field's name does not say so (Type.field).
@@ -164,6 +189,13 @@ public static class Scene
 		("GUI/MenuManager/GameInfo/GameInfo/P1_EX", typeof(GameInfo), "OnP1ExPressed"),
 		("GUI/BattleTutorial/mPage1", typeof(BattleTutorial), "OnPage1Pressed"),
 		("GUI/BattleTutorial/mBg", typeof(BattleTutorial), "OnPage1Pressed"),
+		("GUI/UITutorial/tutorialStartObject/StartTouchButton", typeof(UITutorial), "tutorialStartWindowTouched"),
+		("GUI/UITutorial/tutorialEnd1Object/End1TouchButton", typeof(UITutorial), "goDisplayCoinPresent"),
+		("GUI/UITutorial/tutorialDispCoinPresentObject/CoinPresentButton", typeof(UITutorial), "goDisplayBoosterPresent"),
+		("GUI/UITutorial/tutorialDispBoosterPresentObject/BoosterPresentButton", typeof(UITutorial), "goDisplayDropPresent"),
+		("GUI/UITutorial/tutorialDispDropPresentObject/DropPresentButton", typeof(UITutorial), "goBack2Main1"),
+		("GUI/ShopMenu/CoinTouchScreen", null, null), ("GUI/ShopMenu/BoosterTouchScreen", null, null), ("GUI/ShopMenu/DropTouchScreen", null, null),
+		("GUI/ShopMenu/AdTouchScreen", null, null), ("GUI/DailyPresentWindow/ButtonReceive", null, null),
 		("ED/mBlack", typeof(ED), "OnPressed"),
 	};
 
@@ -190,6 +222,10 @@ public static class Scene
 		{ "BattleTutorial.mCamera", "GameSystem/MainCamera" }, { "OP.mCamera", "GameSystem/MainCamera" },
 		{ "GameInfo.mUICamera", "GUI/UICamera" }, { "OP.UICamera", "GUI/UICamera" }, { "OP.mPlayer", "GameSystem/Player1" },
 		{ "GameData.stageDataList", "GameData/StageDataList" },
+		{ "UITutorial.coinStatusText", "GUI/MainMenu/CoinStatus/CoinBg/Text" }, { "UITutorial.boosterStatusText", "GUI/MainMenu/CoinStatus/BoostBg/Text" },
+		{ "UITutorial.dropStatusText", "GUI/MainMenu/CoinStatus/DropBg/Text" },
+		{ "CoinCountUpControl.mainMenuCoinText", "GUI/MainMenu/CoinStatus/CoinBg/Text" },
+		{ "PlayerManager.mModel", "Model" },
 		{ "GameSystem/Player1.mRival", "GameSystem/Player2" }, { "GameSystem/Player2.mRival", "GameSystem/Player1" },
 		{ "Menu_SelectMissionMenu.missionButtonContainer", "GUI/MissionSelectMenu/MissionControlContainer/MissionButtonContainer" },
 		{ "MissionButtonOnPress.missionButton", "." },
@@ -214,6 +250,12 @@ public static class Scene
 		{ "OP.mSpecialBG", false },
 	};
 
+	// Dialogs that the scene saves closed (at scale 0) and that pop open and closed by scaling (Type.field).
+	static readonly HashSet<string> Popups = new HashSet<string> {
+		"UITutorial.tutorialStartObject", "UITutorial.tutorialEnd1Object", "UITutorial.tutorialDispCoinPresentObject",
+		"UITutorial.tutorialDispBoosterPresentObject", "UITutorial.tutorialDispDropPresentObject",
+	};
+
 	// The scene's tuning values (Type.field -> value; null where the scene leaves a field empty).
 	static readonly Dictionary<string, object> Values = new Dictionary<string, object> {
 		{ "Menu.DisableOnClose", true },
@@ -231,6 +273,10 @@ public static class Scene
 	public static void Build()
 	{
 		Engine.BeginScene();
+		AndroidPlugin.InAppBillingHelper.Products = Products.Select(id => Property.BundleIdentifier + "g." + id).ToArray();
+		AndroidPlugin.InAppBillingHelper.AdsRemovalProduct = AndroidPlugin.InAppBillingHelper.Products[ItemShop.ITEMINDEX_ADDREMOVE];
+		AndroidPlugin.InAppBillingHelper.ReceiverObject = "ItemShop";
+		AndroidPlugin.InAppBillingHelper.ReceiverMethod = "buyItem";
 		Resources.Provider = Assets.Load;
 		Dictionary<string, GameObject> made = new Dictionary<string, GameObject>();
 		foreach (var (path, components) in Objects) { AddComponents(Make(made, path), components); }
@@ -326,6 +372,7 @@ public static class Scene
 		string extra = Key(f, ownerType, FieldComponents);
 		if (extra != null) { components.AddRange(FieldComponents[extra]); }
 		AddAll(go, components);
+		if (Popups.Contains(f.DeclaringType.Name + "." + f.Name)) { Popup(go); }
 		string under = Key(f, ownerType, FieldPaths);
 		if (under != null) {
 			Transform t = go.transform;
@@ -337,8 +384,18 @@ public static class Scene
 		}
 		string key = Key(f, ownerType, Images);
 		if (key != null) { go.GetComponent<Renderer>().material.mainTexture = new Texture2D { name = Images[key] }; }
+		string wired = Key(f, ownerType, Wiring);
+		if (wired != null) { UIButton b = go.AddComponent<UIButton>(); b.scriptWithMethodToInvoke = (MonoBehaviour)owner; b.methodToInvoke = Wiring[wired]; }
 		foreach (Component c in go.mComponents.ToArray()) { todo.Enqueue(c); }
 		return type == typeof(GameObject) ? (object)go : type == typeof(Transform) ? go.transform : go.GetComponent(type);
+	}
+
+	// A pop-up dialog: closed, with its open and close clips.
+	static void Popup(GameObject go)
+	{
+		go.transform.localScale = Vector3.zero;
+		go.GetComponent<Animation>().AddClip(new AnimationClip { localScale = new[] { Vector3.zero, Vector3.one } }, "DroppedPartsListMenu_Open");
+		go.GetComponent<Animation>().AddClip(new AnimationClip { localScale = new[] { Vector3.one, Vector3.zero } }, "DroppedPartsListMenu_Close");
 	}
 
 	// The object of that name under the owner that a table has already placed (a field may point into the tree).
