@@ -86,6 +86,12 @@ public class Player
 	void Press(string name, int nth)
 	{
 		GameObject go = Find(name, o => o.GetComponent<UIButton>() != null && o.GetComponent<UIButton>().IsPressable(), nth);
+		// The touch lands on the frontmost control under it: something in front of the button takes it.
+		Vector3 at = Scene.UICamera.WorldToScreenPoint(go.transform.position);
+		RaycastHit hit;
+		if (IsUnder(go, Scene.GUIRoot) && Physics.Raycast(Scene.UICamera.ScreenPointToRay(at), out hit) && hit.distance < at.z - 2f) {
+			throw new ArgumentException(name + " is covered by " + PathOf(hit.transform.gameObject));
+		}
 		go.GetComponent<UIButton>().Press();
 		RunFrames(1);
 	}

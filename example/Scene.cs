@@ -130,9 +130,9 @@ public static class Scene
 		{ "Menu_BattleStartMenu2.stageNum_hundreds", new[] { typeof(NumberImage) } }, { "Menu_BattleStartMenu2.stageNum_tenth", new[] { typeof(NumberImage) } },
 		{ "Menu_BattleStartMenu2.stageNum_ones", new[] { typeof(NumberImage) } },
 		{ "GameInfo.mGuardButton", new[] { typeof(BoxCollider) } },
-		{ "Menu.blackBgWindowPrefab", new[] { typeof(UIButton) } },
-		{ "UITutorial.blackBgWindowPrefab", new[] { typeof(UIButton) } },
-		{ "PartsDetailWindow.blackBgWindowPrefab", new[] { typeof(UIButton) } },
+		{ "Menu.blackBgWindowPrefab", new[] { typeof(UIButton), typeof(BoxCollider) } },
+		{ "UITutorial.blackBgWindowPrefab", new[] { typeof(UIButton), typeof(BoxCollider) } },
+		{ "PartsDetailWindow.blackBgWindowPrefab", new[] { typeof(UIButton), typeof(BoxCollider) } },
 		{ "PartsListContainer.partsButtonPrefab", new[] { typeof(PartsButtonParent) } },
 		{ "PartsListContainer.partsButtonContainer", new[] { typeof(Animation) } },
 		{ "PartsButtonParent.touchDetectButton", new[] { typeof(BoxCollider), typeof(UIButton), typeof(PartsButton) } },
@@ -200,7 +200,19 @@ public static class Scene
 	};
 
 	// Where the scene puts an object (path -> local position); the rest sit at their parent's origin.
+	// Pop-up windows sit in front of the black background that they put behind them (at z -1200 or -150).
 	static readonly Dictionary<string, Vector3> Positions = new Dictionary<string, Vector3> {
+		{ "GUI/AlertWindow", new Vector3(0f, 0f, -1300f) }, { "GUI/ItemBuyWindow", new Vector3(0f, 0f, -1300f) },
+		{ "GUI/ItemUsedWindow", new Vector3(0f, 0f, -1300f) }, { "GUI/ContinueConfirmWindow", new Vector3(0f, 0f, -1300f) },
+		{ "GUI/DailyPresentWindow", new Vector3(0f, 0f, -1300f) }, { "GUI/WeaponCategoryWindow", new Vector3(0f, 0f, -1300f) },
+		{ "GUI/Tips", new Vector3(0f, 0f, -1300f) }, { "partsDetailWindowPrefab", new Vector3(0f, 0f, -1300f) },
+		{ "GUI/UITutorial/tutorialStartObject", new Vector3(0f, 0f, -1300f) }, { "GUI/UITutorial/tutorialEnd1Object", new Vector3(0f, 0f, -1300f) },
+		{ "GUI/UITutorial/tutorialDispCoinPresentObject", new Vector3(0f, 0f, -1300f) },
+		{ "GUI/UITutorial/tutorialDispBoosterPresentObject", new Vector3(0f, 0f, -1300f) },
+		{ "GUI/UITutorial/tutorialDispDropPresentObject", new Vector3(0f, 0f, -1300f) },
+		{ "GUI/BattleResultWindow", new Vector3(0f, 0f, -200f) }, { "GUI/StageClearWindow", new Vector3(0f, 0f, -200f) },
+		{ "GUI/ContinueWindow", new Vector3(0f, 0f, -200f) }, { "GUI/BattleStartWindow2", new Vector3(0f, 0f, -200f) },
+		{ "GUI/PauseMenu", new Vector3(0f, 0f, -200f) }, { "GUI/DroppedItemListWindow", new Vector3(0f, 0f, -300f) },
 		{ "GUI/MenuManager/GameInfo/GameInfo/mGuardButton", new Vector3(-330f, -170f, 0f) },
 		{ "GameSystem/Player2/mParts0", new Vector3(0f, 2.6f, 0f) }, { "GameSystem/Player2/mParts1", new Vector3(0f, 1.2f, 0f) },
 	};
@@ -284,7 +296,7 @@ public static class Scene
 		GUIRoot = made["GUI"];
 		UICamera = made["GUI/UICamera"].GetComponent<Camera>();
 		UICamera.orthographic = true;
-		UICamera.transform.position = new Vector3(0f, 0f, -1000f);
+		UICamera.transform.position = new Vector3(0f, 0f, -2000f);
 		MainCamera = made["GameSystem/MainCamera"].GetComponent<Camera>();
 		LoadData();
 		Dictionary<Type, Component> unique = made.Values.SelectMany(o => o.GetComponentsInChildren<Component>()).Distinct()
@@ -365,6 +377,7 @@ public static class Scene
 		}
 		bool prefab = name.Contains("Prefab") || Prefabs.Contains(f.DeclaringType.Name + "." + f.Name);
 		GameObject go = prefab ? Engine.NewAsset(name) : Key(f, ownerType, ButtonNames) != null ? Button(owner.gameObject, name) : (Descendant(owner.transform, name) ?? Child(owner.gameObject, name));
+		if (prefab && Positions.ContainsKey(name)) { go.transform.localPosition = Positions[name]; }
 		string active = Key(f, ownerType, Active);
 		if (active != null) { go.active = Active[active]; }
 		List<Type> components = new List<Type> { type == typeof(GameObject) ? typeof(Transform) : type };

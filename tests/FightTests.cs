@@ -133,7 +133,7 @@ public class FightTests
 	public void BattleTutorialMovesOnOnlyOnTheAskedActions()
 	{
 		Game game = new Game();
-		string start = game.Do("press StartButton", "wait 30", "press MissionButton", "wait 30", "press missionButtonPrefab(Clone) 1", "wait 30", "show");
+		string start = game.Do("press StartButton", "wait 30", "press StartTouchButton", "wait 30", "press MissionButton", "wait 30", "press missionButtonPrefab(Clone) 1", "wait 30", "show");
 		Assert.DoesNotContain("[AlertWindow]", start);
 		Assert.Contains("[BattleStartWindow2]", start);
 		Assert.Equal(5, GameData.GetCoin());

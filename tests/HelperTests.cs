@@ -181,6 +181,7 @@ public class HelperTests
 		game.Do("back", "wait 30");
 		GUIManager.OpenMenu("WorldMenu", null, false, false);
 		Assert.Contains("[MainMenu]", game.Do("wait 2", "press WorldMenu/BackButton", "wait 30", "show"));
+		game.Do("press StartTouchButton", "wait 30");
 		GUIManager.CloseMenu("MainMenu", null, false, false);
 		GameObject go = new GameObject("CustomMainMenu");
 		go.transform.parent = Scene.GUIRoot.transform;

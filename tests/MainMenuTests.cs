@@ -50,7 +50,9 @@ public class MainMenuTests
 	public void BeforeTheTutorialIsFinishedPartsAndThePresentIconAreHeld()
 	{
 		Game game = new Game();
-		string main = game.Do("press StartButton", "wait 30", "press PartsCustButton", "wait 30", "show");
+		game.Do("press StartButton", "wait 30");
+		Assert.Contains("covered by", Assert.Throws<System.ArgumentException>(() => game.Do("press PartsCustButton")).Message);
+		string main = game.Do("press StartTouchButton", "wait 30", "press PartsCustButton", "wait 30", "show");
 		Assert.Contains("[MainMenu]", main);
 		Assert.DoesNotContain("partsListContainerPrefab(Clone)", main);
 		Assert.DoesNotContain("dailyPresentsObject", main);

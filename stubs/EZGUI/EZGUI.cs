@@ -40,7 +40,14 @@ public class UIButton : MonoBehaviour
 	public void Hide(bool tf) { hidden = tf; }
 	public bool IsHidden() { return hidden; }
 	public void SetState(int s) { mState = s; }
-	public void SetSize(float width, float height) { this.width = width; this.height = height; }
+	// The control's collider follows its size, as EZ GUI keeps it.
+	public void SetSize(float width, float height)
+	{
+		this.width = width;
+		this.height = height;
+		BoxCollider box = GetComponent<BoxCollider>();
+		if (box != null) { box.size = new Vector3(width, height, box.size.z); }
+	}
 	public void SetOffset(Vector3 offset) { mOffset = offset; }
 	public Rect GetUVs() { return mUVs; }
 	public void SetUVs(Rect uv) { mUVs = uv; }
