@@ -8,15 +8,12 @@ public class CustomizeTests
 	// A returning player: the tutorial finished and some parts owned (1 new, 2 opened, 3 equipped), as the save holds them.
 	static Game Returning(params string[] saved)
 	{
-		Game game = new Game();
-		PlayerPrefs.SetInt("TutorialStatus", GameData.TUTORIALSTATUS_FINISHED);
-		foreach (string[] kv in saved.Select(s => s.Split('='))) {
-			int n;
-			if (int.TryParse(kv[1], out n)) { PlayerPrefs.SetInt(kv[0], n); } else { PlayerPrefs.SetString(kv[0], kv[1]); }
-		}
-		game.Restart();
-		game.Do("tap 400 240", "wait 30", "press StartButton", "wait 30");
-		return game;
+		return Game.Returning(() => {
+			foreach (string[] kv in saved.Select(s => s.Split('='))) {
+				int n;
+				if (int.TryParse(kv[1], out n)) { PlayerPrefs.SetInt(kv[0], n); } else { PlayerPrefs.SetString(kv[0], kv[1]); }
+			}
+		});
 	}
 
 	// The state a part's button shows in the list: <lockedButton>, <newButton>, <openedButton> or <equippedButton>.

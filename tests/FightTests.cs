@@ -10,12 +10,7 @@ public class FightTests
 	// A returning player (the tutorial finished, these values saved) on the main menu.
 	static Game Returning(params (string key, int value)[] saved)
 	{
-		Game game = new Game();
-		PlayerPrefs.SetInt("TutorialStatus", 4);
-		foreach (var (key, value) in saved) { PlayerPrefs.SetInt(key, value); }
-		game.Restart();
-		game.Do("tap 400 240", "wait 30", "press StartButton", "wait 30");
-		return game;
+		return Game.Returning(() => { foreach (var (key, value) in saved) { PlayerPrefs.SetInt(key, value); } });
 	}
 
 	// Starts the n-th stage of the first page for a coin; the start window is up.

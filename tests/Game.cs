@@ -19,6 +19,17 @@ public sealed class Game
 		Do("wait 420");
 	}
 
+	// A returning player: the tutorial finished and this save, on the main menu (the opening skipped with a tap).
+	public static Game Returning(Action save = null, string opening = "tap 400 240")
+	{
+		Game game = new Game();
+		GameData.SetTutorialStatus(GameData.TUTORIAL_FINISH);
+		if (save != null) { save(); }
+		game.Restart();
+		game.Do(opening, "wait 30", "press StartButton", "wait 30");
+		return game;
+	}
+
 	// A first boot as it starts: the opening has just begun.
 	public static Game FirstBoot() { return new Game(Path.Combine(Path.GetTempPath(), "batorobo-" + Guid.NewGuid() + ".prefs")); }
 

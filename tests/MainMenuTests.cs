@@ -4,17 +4,6 @@ using Xunit;
 
 public class MainMenuTests
 {
-	// A returning player (tutorial finished) with this save, on the main menu (the opening skipped or seen out).
-	internal static Game Returning(Action save = null, string opening = "tap 400 240")
-	{
-		Game game = new Game();
-		GameData.SetTutorialStatus(GameData.TUTORIAL_FINISH);
-		save?.Invoke();
-		game.Restart();
-		game.Do(opening, "wait 30", "press StartButton", "wait 30");
-		return game;
-	}
-
 	static void Coins(int coins, double minutesAgo)
 	{
 		PlayerPrefs.SetInt("Coin", coins);
@@ -24,7 +13,7 @@ public class MainMenuTests
 	[Fact]
 	public void MainMenuShowsThePlayerAndLeadsToTheScreens()
 	{
-		Game game = Returning(() => PlayerPrefs.SetInt("WeaponData_Long01", AbstractPartsData.COLLECT_STATUS_NEW), "wait 420");
+		Game game = Game.Returning(() => PlayerPrefs.SetInt("WeaponData_Long01", AbstractPartsData.COLLECT_STATUS_NEW), "wait 420");
 		string main = game.Show();
 		Assert.Contains("CoinStatus/DropBg/Text: 000", main);
 		Assert.Contains("PlayerHP: [#2f0202]400", main);
@@ -61,7 +50,7 @@ public class MainMenuTests
 	[Fact]
 	public void CoinsComeBackWhileTheGameWasClosed()
 	{
-		Game game = Returning(() => Coins(1, 65));
+		Game game = Game.Returning(() => Coins(1, 65));
 		string main = game.Show();
 		Assert.Contains("CoinStatus/CoinBg/Text: 003", main);
 		Assert.Matches(@"coinCounterPrefab\(Clone\)/Text: Next coin \[#2f0202\](30:00|29:5\d)", main);
@@ -72,7 +61,7 @@ public class MainMenuTests
 	[Fact]
 	public void CoinRegenerationCapsAtFiveAndCountsDownToTheNextCoin()
 	{
-		Game game = Returning(() => Coins(0, 60 * 24));
+		Game game = Game.Returning(() => Coins(0, 60 * 24));
 		string main = game.Show();
 		Assert.Contains("CoinStatus/CoinBg/Text: 005", main);
 		Assert.DoesNotContain("Next coin", main);

@@ -11,12 +11,13 @@ public class ResultTests
 	// to spare, the Twin Beam Sabers equipped, and these values.
 	static Game Player(params (string key, object value)[] saved)
 	{
-		Game game = new Game();
-		(string, object)[] usual = { ("TutorialStatus", 4), ("Coin", 9), ("WeaponData_Long00", 2), ("WeaponData_Twin03", 3), ("PlayerStatus_0_Weapon", "Twin03") };
-		foreach (var (key, value) in usual.Concat(saved)) {
-			if (value is string s) { PlayerPrefs.SetString(key, s); } else { PlayerPrefs.SetInt(key, (int)value); }
-		}
-		ToMissions(game);
+		(string, object)[] usual = { ("Coin", 9), ("WeaponData_Long00", 2), ("WeaponData_Twin03", 3), ("PlayerStatus_0_Weapon", "Twin03") };
+		Game game = Game.Returning(() => {
+			foreach (var (key, value) in usual.Concat(saved)) {
+				if (value is string s) { PlayerPrefs.SetString(key, s); } else { PlayerPrefs.SetInt(key, (int)value); }
+			}
+		});
+		game.Do("press MissionButton", "wait 30");
 		return game;
 	}
 

@@ -17,7 +17,7 @@ public class ShopTests
 	public void DailyPresentOnceADay()
 	{
 		try {
-			Game game = MainMenuTests.Returning();
+			Game game = Game.Returning();
 			string shop = ShopOnDay(game, 1);
 			Assert.Contains("[DailyPresentWindow]", shop);
 			Assert.Contains("dropImage: <dropImage>", shop);
@@ -36,7 +36,7 @@ public class ShopTests
 	public void EveryFifthPresentAfterTheFirstIsADropTheOthersBoosters()
 	{
 		try {
-			Game game = MainMenuTests.Returning();
+			Game game = Game.Returning();
 			for (int day = 1; day <= 6; day++) {
 				string shop = ShopOnDay(game, day);
 				Assert.Contains(day == 1 || day == 6 ? "dropImage: <dropImage>" : "boosterImage: <boosterImage>", shop);
@@ -52,7 +52,7 @@ public class ShopTests
 	[Fact]
 	public void ShopSendsAPurchaseRequestThatTheStoreAnswersUnpaid()
 	{
-		Game game = MainMenuTests.Returning();
+		Game game = Game.Returning();
 		string shop = game.Do("press ShopButton", "wait 30", "press ButtonReceive", "wait 30", "show");
 		Assert.Contains("coinTitleText: Coins", shop);
 		Assert.Contains("adTitleText: Remove Ads", shop);
@@ -73,7 +73,7 @@ public class ShopTests
 	{
 		InAppBillingHelper.Paid = true;
 		try {
-			Game game = MainMenuTests.Returning();
+			Game game = Game.Returning();
 			game.Do("press ShopButton", "wait 30", "press ButtonReceive", "wait 30");
 			Func<string, string, string> buy = (pack, item) => game.Do("press " + pack, "wait 30", "press " + item, "wait 30", "show");
 			Assert.Contains("coinNumText: 008", buy("CoinTouchScreen", "ShopItem1"));
