@@ -23,12 +23,12 @@ public class UIButton : MonoBehaviour
 	public POINTER_INFO.INPUT_EVENT whenToInvoke = POINTER_INFO.INPUT_EVENT.TAP;
 	public float width;
 	public float height;
-	public bool hidden;
-	public bool mControlIsEnabled = true;
-	public int mState;
-	public Color mColor = Color.white;
-	public Vector3 mOffset;
-	public Rect mUVs = new Rect(0f, 0f, 1f, 1f);
+	internal bool hidden;
+	internal bool mControlIsEnabled = true;
+	internal int mState;
+	internal Color mColor = Color.white;
+	internal Vector3 mOffset;
+	internal Rect mUVs = new Rect(0f, 0f, 1f, 1f);
 	private bool mHasStarted;
 
 	public bool controlIsEnabled { get { return mControlIsEnabled; } set { mControlIsEnabled = value; } }

@@ -17,7 +17,7 @@ namespace UnityEngine
 	public class AnimationClip : Object
 	{
 		public float length = Animation.PLACEHOLDER_LENGTH;
-		public Vector3[] localScale;
+		internal Vector3[] localScale;
 	}
 
 	public class AnimationState
@@ -40,10 +40,10 @@ namespace UnityEngine
 		public const float PLACEHOLDER_LENGTH = 0.25f;
 
 		// name, length and clip of each clip: what a clone copies
-		public List<string> mClipNames = new List<string>();
-		public List<float> mClipLengths = new List<float>();
-		public List<AnimationClip> mClips = new List<AnimationClip>();
-		public WrapMode mWrapMode;
+		internal List<string> mClipNames = new List<string>();
+		internal List<float> mClipLengths = new List<float>();
+		internal List<AnimationClip> mClips = new List<AnimationClip>();
+		internal WrapMode mWrapMode;
 		[NonSerialized] private Dictionary<string, AnimationState> mStates;
 
 		public WrapMode wrapMode { get { return mWrapMode; } set { mWrapMode = value; } }
