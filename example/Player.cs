@@ -166,6 +166,10 @@ public class Player
 		if (!Shown(go)) { return; }
 		if (go != root && go.GetComponent<Menu>() != null) { return; }
 		string path = PathOf(go).Substring(PathOf(root).Length).TrimStart('/');
+		if (go.transform.Find("chr_null") != null) {
+			lines.Add(path + ": model " + string.Join(" ", go.GetComponentsInChildren<Renderer>().Where(r => r.material.mainTexture != null).Select(r => r.material.mainTexture.name).Distinct()));
+			return;
+		}
 		SpriteText text = go.GetComponent<SpriteText>();
 		if (text != null && !string.IsNullOrEmpty(text.Text)) { lines.Add(path + ": " + text.Text.Replace("\n", " / ")); }
 		UIButton button = go.GetComponent<UIButton>();

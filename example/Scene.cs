@@ -259,7 +259,7 @@ public static class Scene
 
 	// Initial active state of referenced objects that the scene saves otherwise than active (Type.field -> active).
 	static readonly Dictionary<string, bool> Active = new Dictionary<string, bool> {
-		{ "OP.mSpecialBG", false },
+		{ "OP.mSpecialBG", false }, { "UITutorial.pointerObject", false },
 	};
 
 	// Dialogs that the scene saves closed (at scale 0) and that pop open and closed by scaling (Type.field).
