@@ -441,7 +441,7 @@ public static class Scene
 	static void AddButtons(Component menu, Queue<Component> todo)
 	{
 		foreach (FieldInfo f in menu.GetType().GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy)) {
-			if (!f.IsLiteral || f.FieldType != typeof(string) || !(f.Name.Contains("BUTTON") || f.Name.EndsWith("_LIST"))) { continue; }
+			if (!f.IsLiteral || f.FieldType != typeof(string) || !(f.Name.EndsWith("BUTTON") || f.Name.EndsWith("_LIST"))) { continue; }
 			string name = (string)f.GetRawConstantValue();
 			if (menu.transform.Find(name) != null) { continue; }
 			Enqueue(AddAll(Button(menu.gameObject, name), new Type[0]), todo);
