@@ -221,4 +221,13 @@ public class HelperTests
 		row.updatePartsButton();
 		Assert.True(buttons[0].equippedButton.active && !buttons[0].lockedButton.active);
 	}
+
+	[Fact]
+	public void ResolutionManagerRatesTheWidthAgainstThePortraitBase()
+	{
+		Screen.orientation = ScreenOrientation.Portrait;
+		Assert.Equal(1f, EL_ResolutionManager.GetWidthRate(), 3);
+		Screen.orientation = ScreenOrientation.LandscapeLeft;
+		Assert.Equal((800f / 480f) / (480f / 800f), EL_ResolutionManager.GetWidthRate(), 3);
+	}
 }
