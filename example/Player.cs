@@ -90,7 +90,7 @@ public class Player
 		Vector3 at = Scene.UICamera.WorldToScreenPoint(go.transform.position);
 		RaycastHit hit;
 		if (IsUnder(go, Scene.GUIRoot) && Physics.Raycast(Scene.UICamera.ScreenPointToRay(at), out hit) && hit.distance < at.z - 2f) {
-			throw new ArgumentException(name + " is covered by " + PathOf(hit.transform.gameObject));
+			throw new ArgumentException(name + " is covered by " + Scene.PathOf(hit.transform.gameObject));
 		}
 		go.GetComponent<UIButton>().Press();
 		RunFrames(1);
@@ -99,10 +99,10 @@ public class Player
 	// A visible object whose path ends with the given name (the n-th, in the screen's order, if n > 0).
 	GameObject Find(string name, Func<GameObject, bool> filter, int nth = 0)
 	{
-		GameObject[] found = Engine.SceneObjects.Where(o => Visible(o) && ("/" + PathOf(o)).EndsWith("/" + name) && filter(o)).ToArray();
+		GameObject[] found = Engine.SceneObjects.Where(o => Visible(o) && ("/" + Scene.PathOf(o)).EndsWith("/" + name) && filter(o)).ToArray();
 		if (found.Length == 0) { throw new ArgumentException("nothing visible named " + name); }
 		if (nth > 0) { return nth <= found.Length ? found[nth - 1] : throw new ArgumentException("no " + name + " " + nth); }
-		if (found.Length > 1) { throw new ArgumentException(name + " is ambiguous: " + string.Join(", ", found.Select(PathOf))); }
+		if (found.Length > 1) { throw new ArgumentException(name + " is ambiguous: " + string.Join(", ", found.Select(Scene.PathOf))); }
 		return found[0];
 	}
 
@@ -120,8 +120,6 @@ public class Player
 		for (Transform t = go.transform; t != null; t = t.parent) { if (t.gameObject == root) { return true; } }
 		return false;
 	}
-
-	static string PathOf(GameObject go) { return go.transform.parent == null ? go.name : PathOf(go.transform.parent.gameObject) + "/" + go.name; }
 
 	// The screen as text: each open menu or shown group with its texts, images and buttons, and the fight's HUD.
 	public string Screen()
@@ -165,7 +163,7 @@ public class Player
 	{
 		if (!Shown(go)) { return; }
 		if (go != root && go.GetComponent<Menu>() != null) { return; }
-		string path = PathOf(go).Substring(PathOf(root).Length).TrimStart('/');
+		string path = Scene.PathOf(go).Substring(Scene.PathOf(root).Length).TrimStart('/');
 		if (go.transform.Find("chr_null") != null) {
 			lines.Add(path + ": model " + string.Join(" ", go.GetComponentsInChildren<Renderer>().Where(r => r.material.mainTexture != null).Select(r => r.material.mainTexture.name).Distinct()));
 			return;

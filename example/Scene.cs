@@ -334,10 +334,7 @@ public static class Scene
 	{
 		Type type = c.GetType();
 		foreach (var (owner, path, components) in Paths) {
-			if (!owner.IsAssignableFrom(type)) { continue; }
-			Transform t = c.transform;
-			foreach (string part in path.Split('/')) { t = t.Find(part) ?? Child(t.gameObject, part).transform; }
-			Enqueue(AddAll(t.gameObject, components), todo);
+			if (owner.IsAssignableFrom(type)) { Place(c.transform, path, components, todo); }
 		}
 		if (c is Menu) { AddButtons(c, todo); }
 		foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public)) {
@@ -387,20 +384,22 @@ public static class Scene
 		AddAll(go, components);
 		if (Popups.Contains(f.DeclaringType.Name + "." + f.Name)) { Popup(go); }
 		string under = Key(f, ownerType, FieldPaths);
-		if (under != null) {
-			Transform t = go.transform;
-			foreach (string part in FieldPaths[under].path.Split('/')) { t = t.Find(part) ?? Child(t.gameObject, part).transform; }
-			Enqueue(AddAll(t.gameObject, FieldPaths[under].components), todo);
-		}
-		if (Sprites.Contains(f.DeclaringType.Name + "." + f.Name)) {
-			go.GetComponent<Renderer>().material.mainTexture = new Texture2D { name = name };
-		}
+		if (under != null) { Place(go.transform, FieldPaths[under].path, FieldPaths[under].components, todo); }
 		string key = Key(f, ownerType, Images);
-		if (key != null) { go.GetComponent<Renderer>().material.mainTexture = new Texture2D { name = Images[key] }; }
+		string art = key != null ? Images[key] : Sprites.Contains(f.DeclaringType.Name + "." + f.Name) ? name : null;
+		if (art != null) { go.GetComponent<Renderer>().material.mainTexture = new Texture2D { name = art }; }
 		string wired = Key(f, ownerType, Wiring);
 		if (wired != null) { UIButton b = go.AddComponent<UIButton>(); b.scriptWithMethodToInvoke = (MonoBehaviour)owner; b.methodToInvoke = Wiring[wired]; }
 		foreach (Component c in go.mComponents.ToArray()) { todo.Enqueue(c); }
 		return type == typeof(GameObject) ? (object)go : type == typeof(Transform) ? go.transform : go.GetComponent(type);
+	}
+
+	// The object at that path under the root, made where missing, with these components.
+	static void Place(Transform root, string path, Type[] components, Queue<Component> todo)
+	{
+		Transform t = root;
+		foreach (string part in path.Split('/')) { t = t.Find(part) ?? Child(t.gameObject, part).transform; }
+		Enqueue(AddAll(t.gameObject, components), todo);
 	}
 
 	// A pop-up dialog: closed, with its open and close clips.
@@ -468,7 +467,7 @@ public static class Scene
 		return null;
 	}
 
-	static string PathOf(GameObject go) { return go.transform.parent == null ? go.name : PathOf(go.transform.parent.gameObject) + "/" + go.name; }
+	public static string PathOf(GameObject go) { return go.transform.parent == null ? go.name : PathOf(go.transform.parent.gameObject) + "/" + go.name; }
 
 	static object Convert(GameObject go, Type type)
 	{
