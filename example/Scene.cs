@@ -232,7 +232,7 @@ public static class Scene
 		{ "GameSystem.mPlayer1", "GameSystem/Player1" }, { "GameSystem.mPlayer2", "GameSystem/Player2" },
 		{ "GameSystem.myPlayer", "GameSystem/Player1" }, { "GameSystem.mCamera", "GameSystem/MainCamera" },
 		{ "BattleTutorial.mCamera", "GameSystem/MainCamera" }, { "OP.mCamera", "GameSystem/MainCamera" },
-		{ "GameInfo.mUICamera", "GUI/UICamera" }, { "OP.UICamera", "GUI/UICamera" }, { "OP.mPlayer", "GameSystem/Player1" },
+		{ "GameInfo.mUICamera", "GUI/UICamera" }, { "OP.UICamera", "GUI/UICamera" },
 		{ "GameData.stageDataList", "GameData/StageDataList" },
 		{ "UITutorial.coinStatusText", "GUI/MainMenu/CoinStatus/CoinBg/Text" }, { "UITutorial.boosterStatusText", "GUI/MainMenu/CoinStatus/BoostBg/Text" },
 		{ "UITutorial.dropStatusText", "GUI/MainMenu/CoinStatus/DropBg/Text" },
@@ -272,7 +272,7 @@ public static class Scene
 	static readonly Dictionary<string, object> Values = new Dictionary<string, object> {
 		{ "Menu.DisableOnClose", true },
 		{ "GameSystem.BattleTime", 60 }, { "GameSystem.TIME_UP_FRAME", 120 }, { "GameSystem.RESULT_FRAME", 120 }, { "GameSystem.CNT_MOVE", 10 },
-		{ "BattleTutorial.WAIT_TIME", 60 },
+		{ "BattleTutorial.WAIT_TIME", 60 }, { "OP/mPlayer.mRival", null },
 		{ "GUIManager.BasedResolution", new Vector2(800f, 480f) },
 		{ "partsDetailWindowPrefab/PartsDetailWindow/bluntDefObject.isSlashGrade", false },
 		{ "Menu_DroppedItemListMenu.starObject1", null }, { "Menu_DroppedItemListMenu.starObject2", null }, { "Menu_DroppedItemListMenu.starObject3", null },

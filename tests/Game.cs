@@ -20,13 +20,13 @@ public sealed class Game
 	}
 
 	// A returning player: the tutorial finished and this save, on the main menu (the opening skipped with a tap).
-	public static Game Returning(Action save = null, string opening = "tap 400 240")
+	public static Game Returning(Action save = null)
 	{
 		Game game = new Game();
 		GameData.SetTutorialStatus(GameData.TUTORIAL_FINISH);
 		if (save != null) { save(); }
 		game.Restart();
-		game.Do(opening, "wait 30", "press StartButton", "wait 30");
+		game.Do("tap 400 240", "wait 30", "press StartButton", "wait 30");
 		return game;
 	}
 

@@ -13,7 +13,7 @@ public class MainMenuTests
 	[Fact]
 	public void MainMenuShowsThePlayerAndLeadsToTheScreens()
 	{
-		Game game = Game.Returning(() => PlayerPrefs.SetInt("WeaponData_Long01", AbstractPartsData.COLLECT_STATUS_NEW), "wait 420");
+		Game game = Game.Returning(() => PlayerPrefs.SetInt("WeaponData_Long01", AbstractPartsData.COLLECT_STATUS_NEW));
 		string main = game.Show();
 		Assert.Contains("CoinStatus/DropBg/Text: 000", main);
 		Assert.Contains("PlayerHP: [#2f0202]400", main);
