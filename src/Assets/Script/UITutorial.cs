@@ -82,7 +82,7 @@ public class UITutorial : EL_Singleton<UITutorial> {
 			Destroy(tutorialStartObject);
 		}
 		if(tutorialEnd1Object != null && currentTutorial == TUTORIALSTATUS_DISPCOINPRESENT){
-			if(!tutorialEnd1Object.GetComponent<Animation>().IsPlaying("DroppedPartsListMenu") && tutorialEnd1Finished){
+			if(!tutorialEnd1Object.GetComponent<Animation>().IsPlaying("DroppedPartsListMenu_Close") && tutorialEnd1Finished){
 				Destroy(tutorialEnd1Object);
 			}
 		}
@@ -92,12 +92,12 @@ public class UITutorial : EL_Singleton<UITutorial> {
 			}
 		}
 		if(tutorialDispBoosterPresentObject != null && currentTutorial == TUTORIALSTATUS_DISPDROPPRESENT){
-			if(!tutorialDispBoosterPresentObject.GetComponent<Animation>().IsPlaying("DroppedPartsListMenu") && tutorialDispBoosterPresentFinished){
+			if(!tutorialDispBoosterPresentObject.GetComponent<Animation>().IsPlaying("DroppedPartsListMenu_Close") && tutorialDispBoosterPresentFinished){
 				Destroy(tutorialDispBoosterPresentObject);
 			}
 		}
 		if(tutorialDispDropPresentObject != null && currentTutorial == TUTORIALSTATUS_BACK2MAIN1){
-			if(!tutorialDispDropPresentObject.GetComponent<Animation>().IsPlaying("DroppedPartsListMenu") && tutorialDispDropPresentFinished){
+			if(!tutorialDispDropPresentObject.GetComponent<Animation>().IsPlaying("DroppedPartsListMenu_Close") && tutorialDispDropPresentFinished){
 				Destroy(tutorialDispDropPresentObject);
 			}
 		}

@@ -25,6 +25,10 @@ public class PagingUtil
 
     public void changePage(int iMove)
     {
+        if (mPageCount == 0)
+        {
+            return;
+        }
         mPageIndex += iMove;
 
         // 指定した値にページ番号を設定

@@ -146,8 +146,8 @@ public class PartsDetailWindow : MonoBehaviour {
 			
 			if(pbp.getFlag()==PartsButtonParent.PARTSBUTTON_EQUIPPED && partsData.getPartsType() == data.getPartsType()){
 				pbp.activateOpenButton();
-				partsData.setCollectStatus(PartsCollectStatus.IS_OPENED);
-				EL_Singleton<GameData>.GetInstance().savePartsStatus(partsData);
+				data.setCollectStatus(PartsCollectStatus.IS_OPENED);
+				EL_Singleton<GameData>.GetInstance().savePartsStatus(data);
 			}
 		}
 	

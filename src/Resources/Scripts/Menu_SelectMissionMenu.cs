@@ -393,11 +393,13 @@ public class Menu_SelectMissionMenu : Menu,PagingInterface
 		if (current_stagedata.bossMid_id != null && current_stagedata.bossMid_id != "0" && current_stagedata.bossMid_id != string.Empty)
 		{
 			//boss_mid_template
+			Destroy(stage_obj);
 			stage_obj = Instantiate(missionButtonPrefabMidBoss) as GameObject;
 		}
 		if (current_stagedata.bossBig_id != null && current_stagedata.bossBig_id != "0" && current_stagedata.bossBig_id != string.Empty)
 		{
 			//boss_big_template
+			Destroy(stage_obj);
 			stage_obj = Instantiate(missionButtonPrefabBigBoss) as GameObject;
 		}
 		

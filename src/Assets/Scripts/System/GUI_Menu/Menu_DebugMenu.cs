@@ -113,7 +113,7 @@ public class Menu_DebugMenu : Menu
 			StageData data = StageDataList.GetInstance().stageArray[stageId];			
 			data.setPlayStatus(2);
 			GameData.GetInstance().saveStageStatus(data);
-			stageId++;
+			stageId = Math.Min(stageId + 1, StageDataList.GetInstance().stageArray.Length - 1);
 			
 		}else if(iButton.name == FACEBOOK_BUTTON){
 			Debug.Log("facebook");

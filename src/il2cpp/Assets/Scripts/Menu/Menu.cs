@@ -41,7 +41,7 @@ public class Menu : EL_Window
 
     protected override void Update()
     {
-        if (Input.GetKey(KeyCode.Escape) && CloseOnPressBack)
+        if (Input.GetKeyDown(KeyCode.Escape) && CloseOnPressBack)
         {
             this.Close(true);
         }
