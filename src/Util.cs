@@ -54,7 +54,7 @@ public static class Util
         {
             total += data[i];
 
-            if (total >= rand)
+            if (total > rand)
             {
                 index = i;
                 break;

@@ -72,7 +72,7 @@ public class FightTests
 	public void StageStartDrawsTheEnemiesAndTheirWeaponsAndPlansTheDrops()
 	{
 		Game game = Returning(("StageStatus_stage001", 2), ("StageStatus_stage002", 1));
-		string start = StartStage(game, 12, 2);
+		string start = StartStage(game, 280, 2);
 		EnemyData[] enemies = EnemySelectLogic.getInstance().getStageEnemyArray();
 		Assert.Equal(3, enemies.Length);
 		Assert.Equal("B02", enemies[2].id);
@@ -82,6 +82,8 @@ public class FightTests
 		Assert.DoesNotContain("defeatIcons", start);
 		Assert.Contains("stageNum_ones/two: <2>", start);
 		Assert.Contains(Enumerable.Range(0, 3), i => DropItemLogic.getInstance().getDropParts(i) != null);
+		string[] planned = Enumerable.Range(0, 3).Select(i => DropItemLogic.getInstance().getDropPartsFromAllPossibilities(i)).Where(p => p != null).Select(p => p.id).ToArray();
+		Assert.Equal(planned.Distinct(), planned);
 		string fight = game.Do("press ScreenTapButton", "wait 60", "show");
 		Assert.DoesNotContain("[BattleStartWindow2]", fight);
 		Assert.Contains("P2 HP " + P2.GetMaxHp(), fight);
@@ -191,6 +193,10 @@ public class FightTests
 		Assert.Equal(6, P1.GetState());
 		P1.AddGuard(guard, 12, ArtData.up);
 		Assert.Equal(16, P1.GetState());
+		guard = P2.GetGuardGauge();
+		P2.AddGuard(10, 12, ArtData.up);
+		game.Do("wait 10");
+		Assert.True(P2.GetGuardGauge() > guard - 10, "a barrier of " + P2.GetMaxGuardGauge() + " refills its gauge too");
 
 		System.Action ready = () => { for (int i = 0; i < 200 && P1.GetState() != 1; i++) { game.Do("wait 1"); } };
 		ready();

@@ -133,7 +133,9 @@ public class ResultTests
 		Assert.Contains("won P1 0 P2 0", again);
 		Assert.Contains("P1 HP 400/400", again);
 
-		Fight(game, "wait 15");
+		GameSystem.GetInstance().mPlayer1.AddDamage(99999, 100, ArtData.low, 5, 5, ArtData.blunt, 100);
+		GameSystem.GetInstance().mPlayer2.AddDamage(99999, 100, ArtData.low, 5, 5, ArtData.blunt, 100);
+		Assert.Contains("[Tips]", Fight(game, "wait 15"));
 		string broke = Press(game, "Tips/OKButton");
 		Assert.Contains("hasCoinText: You have 0 coins", broke);
 		Assert.Contains("titleText: No Coins", Press(game, "UseButton"));

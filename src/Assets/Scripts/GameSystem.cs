@@ -95,7 +95,7 @@ public class GameSystem : EL_Singleton<GameSystem> {
         myPlayer = mPlayer1;
         rivalsPlayer = mPlayer2;
         if(LINE){
-            mLR.gameObject.SetActiveRecursively(false);
+            mLR.gameObject.SetActiveRecursively(true);
             mPlayer2.mParts[0].GetComponentInChildren<UIButton>().gameObject.SetActiveRecursively(false);
             mPlayer2.mParts[1].GetComponentInChildren<UIButton>().gameObject.SetActiveRecursively(false);
         }
@@ -350,7 +350,7 @@ public class GameSystem : EL_Singleton<GameSystem> {
                             waitCnt = 0;
                             mode = 2;
                         }
-                    }else if(rivalsPlayer.GetHp() > 0){     //負け
+                    }else{     //負け
                         waitCnt = 0;
                         mode = 2;
                     }
@@ -546,7 +546,7 @@ public class GameSystem : EL_Singleton<GameSystem> {
     }
 
     public void InitCamera(){
-        if(EL_Singleton<GameData>.GetInstance().crntFight == 0 && mode != 6){       //ゲーム始め
+        if(EL_Singleton<GameData>.GetInstance().crntFight == 0 && mode == 0){       //ゲーム始め
             mCamera.transform.position = new Vector3((mPlayer1.transform.position.x + mPlayer2.transform.position.x)/2, 16, 6);
             mCamera.transform.LookAt(new Vector3((mPlayer1.transform.position.x + mPlayer2.transform.position.x)/2, 2, 0));
         }else{
@@ -671,6 +671,7 @@ public class GameSystem : EL_Singleton<GameSystem> {
             Destroy (mMap);
             mMap = null;
         }
+        mMap = (GameObject)Instantiate(Resources.Load("map/" + map));
         mMap.transform.parent = this.transform;
         mMap.transform.position = Vector3.zero;
         mMap.transform.localScale = Vector3.one;

@@ -216,7 +216,7 @@ public class PlayerManager : MonoBehaviour {
 	public int DoUpdate () {
 		if(state != 5) {
 			if(guardGauge < maxGuard) {
-				int a = maxGuard * 1 / 100;
+				int a = maxGuard * 1 / 400;
 				if(a < 1) {
 					guardGauge ++;
 				}else{

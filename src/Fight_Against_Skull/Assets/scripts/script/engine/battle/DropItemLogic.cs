@@ -120,7 +120,7 @@ public class DropItemLogic {
 		if(crntDropItemList == null)
 			return false;
 		foreach(AbstractPartsData prevDefinedParts in crntDropItemList) {
-			if(prevDefinedParts.id == checkingParts.id && checkingParts.getCollectStatus() != 0) {
+			if(prevDefinedParts.id == checkingParts.id) {
 				UnityEngine.Debug.Log(checkingParts.id + " is on the list");
 				return true;
 			}

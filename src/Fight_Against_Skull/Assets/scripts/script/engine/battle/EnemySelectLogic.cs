@@ -46,7 +46,7 @@ public class EnemySelectLogic {
 			return EL_Singleton<EnemyDataList>.GetInstance().selectData(mockEncounter.enemyIdArray[0]);
 		}
 		
-		int rnd = UnityEngine.Random.Range(0, totalRatio - 1);
+		int rnd = UnityEngine.Random.Range(0, totalRatio);
 		string selectedEnemyId = string.Empty;
 		
 		int prevEncVal = 0;
@@ -110,7 +110,7 @@ public class EnemySelectLogic {
 			UnityEngine.Debug.Log("only 1 defined. " + mockEncounter.id + ", " + mockEncounter.weaponIdArray[0]);
 			return EL_Singleton<WeaponDataList>.GetInstance().selectData(mockEncounter.weaponIdArray[0]);
 		}
-		int rnd = UnityEngine.Random.Range(0, totalRatio - 1);
+		int rnd = UnityEngine.Random.Range(0, totalRatio);
 		string selectedWeaponId = string.Empty;
 		
 		int prevEncVal = 0;
