@@ -14,7 +14,7 @@ public static class Program
 		while ((line = Console.ReadLine()) != null) {
 			try {
 				if (!player.Execute(line)) { return 0; }
-			} catch (ArgumentException e) {
+			} catch (Exception e) when (e is ArgumentException || e is IndexOutOfRangeException || e is FormatException) {
 				Console.WriteLine(e.Message);
 			}
 		}

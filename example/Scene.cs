@@ -479,7 +479,7 @@ public static class Scene
 	{
 		JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
 		using (Stream s = typeof(GameData).Assembly.GetManifestResourceStream("BatoRobo.Data.GameData.json")) {
-			JsonDocument doc = JsonDocument.Parse(s);
+			using JsonDocument doc = JsonDocument.Parse(s);
 			foreach (JsonProperty component in doc.RootElement.EnumerateObject()) {
 				Type type = typeof(GameData).Assembly.GetType(component.Name);
 				Component target = Engine.SceneObjects.Select(o => o.GetComponent(type)).First(c => c != null);

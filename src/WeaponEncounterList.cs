@@ -14,7 +14,7 @@ public class WeaponEncounterList : EL_Singleton<WeaponEncounterList>
 	public WeaponEncounter selectWeaponEncounter(string encounterId)
 	{
 		for (int i = 0; i < dataArray.Length; i++) {
-			if(dataArray[i].id.IndexOf(encounterId) > -1) {
+			if(dataArray[i].id == encounterId) {
 				return dataArray[i];
 			}
 		}

@@ -7,7 +7,7 @@ public class MainMenuTests
 	static void Coins(int coins, double minutesAgo)
 	{
 		PlayerPrefs.SetInt("Coin", coins);
-		GameData.SetCoinUpDate(DateTime.Now.AddMinutes(-minutesAgo).ToString());
+		GameData.SetCoinUpDate(DateTime.Now.AddMinutes(-minutesAgo).ToString(System.Globalization.CultureInfo.InvariantCulture));
 	}
 
 	[Fact]
@@ -53,7 +53,7 @@ public class MainMenuTests
 		Game game = Game.Returning(() => Coins(1, 65));
 		string main = game.Show();
 		Assert.Contains("CoinStatus/CoinBg/Text: 003", main);
-		Assert.Matches(@"coinCounterPrefab\(Clone\)/Text: Next coin \[#2f0202\](30:00|29:5\d)", main);
+		Assert.Matches(@"coinCounterPrefab\(Clone\)/Text: Next coin \[#2f0202\](25:00|24:5\d)", main);
 		Assert.Equal(3, PlayerPrefs.GetInt("Coin"));
 		Assert.DoesNotContain("coinCounterPrefab", game.Do("press coinCounterPrefab(Clone)", "wait 5", "show"));
 	}

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using Xunit;
 
 public class StartTests
@@ -15,6 +17,18 @@ public class StartTests
 		Assert.Contains("CoinStatus/CoinBg/Text: 005", main);
 		Assert.Contains("PlayerATK: [#2f0202]50", main);
 		Assert.Contains("BGM MENU", main);
+	}
+
+	[Fact]
+	public void TheStartTellsOfAMalformedCommandAndGoesOn()
+	{
+		string prefs = Path.Combine(Path.GetTempPath(), "batorobo-" + Guid.NewGuid() + ".prefs");
+		StringWriter output = new StringWriter();
+		Console.SetOut(output);
+		Console.SetIn(new StringReader("wait\nwait x\npress\nwait 420\nshow\n"));
+		Assert.Equal(0, Program.Main(new[] { "--prefs", prefs }));
+		Assert.Contains("[StartMenu]", output.ToString());
+		Assert.True(File.Exists(prefs));
 	}
 
 	[Fact]

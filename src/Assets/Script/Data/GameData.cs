@@ -626,6 +626,7 @@ public class GameData : EL_Singleton<GameData>
 		sDrop = PlayerPrefs.GetInt(SLOT_DROP, 0);
 		sUseBGM = (PlayerPrefs.GetInt(SYSTEM_USE_BGM, 1) == 1);
 		sUseSE = (PlayerPrefs.GetInt(SYSTEM_USE_SE, 1) == 1);
+		sUseVIBE = (PlayerPrefs.GetInt(SYSTEM_USE_VIBE, 0) == 1);
 
 		return false;
 	}
@@ -705,18 +706,18 @@ public class GameData : EL_Singleton<GameData>
 			string lastdayStr = PlayerPrefs.GetString(BOOT_SERVER_TIME, string.Empty);
 			if(lastdayStr.Equals(string.Empty)){
 				sIsDairyPresentEnable = true;
-				PlayerPrefs.SetString(BOOT_SERVER_TIME, serverTime.ToString());
+				PlayerPrefs.SetString(BOOT_SERVER_TIME, serverTime.ToString(System.Globalization.CultureInfo.InvariantCulture));
 				PlayerPrefs.SetInt(DAILY_PRESENT_SLOT, 1);
 				sIsDailyPresentSlot = true;
 				bootType = BOOTTYPE_FIRST;
 			}else{
-				System.DateTime lastBootTime = System.DateTime.Parse(lastdayStr);
+				System.DateTime lastBootTime = System.DateTime.Parse(lastdayStr, System.Globalization.CultureInfo.InvariantCulture);
 				System.TimeSpan timeBetween = serverTime - lastBootTime;
 
 				//日付が変わっていたらOK
 				if(serverTime.Day > lastBootTime.Day || serverTime.Month > lastBootTime.Month || serverTime.Year > lastBootTime.Year){
 					sIsDairyPresentEnable = true;
-					PlayerPrefs.SetString(BOOT_SERVER_TIME, serverTime.ToString());
+					PlayerPrefs.SetString(BOOT_SERVER_TIME, serverTime.ToString(System.Globalization.CultureInfo.InvariantCulture));
 					PlayerPrefs.SetInt(DAILY_PRESENT_SLOT, 1);
 					sIsDailyPresentSlot = true;
 				}

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 public class CoinState {
 	private static double coinUpSpanms = 1000 * 60 * 30; // 30分
@@ -20,11 +21,11 @@ public class CoinState {
 		// 最終ゲーム時刻を取得
 		string lastUpdatedDateStr = GameData.GetCoinUpDate();
 		if (lastUpdatedDateStr != null && lastUpdatedDateStr != string.Empty) {
-			lastUpdatedDate = DateTime.Parse(lastUpdatedDateStr);
+			lastUpdatedDate = DateTime.Parse(lastUpdatedDateStr, CultureInfo.InvariantCulture);
 		} else {
 			// 最終ゲーム時刻を記録
 			lastUpdatedDate = DateTime.Now;
-			GameData.SetCoinUpDate(lastUpdatedDate.ToString());
+			GameData.SetCoinUpDate(lastUpdatedDate.ToString(CultureInfo.InvariantCulture));
 			GameData.Save(false);
 		}
 	}
@@ -44,8 +45,8 @@ public class CoinState {
 				Debug.Log ("Current Coin: " + GameData.GetCoin() + ", Give Coin: " + coinNum);
 				GameData.AddCoin (coinNum);
 			}
-			GameData.SetCoinUpDate(now.ToString());
-			lastUpdatedDate = now;
+			lastUpdatedDate = lastUpdatedDate.AddMilliseconds(coinNum * coinUpSpanms);
+			GameData.SetCoinUpDate(lastUpdatedDate.ToString(CultureInfo.InvariantCulture));
 			GameData.Save(false);
 		}
 	}

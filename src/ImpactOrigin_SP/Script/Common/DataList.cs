@@ -144,7 +144,7 @@ public class EnemyEncounterList : EL_Singleton<EnemyEncounterList>{
 	
 	public EnemyEncounter selectEnemyEncounter(string encounterId) {
 		for(int i=0;i<dataArray.Length;i++) {
-			if(dataArray[i].id.IndexOf(encounterId)>-1) {
+			if(dataArray[i].id == encounterId) {
 				return dataArray[i];
 			}
 		}
