@@ -14,7 +14,7 @@ public sealed class Game
 	private StringWriter mOut;
 
 	// A first boot: the opening plays to its end, then the title.
-	public Game() : this(Path.Combine(Path.GetTempPath(), "batorobo-" + Guid.NewGuid() + ".prefs"))
+	public Game() : this(NewSavePath())
 	{
 		Do("wait 420");
 	}
@@ -31,7 +31,10 @@ public sealed class Game
 	}
 
 	// A first boot as it starts: the opening has just begun.
-	public static Game FirstBoot() { return new Game(Path.Combine(Path.GetTempPath(), "batorobo-" + Guid.NewGuid() + ".prefs")); }
+	public static Game FirstBoot() { return new Game(NewSavePath()); }
+
+	// A save file of its own, not yet written.
+	public static string NewSavePath() { return Path.Combine(Path.GetTempPath(), "batorobo-" + Guid.NewGuid() + ".prefs"); }
 
 	private Game(string prefsPath)
 	{

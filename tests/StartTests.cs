@@ -22,7 +22,7 @@ public class StartTests
 	[Fact]
 	public void TheStartTellsOfAMalformedCommandAndGoesOn()
 	{
-		string prefs = Path.Combine(Path.GetTempPath(), "batorobo-" + Guid.NewGuid() + ".prefs");
+		string prefs = Game.NewSavePath();
 		StringWriter output = new StringWriter();
 		Console.SetOut(output);
 		Console.SetIn(new StringReader("wait\nwait x\npress\nwait 420\nshow\n"));
