@@ -344,13 +344,13 @@ public class PlayerManager : MonoBehaviour {
 			}
 			if(stunCnt > 20) {
 				Bone.animation.CrossFade("Crash");
-				mHitEffect[4].gameObject.SetActiveRecursively(true);
-				mHitEffect[4].animation["EffectLoop"].speed = 0.25f;
-				if(!mHitEffect[4].animation.isPlaying){
-					mHitEffect[4].animation.Play("EffectLoop");
+				mHitEffect[PIYORI].gameObject.SetActiveRecursively(true);
+				mHitEffect[PIYORI].animation["EffectLoop"].speed = 0.25f;
+				if(!mHitEffect[PIYORI].animation.isPlaying){
+					mHitEffect[PIYORI].animation.Play("EffectLoop");
 				}
-				mHitEffect[4].transform.parent = transform;
-				mHitEffect[4].transform.localPosition = new Vector3(0, 3.5f, 0);
+				mHitEffect[PIYORI].transform.parent = transform;
+				mHitEffect[PIYORI].transform.localPosition = new Vector3(0, 3.5f, 0);
 			}
 			if(stunCnt >= stunMaxCnt) {
 				stunCnt = 0;
@@ -360,7 +360,7 @@ public class PlayerManager : MonoBehaviour {
 		case 17:
 			stunCnt ++;
 			if(stunCnt == 20) {
-				gs.PlaySe(9);
+				gs.PlaySe(GameSystem.SE_DOWN);
 			}else if(stunCnt == 40) {
 				Bone.animation.Play("StandUp");
 			}
@@ -445,23 +445,23 @@ public class PlayerManager : MonoBehaviour {
 	
 	public void SetAttack(int index, int st) {
 		if(gs.tuto){
-			if(gs.mTuto.GetMode()==1){
+			if(gs.mTuto.GetMode()==BattleTutorial.MODE_UP_TOUCH){
 				if(index!=0||st!=0){
 					return;
 				}
-			}else if(gs.mTuto.GetMode()==2){
+			}else if(gs.mTuto.GetMode()==BattleTutorial.MODE_UP_SWIPE){
 				if(index!=0||st!=1){
 					return;
 				}
-			}else if(gs.mTuto.GetMode()==3){
+			}else if(gs.mTuto.GetMode()==BattleTutorial.MODE_LOW_TOUCH){
 				if(index!=1||st!=0){
 					return;
 				}
-			}else if(gs.mTuto.GetMode()==4){
+			}else if(gs.mTuto.GetMode()==BattleTutorial.MODE_LOW_SWIPE){
 				if(index!=1||st!=1){
 					return;
 				}
-			}else if(gs.mTuto.GetMode()==9){
+			}else if(gs.mTuto.GetMode()==BattleTutorial.MODE_SPECIAL){
 				if(st!=2){
 					return;
 				}
@@ -499,15 +499,15 @@ public class PlayerManager : MonoBehaviour {
 			return;
 		}
 		if(gs.tuto){
-			if(gs.mTuto.GetMode()==1){
+			if(gs.mTuto.GetMode()==BattleTutorial.MODE_UP_TOUCH){
 				gs.mTuto.OnPage1Pressed();
-			}else if(gs.mTuto.GetMode()==2){
+			}else if(gs.mTuto.GetMode()==BattleTutorial.MODE_UP_SWIPE){
 				gs.mTuto.OnPage1Pressed();
-			}else if(gs.mTuto.GetMode()==3){
+			}else if(gs.mTuto.GetMode()==BattleTutorial.MODE_LOW_TOUCH){
 				gs.mTuto.OnPage1Pressed();
-			}else if(gs.mTuto.GetMode()==4){
+			}else if(gs.mTuto.GetMode()==BattleTutorial.MODE_LOW_SWIPE){
 				gs.mTuto.OnPage1Pressed();
-			}else if(gs.mTuto.GetMode()==9){
+			}else if(gs.mTuto.GetMode()==BattleTutorial.MODE_SPECIAL){
 				gs.mTuto.delPointer();
 				gs.mTuto.OnPage1Pressed();
 			}
@@ -530,15 +530,15 @@ public class PlayerManager : MonoBehaviour {
 			if(!inviFlag){
 				exGuage = 0;
 			}
-			gs.PlaySe(7);
+			gs.PlaySe(GameSystem.SE_SPECIAL);
 			gs.SpecialCamera(this);
-			mHitEffect[8].SetActiveRecursively(true);
-			mHitEffect[8].transform.parent = transform;
-			mHitEffect[8].transform.localPosition = new Vector3(0f, 1.5f, -1.5f);
-			mHitEffect[8].transform.localRotation = Quaternion.identity;
-			mHitEffect[8].animation["EffectOnce"].speed = 0.5f;
-			if(!mHitEffect[8].animation.isPlaying){
-				mHitEffect[8].animation.Play();
+			mHitEffect[SPECIAL].SetActiveRecursively(true);
+			mHitEffect[SPECIAL].transform.parent = transform;
+			mHitEffect[SPECIAL].transform.localPosition = new Vector3(0f, 1.5f, -1.5f);
+			mHitEffect[SPECIAL].transform.localRotation = Quaternion.identity;
+			mHitEffect[SPECIAL].animation["EffectOnce"].speed = 0.5f;
+			if(!mHitEffect[SPECIAL].animation.isPlaying){
+				mHitEffect[SPECIAL].animation.Play();
 			}
 			DelOra();
 		}
@@ -1120,7 +1120,7 @@ public class PlayerManager : MonoBehaviour {
 		state = s;
 		mTrailR.gameObject.SetActiveRecursively(false);
 		mTrailL.gameObject.SetActiveRecursively(false);
-		mHitEffect[4].gameObject.SetActiveRecursively(false);
+		mHitEffect[PIYORI].gameObject.SetActiveRecursively(false);
 		
 		if(!inviFlag && EffectInvi.active) {
 			EffectInvi.SetActiveRecursively(false);
@@ -1188,28 +1188,28 @@ public class PlayerManager : MonoBehaviour {
 			bsCnt = 15;
 			Bone.animation["BStep"].speed = 1f;
 			Bone.animation.Play("BStep");
-			mHitEffect[7].SetActiveRecursively(true);
-			mHitEffect[7].transform.parent = transform;
+			mHitEffect[BACKSTEP].SetActiveRecursively(true);
+			mHitEffect[BACKSTEP].transform.parent = transform;
 			if(gs.myPlayer == this) {
-				mHitEffect[7].transform.localPosition = new Vector3(2f, 1f, 0f);
-				mHitEffect[7].transform.localScale = new Vector3(1f, 1f, 1f);
+				mHitEffect[BACKSTEP].transform.localPosition = new Vector3(2f, 1f, 0f);
+				mHitEffect[BACKSTEP].transform.localScale = new Vector3(1f, 1f, 1f);
 			}else{
-				mHitEffect[7].transform.localPosition = new Vector3(-2f, 1f, 0f);
-				mHitEffect[7].transform.localScale = new Vector3(-1f, 1f, 1f);
+				mHitEffect[BACKSTEP].transform.localPosition = new Vector3(-2f, 1f, 0f);
+				mHitEffect[BACKSTEP].transform.localScale = new Vector3(-1f, 1f, 1f);
 			}
-			mHitEffect[7].animation.Stop();
-			mHitEffect[7].animation.Play();
-			gs.PlaySe(8);
+			mHitEffect[BACKSTEP].animation.Stop();
+			mHitEffect[BACKSTEP].animation.Play();
+			gs.PlaySe(GameSystem.SE_BS);
 			break;
 		case 16:
 			Bone.animation["Crash"].speed = 1f;
 			Bone.animation.CrossFade("Crash");
-			mHitEffect[4].gameObject.SetActiveRecursively(true);
-			mHitEffect[4].transform.parent = transform;
-			mHitEffect[4].transform.localPosition = new Vector3(0f, 3.5f, 0f);
-			mHitEffect[4].animation["EffectLoop"].speed = 0.25f;
-			if(!mHitEffect[4].animation.isPlaying){
-				mHitEffect[4].animation.Play("EffectLoop");
+			mHitEffect[PIYORI].gameObject.SetActiveRecursively(true);
+			mHitEffect[PIYORI].transform.parent = transform;
+			mHitEffect[PIYORI].transform.localPosition = new Vector3(0f, 3.5f, 0f);
+			mHitEffect[PIYORI].animation["EffectLoop"].speed = 0.25f;
+			if(!mHitEffect[PIYORI].animation.isPlaying){
+				mHitEffect[PIYORI].animation.Play("EffectLoop");
 			}
 			guardGauge = maxGuard;
 			break;
@@ -1334,19 +1334,19 @@ public class PlayerManager : MonoBehaviour {
 		}
 		if(r == ArtData.slash) {
 			if(st < 100){
-				HitEffect = mHitEffect[0];
-				gs.PlaySe(2);
+				HitEffect = mHitEffect[SLASH_L];
+				gs.PlaySe(GameSystem.SE_SLASH1);
 			}else{
-				HitEffect = mHitEffect[1];
-				gs.PlaySe(3);
+				HitEffect = mHitEffect[SLASH_S];
+				gs.PlaySe(GameSystem.SE_SLASH2);
 			}
 		}else{
 			if(st < 100){
-				gs.PlaySe(0);
-				HitEffect = mHitEffect[2];
+				gs.PlaySe(GameSystem.SE_BLUNT1);
+				HitEffect = mHitEffect[BLUNT_L];
 			}else{
-				gs.PlaySe(1);
-				HitEffect = mHitEffect[3];
+				gs.PlaySe(GameSystem.SE_BLUNT2);
+				HitEffect = mHitEffect[BLUNT_S];
 			}
 		
 		}
@@ -1371,23 +1371,23 @@ public class PlayerManager : MonoBehaviour {
 			guardGauge = 0;
 			stunMaxCnt = 90;
 			SetState(16);
-			HitEffect = mHitEffect[6];
+			HitEffect = mHitEffect[CRASH];
 			HitEffect.SetActiveRecursively(true);
 			HitEffect.transform.position = new Vector3(mGuard.transform.position.x, 2f, mGuard.transform.position.z);
 			HitEffect.animation.Stop();
 			HitEffect.animation["EffectOnce"].speed = 0.5f;
 			HitEffect.animation.Play();
-			gs.PlaySe(5);
+			gs.PlaySe(GameSystem.SE_CRASH);
 		}else{
 			stunMaxCnt = s;
 			SetState(6);
-			HitEffect = mHitEffect[5];
+			HitEffect = mHitEffect[GUARD];
 			HitEffect.SetActiveRecursively(true);
 			HitEffect.transform.position = new Vector3(mGuard.transform.position.x, HitEffectPoint[at].position.y, HitEffectPoint[at].position.z);
 			HitEffect.animation.Stop();
 			HitEffect.animation["EffectOnce"].speed = 0.5f;
 			HitEffect.animation.Play();
-			gs.PlaySe(4);
+			gs.PlaySe(GameSystem.SE_GUARD);
 		}
 		return guardGauge;
 	}
