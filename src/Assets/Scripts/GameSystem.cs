@@ -110,13 +110,13 @@ public class GameSystem : EL_Singleton<GameSystem> {
                 ret = mTuto.DoUpdate();
                 if(ret == 7 || ret == 12){
                     int state = myPlayer.GetState();
-                    if(state == (int)PlayerState.ATTACK || state == 11 || state == 5 || state == 6 || myPlayer.IsResevable()){
+                    if(state == (int)PlayerState.ATTACK || state == Consts.STATE_EXSTOP || state == Consts.STATE_GUARD || state == Consts.STATE_GUARD_SUCCESS || myPlayer.IsResevable()){
                         ret = mGameInfo.UpdateButton();
                         if(ret == 1){
-                            myPlayer.SetState(5);
+                            myPlayer.SetState(Consts.STATE_GUARD);
                             isSwipeEnable = false;
                         }
-                        else if(myPlayer.GetState() == 5){
+                        else if(myPlayer.GetState() == Consts.STATE_GUARD){
                             myPlayer.SetState((int)PlayerState.ATTACK);
                             mTuto.OnPage1Pressed();
                         }
@@ -218,14 +218,14 @@ public class GameSystem : EL_Singleton<GameSystem> {
                         }
                     }
                     int state = myPlayer.GetState();
-                    if(state == (int)PlayerState.ATTACK || state == 11 || state == 5 || state == 6 || myPlayer.IsResevable()){
-                        if(state == (int)PlayerState.ATTACK || state == 5){
+                    if(state == (int)PlayerState.ATTACK || state == Consts.STATE_EXSTOP || state == Consts.STATE_GUARD || state == Consts.STATE_GUARD_SUCCESS || myPlayer.IsResevable()){
+                        if(state == (int)PlayerState.ATTACK || state == Consts.STATE_GUARD){
                             ret = mGameInfo.UpdateButton();
                             if(ret == 1){
-                                myPlayer.SetState(5);
+                                myPlayer.SetState(Consts.STATE_GUARD);
                                 isSwipeEnable = false;
                             }
-                            else if(myPlayer.GetState() == 5){
+                            else if(myPlayer.GetState() == Consts.STATE_GUARD){
                                 myPlayer.SetState((int)PlayerState.ATTACK);
                             }
                         }
@@ -633,7 +633,7 @@ public class GameSystem : EL_Singleton<GameSystem> {
     public void OnP1ExPressed(){
         if(mode != 1 && mode != 5) return;
         int state = mPlayer1.GetState();
-        if(state == (int)PlayerState.ATTACK || state == 11 || state == 5 || state == 6 || myPlayer.IsResevable()){
+        if(state == (int)PlayerState.ATTACK || state == Consts.STATE_EXSTOP || state == Consts.STATE_GUARD || state == Consts.STATE_GUARD_SUCCESS || myPlayer.IsResevable()){
             myPlayer.SetAttack(0, 2);
         }
     }

@@ -62,11 +62,11 @@ public class AI {
 			if(!decided && threatCnt >= PROFILE[profile, REACTION]) {
 				decided = true;
 				guard = Random.Range(0, 100) < PROFILE[profile, GUARD];
-				if(!guard && state == 1 && Random.Range(0, 100) < PROFILE[profile, BACKSTEP]) {
+				if(!guard && state == Consts.STATE_IDLE && Random.Range(0, 100) < PROFILE[profile, BACKSTEP]) {
 					mPlayer.SetBackStep();
 				}
 			}
-			if(guard && state == 1) {
+			if(guard && state == Consts.STATE_IDLE) {
 				mPlayer.SetGuard(rival.GetAttr());
 			}
 			return;
@@ -78,14 +78,14 @@ public class AI {
 			wait = PROFILE[profile, REACTION];
 		}
 
-		if(state == 5) {
-			mPlayer.SetState(1);
+		if(state == Consts.STATE_GUARD) {
+			mPlayer.SetState(Consts.STATE_IDLE);
 			return;
 		}
-		if(!(state == 1 || state == 11 || state == 6 || mPlayer.IsResevable())) {
+		if(!(state == Consts.STATE_IDLE || state == Consts.STATE_EXSTOP || state == Consts.STATE_GUARD_SUCCESS || mPlayer.IsResevable())) {
 			return;
 		}
-		if(rival.GetState() == 17 || rival.GetState() == 9) {
+		if(rival.GetState() == Consts.STATE_DOWN || rival.GetState() == Consts.STATE_LOSE) {
 			return;
 		}
 		if(mPlayer.GetEx() >= 100) {
@@ -107,10 +107,10 @@ public class AI {
 	//the player's attack is on its way: stepping in, or a hit still to land
 	private bool IsThreat(PlayerManager rival) {
 		int s = rival.GetState();
-		if(s == 14) {
+		if(s == Consts.STATE_MOVE_F) {
 			return true;
 		}
-		if(s == 2 || s == 3 || s == 4) {
+		if(s == Consts.STATE_ATTACK || s == Consts.STATE_ATTACK_SUCCESS || s == Consts.STATE_ATTACK_FAILED) {
 			if(rival.GetCurrentHit() < rival.GetTotalHit() - 1) {
 				return true;
 			}

@@ -153,7 +153,7 @@ public class PlayerManager : MonoBehaviour {
 	
 	public void init() {
 		gs = EL_Singleton<GameSystem>.GetInstance();
-		SetState(0);
+		SetState(Consts.STATE_WAIT);
 		maxHp = mHead.hp + mBody.hp + mArm.hp + mLeg.hp;
 		maxGuard = mHead.barrier + mBody.barrier + mArm.barrier + mLeg.barrier;
 		attack = mWeapon.atk;
@@ -214,7 +214,7 @@ public class PlayerManager : MonoBehaviour {
 	}
 	
 	public int DoUpdate () {
-		if(state != 5) {
+		if(state != Consts.STATE_GUARD) {
 			if(guardGauge < maxGuard) {
 				int a = maxGuard * 1 / 400;
 				if(a < 1) {
@@ -226,11 +226,11 @@ public class PlayerManager : MonoBehaviour {
 					guardGauge = maxGuard;
 				}
 			}
-			if(state != 6) {
+			if(state != Consts.STATE_GUARD_SUCCESS) {
 				mGuard.SetActiveRecursively(false);
 			}
 		}
-		if(state == 17 || state == 9) {
+		if(state == Consts.STATE_DOWN || state == Consts.STATE_LOSE) {
 			if(EffectInvi.active) {
 				EffectInvi.SetActiveRecursively(false);
 			}
@@ -249,7 +249,7 @@ public class PlayerManager : MonoBehaviour {
 			}
 		}
 		switch(state) {
-		case 14:
+		case Consts.STATE_MOVE_F:
 			if(Mathf.Abs(mRival.transform.position.x - transform.position.x) > atRange) {
 				if(transform.position.x > mRival.transform.position.x) {
 					transform.position += Vector3.left * 0.4f;
@@ -261,13 +261,13 @@ public class PlayerManager : MonoBehaviour {
 					reservState = RESERV_NONE;
 					SetAttack(reservIndex, reservStr);
 				}else{
-					SetState(1);
+					SetState(Consts.STATE_IDLE);
 					initReserve();
 				}
 				gs.ChaseCamera();
 			}
 			break;
-		case 15:
+		case Consts.STATE_MOVE_B:
 			bsCnt --;
 			if(bsCnt > 5) {
 				if(transform.position.x > mRival.transform.position.x) {
@@ -283,7 +283,7 @@ public class PlayerManager : MonoBehaviour {
 				}
 				gs.ChaseCamera();
 			}else if(bsCnt <= 0){
-				SetState(1);
+				SetState(Consts.STATE_IDLE);
 				if(reservState == RESERVED) {
 					reservState = RESERV_NONE;
 					SetAttack(reservIndex, reservStr);
@@ -292,39 +292,39 @@ public class PlayerManager : MonoBehaviour {
 				}
 			}
 			break;
-		case 6:
+		case Consts.STATE_GUARD_SUCCESS:
 			stunMaxCnt --;
 			if(stunMaxCnt <= 0) {
 				stunMaxCnt = 0;
 				if(this == gs.myPlayer) {
 					if(gs.mGameInfo.UpdateButton() == 1) {
-						SetState(5);
+						SetState(Consts.STATE_GUARD);
 					}else{
-						SetState(1);
+						SetState(Consts.STATE_IDLE);
 					}
 				}else{
-					SetState(1);
+					SetState(Consts.STATE_IDLE);
 				}
 			}
 			break;
-		case 16:
+		case Consts.STATE_CRASH:
 			stunMaxCnt --;
 			if(stunMaxCnt <= 0) {
 				stunMaxCnt = 0;
-				SetState(1);
+				SetState(Consts.STATE_IDLE);
 			}
 			break;
-		case 5:
+		case Consts.STATE_GUARD:
 			guardGauge -= maxGuard * 1 / 200;
 			if(guardGauge < 0) {
 				guardGauge = 0;
 				mGuard.SetActiveRecursively(false);
 			}
 			break;
-		case 7:
+		case Consts.STATE_GUARD_FAILD:
 			break;
-		case 12:
-		case 13:
+		case Consts.STATE_STUN1:
+		case Consts.STATE_STUN2:
 			stunCnt ++;
 			stunMoveCnt --;
 			if(stunMoveCnt >= 0) {
@@ -354,10 +354,10 @@ public class PlayerManager : MonoBehaviour {
 			}
 			if(stunCnt >= stunMaxCnt) {
 				stunCnt = 0;
-				SetState(1);
+				SetState(Consts.STATE_IDLE);
 			}
 			break;
-		case 17:
+		case Consts.STATE_DOWN:
 			stunCnt ++;
 			if(stunCnt == 20) {
 				gs.PlaySe(GameSystem.SE_DOWN);
@@ -365,14 +365,14 @@ public class PlayerManager : MonoBehaviour {
 				Bone.animation.Play("StandUp");
 			}
 			if(stunCnt >= 70) {
-				SetState(1);
+				SetState(Consts.STATE_IDLE);
 				stunCnt = 0;
 				stunMaxCnt = 0;
 			}
 			break;
-		case 2:
-		case 3:
-		case 4:
+		case Consts.STATE_ATTACK:
+		case Consts.STATE_ATTACK_SUCCESS:
+		case Consts.STATE_ATTACK_FAILED:
 		case 8:
 			frame ++;
 			UpdateScr();
@@ -385,11 +385,11 @@ public class PlayerManager : MonoBehaviour {
 					break;
 				}
 				int s = mRival.GetState();
-				if(s == 17 || s == 9) {
+				if(s == Consts.STATE_DOWN || s == Consts.STATE_LOSE) {
 					break;
 				}
-				if(s == 5 || s == 6) {
-					state = 4;
+				if(s == Consts.STATE_GUARD || s == Consts.STATE_GUARD_SUCCESS) {
+					state = Consts.STATE_ATTACK_FAILED;
 					int g = mWeapon.atk * ArtData.Art[currentAttack, atIndex + 1] / 100;
 					if(g < 1) {
 						g = 1;
@@ -397,7 +397,7 @@ public class PlayerManager : MonoBehaviour {
 					mRival.AddGuard(g, ArtData.Art[currentAttack, atIndex + 5], ArtData.Art[currentAttack, atIndex + 2]);
 					AddEx(1);
 				}else{
-					state = 3;
+					state = Consts.STATE_ATTACK_SUCCESS;
 					mRival.AddDamage(attack, 
 					                 ArtData.Art[currentAttack, atIndex], 
 					                 ArtData.Art[currentAttack, atIndex + 2],
@@ -406,7 +406,7 @@ public class PlayerManager : MonoBehaviour {
 					                 ArtData.Art[currentAttack, atIndex + 9],
 					                 ArtData.Art[currentAttack, atIndex]
 					                 );
-					if(mRival.GetState() == 9){
+					if(mRival.GetState() == Consts.STATE_LOSE){
 						initReserve();
 					}
 				}
@@ -417,14 +417,14 @@ public class PlayerManager : MonoBehaviour {
 					atIndex += 10;
 					attackFrame = ArtData.Art[currentAttack, atIndex + 3];
 					maxFrame = attackFrame + ArtData.Art[currentAttack, atIndex + 4];
-					state = 2;
+					state = Consts.STATE_ATTACK;
 					if(idType == 4 || idType == 5) {
 						mTrailL.time = mTraiTime;
 						mTrailL.startWidth = 1f;
 						mTrailL.endWidth = 1f;
 					}
 				}else{
-					SetState(1);
+					SetState(Consts.STATE_IDLE);
 					if(reservState == RESERVED) {
 						reservState = RESERV_NONE;
 						SetAttack(reservIndex, reservStr);
@@ -471,7 +471,7 @@ public class PlayerManager : MonoBehaviour {
 		if(st == 2 && exGuage < 100) {
 			return;
 		}
-		if(mRival.GetState() == 17) {
+		if(mRival.GetState() == Consts.STATE_DOWN) {
 			return;
 		}
 		if(index == RESERV_NONE) {
@@ -492,7 +492,7 @@ public class PlayerManager : MonoBehaviour {
 		currentAttack = attr + str * 2 + 5 * idType;
 		atRange = ArtData.Art[currentAttack, 9] / 10f;
 		if(Mathf.Abs(mRival.transform.position.x - transform.position.x) > atRange){
-			SetState(14);
+			SetState(Consts.STATE_MOVE_F);
 			reservState = RESERVED;
 			reservIndex = index;
 			reservStr = st;
@@ -519,7 +519,7 @@ public class PlayerManager : MonoBehaviour {
 		atIndex = 1;
 		attackFrame = ArtData.Art[currentAttack, atIndex + 3];
 		maxFrame = attackFrame + ArtData.Art[currentAttack, atIndex + 4];
-		SetState(2);
+		SetState(Consts.STATE_ATTACK);
 		scrCnt = 0;
 		moveCnt = 0;
 		m_HighCnt = 0;
@@ -570,84 +570,84 @@ public class PlayerManager : MonoBehaviour {
 
 	public void OnPause() {
 		switch(state) {
-		case 0:
-		case 1:
+		case Consts.STATE_WAIT:
+		case Consts.STATE_IDLE:
 			Bone.animation["Idle"].speed = 0f;
 			break;
 			
-		case 12:
+		case Consts.STATE_STUN1:
 			Bone.animation["Stun1"].speed = 0f;
 			break;
 			
-		case 13:
+		case Consts.STATE_STUN2:
 			Bone.animation["Stun2"].speed = 0f;
 			break;
 			
-		case 9:
-		case 17:
+		case Consts.STATE_LOSE:
+		case Consts.STATE_DOWN:
 			Bone.animation["Down"].speed = 0f;
 			break;
 			
-		case 2:
-		case 3:
-		case 4:
+		case Consts.STATE_ATTACK:
+		case Consts.STATE_ATTACK_SUCCESS:
+		case Consts.STATE_ATTACK_FAILED:
 			Bone.animation[ANIM_FILE[attr, str]].speed = 0f;
 			break;
 			
-		case 11:
+		case Consts.STATE_EXSTOP:
 			Bone.animation["Special"].speed = 0f;
 			break;
 			
-		case 5:
-		case 6:
+		case Consts.STATE_GUARD:
+		case Consts.STATE_GUARD_SUCCESS:
 			Bone.animation["Guard"].speed = 0f;
 			break;
-		case 14:
+		case Consts.STATE_MOVE_F:
 			Bone.animation["FStep"].speed = 0f;
 			break;
-		case 15:
+		case Consts.STATE_MOVE_B:
 			Bone.animation["BStep"].speed = 0f;
 			break;
-		case 16:
+		case Consts.STATE_CRASH:
 			Bone.animation["Crash"].speed = 0f;
 			break;
 		}
 	}
 	public void OnResume() {
 		switch(state) {
-		case 0:
-		case 1:
+		case Consts.STATE_WAIT:
+		case Consts.STATE_IDLE:
 			Bone.animation["Idle"].speed = 0.5f;
 			break;
-		case 12:
+		case Consts.STATE_STUN1:
 			Bone.animation["Stun1"].speed = 1f;
 			break;
-		case 13:
+		case Consts.STATE_STUN2:
 			Bone.animation["Stun2"].speed = 1f;
 			break;
-		case 9:
-		case 17:
+		case Consts.STATE_LOSE:
+		case Consts.STATE_DOWN:
 			Bone.animation["Down"].speed = 1f;
 			break;
-		case 2:
-		case 3:
-		case 4:
+		case Consts.STATE_ATTACK:
+		case Consts.STATE_ATTACK_SUCCESS:
+		case Consts.STATE_ATTACK_FAILED:
 			Bone.animation[ANIM_FILE[attr, str]].speed = 1f;
 			break;
-		case 11:
+		case Consts.STATE_EXSTOP:
 			Bone.animation["Special"].speed = 1f;
 			break;
-		case 5:
-		case 6:
+		case Consts.STATE_GUARD:
+		case Consts.STATE_GUARD_SUCCESS:
 			Bone.animation["Guard"].speed = 1f;
 			break;
-		case 14:
+		case Consts.STATE_MOVE_F:
 			Bone.animation["FStep"].speed = 1f;
 			break;
-		case 15:
+		case Consts.STATE_MOVE_B:
 			Bone.animation["BStep"].speed = 1f;
 			break;
-		case 16:
+		case Consts.STATE_CRASH:
 			Bone.animation["Crash"].speed = 1f;
 			break;
 		}
@@ -759,13 +759,13 @@ public class PlayerManager : MonoBehaviour {
 	}
 	
 	public void SetBackStep() {
-		if(state != 1) {
+		if(state != Consts.STATE_IDLE) {
 			return;
 		}
 		if(Mathf.Abs(mRival.transform.position.x - transform.position.x) > 6f) {
 			return;
 		}
-		SetState(15);
+		SetState(Consts.STATE_MOVE_B);
 		initReserve();
 		reservState = RESERV_OK;
 	}
@@ -1080,7 +1080,7 @@ public class PlayerManager : MonoBehaviour {
 	}
 	
 	public void SetGuard(int index) {
-		SetState(5);
+		SetState(Consts.STATE_GUARD);
 		attr = index;
 	}
 	
@@ -1127,25 +1127,25 @@ public class PlayerManager : MonoBehaviour {
 		}
 		
 		switch(state) {
-		case 0:
-		case 1:
+		case Consts.STATE_WAIT:
+		case Consts.STATE_IDLE:
 			str = 0;
 			Bone.animation["Idle"].speed = 0.5f;
 			Bone.animation.Play("Idle");
 			InitScr();
 			break;
-		case 12:
+		case Consts.STATE_STUN1:
 			Bone.animation.Stop();
 			Bone.animation["Stun1"].speed = 1f;
 			Bone.animation.Play("Stun1");
 			InitScr();
 			break;
-		case 13:
+		case Consts.STATE_STUN2:
 			Bone.animation["Stun2"].speed = 1f;
 			Bone.animation.Play("Stun2");
 			InitScr();
 			break;
-		case 9:
+		case Consts.STATE_LOSE:
 			InitScr();
 			if(hp > 0) {
 				Bone.animation["Win3"].speed = 1f;
@@ -1156,20 +1156,20 @@ public class PlayerManager : MonoBehaviour {
 			}
 			DelOra();
 			break;
-		case 17:
+		case Consts.STATE_DOWN:
 			InitScr();
 			Bone.animation["Down"].speed = 1f;
 			Bone.animation.Play("Down");
 			break;
-		case 2:
+		case Consts.STATE_ATTACK:
 			Bone.animation[ANIM_FILE[attr, str]].speed = 1f;
 			Bone.animation.Play(ANIM_FILE[attr, str]);
 			break;
-		case 11:
+		case Consts.STATE_EXSTOP:
 			Bone.animation["Special"].speed = 1f;
 			Bone.animation.Play("Special");
 			break;
-		case 5:
+		case Consts.STATE_GUARD:
 			InitScr();
 			initReserve();
 			Bone.animation["Guard"].speed = 1f;
@@ -1180,11 +1180,11 @@ public class PlayerManager : MonoBehaviour {
 				mGuard.animation.Play("EffectLoop");
 			}
 			break;
-		case 14:
+		case Consts.STATE_MOVE_F:
 			Bone.animation["FStep"].speed = 1f;
 			Bone.animation.Play("FStep");
 			break;
-		case 15:
+		case Consts.STATE_MOVE_B:
 			bsCnt = 15;
 			Bone.animation["BStep"].speed = 1f;
 			Bone.animation.Play("BStep");
@@ -1201,7 +1201,7 @@ public class PlayerManager : MonoBehaviour {
 			mHitEffect[BACKSTEP].animation.Play();
 			gs.PlaySe(GameSystem.SE_BS);
 			break;
-		case 16:
+		case Consts.STATE_CRASH:
 			Bone.animation["Crash"].speed = 1f;
 			Bone.animation.CrossFade("Crash");
 			mHitEffect[PIYORI].gameObject.SetActiveRecursively(true);
@@ -1213,7 +1213,7 @@ public class PlayerManager : MonoBehaviour {
 			}
 			guardGauge = maxGuard;
 			break;
-		case 18:
+		case Consts.STATE_AFTER:
 			InitScr();
 			if(mRival.GetHp() > 0) {
 				Bone.animation.Play("Win2");
@@ -1238,7 +1238,7 @@ public class PlayerManager : MonoBehaviour {
 		}
 		int r = -1;
 		
-		if(state == 17) {
+		if(state == Consts.STATE_DOWN) {
 			return 0;
 		}
 		if(m_AllCnt > 0) {
@@ -1280,26 +1280,26 @@ public class PlayerManager : MonoBehaviour {
 		hp -= damage;
 		if(hp < 1) {
 			hp = 0;
-			SetState(9);
+			SetState(Consts.STATE_LOSE);
 		}else{
-			if(state == 2 && frame < attackFrame) {
+			if(state == Consts.STATE_ATTACK && frame < attackFrame) {
 				stunMaxCnt = c;
 				stunMoveCnt = c;
 				if(c < 15){
-					SetState(12);
+					SetState(Consts.STATE_STUN1);
 					stunMoveCnt = 3;
 				}else{
-					SetState(13);
+					SetState(Consts.STATE_STUN2);
 				}
 			}else{
-				SetState(12);
+				SetState(Consts.STATE_STUN1);
 				stunMaxCnt = s;
 				stunMoveCnt = s;
 				if(s < 15){
-					SetState(12);
+					SetState(Consts.STATE_STUN1);
 					stunMoveCnt = 3;
 				}else{
-					SetState(13);
+					SetState(Consts.STATE_STUN2);
 				}
 			}
 			if(stunMoveCnt > 10) {
@@ -1308,7 +1308,7 @@ public class PlayerManager : MonoBehaviour {
 			stunCnt = 0;
 		}
 		if(stunMaxCnt == 999) {
-			SetState(17);
+			SetState(Consts.STATE_DOWN);
 		}
 		int ex = damage * 100 / maxHp;
 		if(ex < 1) {
@@ -1370,7 +1370,7 @@ public class PlayerManager : MonoBehaviour {
 		if(guardGauge < 1) {
 			guardGauge = 0;
 			stunMaxCnt = 90;
-			SetState(16);
+			SetState(Consts.STATE_CRASH);
 			HitEffect = mHitEffect[CRASH];
 			HitEffect.SetActiveRecursively(true);
 			HitEffect.transform.position = new Vector3(mGuard.transform.position.x, 2f, mGuard.transform.position.z);
@@ -1380,7 +1380,7 @@ public class PlayerManager : MonoBehaviour {
 			gs.PlaySe(GameSystem.SE_CRASH);
 		}else{
 			stunMaxCnt = s;
-			SetState(6);
+			SetState(Consts.STATE_GUARD_SUCCESS);
 			HitEffect = mHitEffect[GUARD];
 			HitEffect.SetActiveRecursively(true);
 			HitEffect.transform.position = new Vector3(mGuard.transform.position.x, HitEffectPoint[at].position.y, HitEffectPoint[at].position.z);
