@@ -106,9 +106,9 @@ public class GameSystem : EL_Singleton<GameSystem> {
         if(OnPause) return;
         int ret;
         switch(mode){
-            case 5:     //チュートリアル
+            case Consts.MODE_TUTO:     //チュートリアル
                 ret = mTuto.DoUpdate();
-                if(ret == 7 || ret == 12){
+                if(ret == BattleTutorial.MODE_DEFFENCE2 || ret == BattleTutorial.MODE_PLAY){
                     int state = myPlayer.GetState();
                     if(state == (int)PlayerState.ATTACK || state == Consts.STATE_EXSTOP || state == Consts.STATE_GUARD || state == Consts.STATE_GUARD_SUCCESS || myPlayer.IsResevable()){
                         ret = mGameInfo.UpdateButton();
@@ -127,7 +127,7 @@ public class GameSystem : EL_Singleton<GameSystem> {
                 mGameInfo.DoUpdate();
                 if(myPlayer.GetHp() == 0 || rivalsPlayer.GetHp() == 0){
                     InitResult();
-                    mode = 7;
+                    mode = Consts.MODE_BEFORE_RESULT;
                 }
                 if(zoomCnt > 0){
                     zoomCnt--;
@@ -141,16 +141,16 @@ public class GameSystem : EL_Singleton<GameSystem> {
                     mCamera.transform.position += Vector3.right * distMoveCamera;
                 }
                 break;
-			case 8:     //ゲーム開始
+			case Consts.MODE_CAMERA_WAIT:     //ゲーム開始
 				waitCnt--;
 				mCamera.transform.position = new Vector3((mPlayer1.transform.position.x + mPlayer2.transform.position.x)/2, 16, 6);
 				mCamera.transform.LookAt(new Vector3((mPlayer1.transform.position.x + mPlayer2.transform.position.x)/2, 2, 0));
 				if(waitCnt < 0){
-					mode = 9;
+					mode = Consts.MODE_CAMERA;
 					waitCnt = FRAME_RATE;			//ひょっこり
 	            }
             	break;
-			case 9:     //ひょっこり
+			case Consts.MODE_CAMERA:     //ひょっこり
 				mCamera.transform.RotateAround(new Vector3((mPlayer1.transform.position.x + mPlayer2.transform.position.x)/2, 2, 0), Vector3.up, 6);
 				mCamera.transform.position -= new Vector3(0, 7.0f/15, 0);
 				mCamera.transform.LookAt(new Vector3((mPlayer1.transform.position.x + mPlayer2.transform.position.x)/2, 2, 0));
@@ -158,7 +158,7 @@ public class GameSystem : EL_Singleton<GameSystem> {
 				if(waitCnt < 0){
 					mCamera.transform.position = new Vector3((mPlayer1.transform.position.x + mPlayer2.transform.position.x)/2, 2, -6);
 					mCamera.transform.LookAt(new Vector3((mPlayer1.transform.position.x + mPlayer2.transform.position.x)/2, 2, 0));
-		            mode = 3;
+		            mode = Consts.MODE_PREPARE;
 					SoundPool.PlaySE("ROUND");
 					waitCnt = 90;
 	                currentBgm = "BATTLE";
@@ -173,12 +173,12 @@ public class GameSystem : EL_Singleton<GameSystem> {
 					if(EL_Singleton<GameData>.GetInstance().crntFight == 0) SetMessage("Message/engage_1st");
 				}
                 break;
-            case 0:     //ゲーム初期化
+            case Consts.MODE_INIT:     //ゲーム初期化
                 InitGame();
                 waitCnt = 20;
-                mode = 10;
+                mode = Consts.MODE_WAIT;
                 break;
-            case 3:     //ゲーム開始
+            case Consts.MODE_PREPARE:     //ゲーム開始
                 if(waitCnt == 50){
                     SoundPool.PlaySE("READY");
                     SetMessage("Message/ready");
@@ -190,9 +190,9 @@ public class GameSystem : EL_Singleton<GameSystem> {
                 if(waitCnt < 0){
                     SetMessage("Message/action");
                     SoundPool.PlaySE("ACTION");
-                    mode = 1;
+                    mode = Consts.MODE_GAME;
                     if(GameData.GetTutorialStatus() == 0){
-                        mode = 5;
+                        mode = Consts.MODE_TUTO;
                         InitTuto();
                     }
                     else{
@@ -201,11 +201,11 @@ public class GameSystem : EL_Singleton<GameSystem> {
                     }
                 }
                 break;
-            case 1:     //ゲーム中
+            case Consts.MODE_GAME:     //ゲーム中
                 time--;
                 if(time < 60){
                     waitCnt = TIME_UP_FRAME;
-                    mode = 4;
+                    mode = Consts.MODE_TIME_UP;
                     SetMessage("Message/timeup");
                     SoundPool.PlaySE("TIMEUP");
                     mGameInfo.DoUpdate();
@@ -236,7 +236,7 @@ public class GameSystem : EL_Singleton<GameSystem> {
                     mGameInfo.DoUpdate();
                     if(myPlayer.GetHp() == 0 || rivalsPlayer.GetHp() == 0){
                         InitResult();
-                        mode = 7;
+                        mode = Consts.MODE_BEFORE_RESULT;
                     }
                     if(zoomCnt > 0){
                         zoomCnt--;
@@ -251,7 +251,7 @@ public class GameSystem : EL_Singleton<GameSystem> {
                     }
                 }
                 break;
-            case 6:     //必殺技演出
+            case Consts.MODE_SPECIAL:     //必殺技演出
                 cntSpecialCamera++;
                 if(cntSpecialCamera < 16){
                     mPlayer1.OnPause();
@@ -308,11 +308,11 @@ public class GameSystem : EL_Singleton<GameSystem> {
                     mPlayer2.OnResume();
                     if(exPlayer == 1) mPlayer1.SetOra();
                     else mPlayer2.SetOra();
-                    mode = GameData.GetTutorialStatus() == 0 ? 5 : 1;
+                    mode = GameData.GetTutorialStatus() == 0 ? Consts.MODE_TUTO : Consts.MODE_GAME;
                 }
                 break;
 
-            case 4:     //HP負け＆時間終了
+            case Consts.MODE_TIME_UP:     //HP負け＆時間終了
                 waitCnt--;
                 if(waitCnt < 1){
                     if(myPlayer.GetHpPercent() > rivalsPlayer.GetHpPercent()){
@@ -324,10 +324,10 @@ public class GameSystem : EL_Singleton<GameSystem> {
                         rivalsPlayer.SetState((int)PlayerState.WIN);
                     }
                     InitResultTimeup();
-                    mode = 2;
+                    mode = Consts.MODE_RESULT;
                 }
                 break;
-            case 7:     //終了演出
+            case Consts.MODE_BEFORE_RESULT:     //終了演出
                 myPlayer.DoUpdate();
                 rivalsPlayer.DoUpdate();
                 waitCnt--;
@@ -335,7 +335,7 @@ public class GameSystem : EL_Singleton<GameSystem> {
                     if(myPlayer.GetHp() > 0){       //勝ち
                         if(0 < EL_Singleton<GameData>.GetInstance().GetBattleWon()){
                             waitCnt = 2 * FRAME_RATE;
-                            mode = 2;
+                            mode = Consts.MODE_RESULT;
                             myPlayer.SetState((int)PlayerState.FINAAL);
                             mCamera.transform.position = new Vector3(myPlayer.transform.position.x + 3, 2, -1);
                             mCamera.transform.LookAt(new Vector3(mPlayer1.transform.position.x, 2, mPlayer1.transform.position.z));
@@ -348,15 +348,15 @@ public class GameSystem : EL_Singleton<GameSystem> {
                         }
                         else{
                             waitCnt = 0;
-                            mode = 2;
+                            mode = Consts.MODE_RESULT;
                         }
                     }else{     //負け
                         waitCnt = 0;
-                        mode = 2;
+                        mode = Consts.MODE_RESULT;
                     }
                 }
                 break;
-            case 2:     //リザルトモード
+            case Consts.MODE_RESULT:     //リザルトモード
                 waitCnt--;
                 if(waitCnt < 0){
                     message.SetActiveRecursively(false);
@@ -366,7 +366,7 @@ public class GameSystem : EL_Singleton<GameSystem> {
                                 SetMessage("Message/stageclear");
                                 SoundPool.StopBGM();
                                 SoundPool.PlayBGM("CLEAR");
-                                mode = 11;
+                                mode = Consts.MODE_CLEAR;
                                 waitCnt = FRAME_RATE * 2;
                                 break;
                             }else{       //通常戦
@@ -383,7 +383,7 @@ public class GameSystem : EL_Singleton<GameSystem> {
                             SetMessage("Message/stageclear");
                             SoundPool.StopBGM();
                             SoundPool.PlayBGM("CLEAR");
-                            mode = 11;
+                            mode = Consts.MODE_CLEAR;
                             waitCnt = FRAME_RATE * 2;
                             message.transform.position = mCamera.ScreenToWorldPoint (new Vector3 (Screen.width/2, Screen.height/2-100, 1f));
                             message.transform.rotation = mCamera.transform.rotation;
@@ -398,20 +398,20 @@ public class GameSystem : EL_Singleton<GameSystem> {
                         if(0 < EL_Singleton<GameData>.GetInstance().GetBattleLost()) Native.enableDisableAdsTemporary(true);
                         EL_Singleton<MenuManager>.GetInstance().FightLost();
                     }
-                    mode = 0;
+                    mode = Consts.MODE_INIT;
                     GC.Collect();
 					Resources.UnloadUnusedAssets();
                 }
                 break;
-			case 10:	//Round1 etc..
+			case Consts.MODE_WAIT:	//Round1 etc..
 				waitCnt--;
 				if(waitCnt < 0){
-					mode = 3;
+					mode = Consts.MODE_PREPARE;
 					waitCnt = 90;
 					if(EL_Singleton<GameData>.GetInstance().crntFight == 0){
                         Native.enableDisableAdsTemporary(false);
 						waitCnt = 0;
-						mode = 8;	//not ready		
+						mode = Consts.MODE_CAMERA_WAIT;	//not ready		
 						break;
 					}
 					SoundPool.PlaySE("ROUND");
@@ -420,12 +420,12 @@ public class GameSystem : EL_Singleton<GameSystem> {
 					else SetMessage("Message/engage_final");
 				}
 				break;
-			case 11:
+			case Consts.MODE_CLEAR:
 				waitCnt--;
 				if(waitCnt < 0){
 					EL_Singleton<MenuManager>.GetInstance().FightWon();
 					Native.enableDisableAdsTemporary(true);
-					mode = 10;
+					mode = Consts.MODE_WAIT;
 					waitCnt = 20;
 					SetPause(true);
 				}
@@ -462,40 +462,40 @@ public class GameSystem : EL_Singleton<GameSystem> {
         float rangeX = 1.5f;
         float rangeY = 0.6f;
         float limit = 1.5f;
-		EL_InputManager.Touch t = new EL_InputManager.Touch ();
-        if(EL_InputManager.GetTouch(out t)){            //最高優先でタッチ位置を反映
-            Vector3 a;
-			if(t.phase == TouchPhase.Began){
-                a = new Vector3 (t.position.x, t.position.y, rivalsPlayer.mParts[(int)PartsType.BODY].transform.position.z - mCamera.transform.position.z);
-				a = mCamera.ScreenToWorldPoint(a);
-                swipeStart = a;
-                if(LINE) mLR.SetPosition(0, a);
+		EL_InputManager.Touch touch = new EL_InputManager.Touch ();
+        if(EL_InputManager.GetTouch(out touch)){            //最高優先でタッチ位置を反映
+            Vector3 pos;
+			if(touch.phase == TouchPhase.Began){
+                pos = new Vector3 (touch.position.x, touch.position.y, rivalsPlayer.mParts[(int)PartsType.BODY].transform.position.z - mCamera.transform.position.z);
+				pos = mCamera.ScreenToWorldPoint(pos);
+                swipeStart = pos;
+                if(LINE) mLR.SetPosition(0, pos);
                 isSwipeEnable = true;
                 swipeAttr = -1;
-			}else if (t.phase == TouchPhase.Moved && isSwipeEnable){
-                a = new Vector3 (t.position.x, t.position.y, rivalsPlayer.mParts[(int)PartsType.BODY].transform.position.z - mCamera.transform.position.z);
-				a = mCamera.ScreenToWorldPoint(a);
+			}else if (touch.phase == TouchPhase.Moved && isSwipeEnable){
+                pos = new Vector3 (touch.position.x, touch.position.y, rivalsPlayer.mParts[(int)PartsType.BODY].transform.position.z - mCamera.transform.position.z);
+				pos = mCamera.ScreenToWorldPoint(pos);
 
                 //離れた場所に移動したらタッチチェック
-				Vector3 c = rivalsPlayer.mParts[(int)PartsType.BODY].transform.position;
-				Vector3 h = rivalsPlayer.mParts[(int)PartsType.HEAD].transform.position;
-                float dx = Mathf.Abs(swipeStart.x - a.x);
-                float dy = Mathf.Abs(swipeStart.y - a.y);
-                float dest = Mathf.Sqrt(Mathf.Pow(dx, 2) + Mathf.Pow(dy, 2));
-                if(dest > limit){   //移動の場合、直前にタッチしていた位置を優先
-                    if(c.x - rangeX < a.x && a.x < c.x + rangeX && c.y - rangeY < a.y && a.y < c.y + rangeY){
+				Vector3 body = rivalsPlayer.mParts[(int)PartsType.BODY].transform.position;
+				Vector3 head = rivalsPlayer.mParts[(int)PartsType.HEAD].transform.position;
+                float dx = Mathf.Abs(swipeStart.x - pos.x);
+                float dy = Mathf.Abs(swipeStart.y - pos.y);
+                float dist = Mathf.Sqrt(Mathf.Pow(dx, 2) + Mathf.Pow(dy, 2));
+                if(dist > limit){   //移動の場合、直前にタッチしていた位置を優先
+                    if(body.x - rangeX < pos.x && pos.x < body.x + rangeX && body.y - rangeY < pos.y && pos.y < body.y + rangeY){
                         myPlayer.SetAttack(0, 1);
                         isSwipeEnable = false;
                     }
-                    else if(h.x - rangeX < a.x && a.x < h.x + rangeX && h.y - rangeY < a.y && a.y < h.y + rangeY){
+                    else if(head.x - rangeX < pos.x && pos.x < head.x + rangeX && head.y - rangeY < pos.y && pos.y < head.y + rangeY){
                         myPlayer.SetAttack(1, 1);
                         isSwipeEnable = false;
                     }
-                    else if(c.x - rangeX < swipeStart.x && swipeStart.x < c.x + rangeX && c.y - rangeY < swipeStart.y && swipeStart.y < c.y + rangeY){
+                    else if(body.x - rangeX < swipeStart.x && swipeStart.x < body.x + rangeX && body.y - rangeY < swipeStart.y && swipeStart.y < body.y + rangeY){
                         myPlayer.SetAttack(0, 1);
                         isSwipeEnable = false;
                     }
-                    else if(h.x - rangeX < swipeStart.x && swipeStart.x < h.x + rangeX && h.y - rangeY < swipeStart.y && swipeStart.y < h.y + rangeY){
+                    else if(head.x - rangeX < swipeStart.x && swipeStart.x < head.x + rangeX && head.y - rangeY < swipeStart.y && swipeStart.y < head.y + rangeY){
                         myPlayer.SetAttack(1, 1);
                         isSwipeEnable = false;
                     }
@@ -504,27 +504,27 @@ public class GameSystem : EL_Singleton<GameSystem> {
                         isSwipeEnable = false;
                     }
                 }else{
-                    if(c.x - rangeX < a.x && a.x < c.x + rangeX && c.y - rangeY < a.y && a.y < c.y + rangeY){
+                    if(body.x - rangeX < pos.x && pos.x < body.x + rangeX && body.y - rangeY < pos.y && pos.y < body.y + rangeY){
                         swipeAttr = 0;
                     }
-                    else if(h.x - rangeX < a.x && a.x < h.x + rangeX && h.y - rangeY < a.y && a.y < h.y + rangeY){
+                    else if(head.x - rangeX < pos.x && pos.x < head.x + rangeX && head.y - rangeY < pos.y && pos.y < head.y + rangeY){
                         swipeAttr = 1;
                     }
                 }
-                if(LINE) mLR.SetPosition(1, a);
-			}else if (t.phase == TouchPhase.Ended){
-                a = new Vector3 (t.position.x, t.position.y, rivalsPlayer.mParts[(int)PartsType.BODY].transform.position.z - mCamera.transform.position.z);
-                a = mCamera.ScreenToWorldPoint(a);
-				Vector3 c = rivalsPlayer.mParts[(int)PartsType.BODY].transform.position;
-				Vector3 h = rivalsPlayer.mParts[(int)PartsType.HEAD].transform.position;
-                if(c.x - rangeX < a.x && a.x < c.x + rangeX && a.y > c.y - rangeY && a.y < c.y + rangeY){
+                if(LINE) mLR.SetPosition(1, pos);
+			}else if (touch.phase == TouchPhase.Ended){
+                pos = new Vector3 (touch.position.x, touch.position.y, rivalsPlayer.mParts[(int)PartsType.BODY].transform.position.z - mCamera.transform.position.z);
+                pos = mCamera.ScreenToWorldPoint(pos);
+				Vector3 body = rivalsPlayer.mParts[(int)PartsType.BODY].transform.position;
+				Vector3 head = rivalsPlayer.mParts[(int)PartsType.HEAD].transform.position;
+                if(body.x - rangeX < pos.x && pos.x < body.x + rangeX && pos.y > body.y - rangeY && pos.y < body.y + rangeY){
 					myPlayer.SetAttack(0, 0);
                     
-				}else if(h.x - rangeX < a.x && a.x < h.x + rangeX && a.y > h.y - rangeY && a.y < h.y + rangeY){
+				}else if(head.x - rangeX < pos.x && pos.x < head.x + rangeX && pos.y > head.y - rangeY && pos.y < head.y + rangeY){
 					myPlayer.SetAttack(1, 0);
 				}
                 isSwipeEnable = false;
-                if(LINE) mLR.SetPosition(1, a);
+                if(LINE) mLR.SetPosition(1, pos);
             }
         }       
 		return -1;
@@ -542,11 +542,11 @@ public class GameSystem : EL_Singleton<GameSystem> {
         else exPlayer = 2;
         cntSpecialCamera = 0;
         camera_bk = new Vector3(mCamera.transform.position.x, mCamera.transform.position.y, mCamera.transform.position.z);
-        mode = 6;
+        mode = Consts.MODE_SPECIAL;
     }
 
     public void InitCamera(){
-        if(EL_Singleton<GameData>.GetInstance().crntFight == 0 && mode == 0){       //ゲーム始め
+        if(EL_Singleton<GameData>.GetInstance().crntFight == 0 && mode == Consts.MODE_INIT){       //ゲーム始め
             mCamera.transform.position = new Vector3((mPlayer1.transform.position.x + mPlayer2.transform.position.x)/2, 16, 6);
             mCamera.transform.LookAt(new Vector3((mPlayer1.transform.position.x + mPlayer2.transform.position.x)/2, 2, 0));
         }else{
@@ -571,16 +571,16 @@ public class GameSystem : EL_Singleton<GameSystem> {
     }
 
     public void OnPressedBS(){
-        if(mode != 1 && mode != 5) return;
-        if(mode == 5){
-            if(mTuto.GetMode() != 6 && mTuto.GetMode() != 12) return;
+        if(mode != Consts.MODE_GAME && mode != Consts.MODE_TUTO) return;
+        if(mode == Consts.MODE_TUTO){
+            if(mTuto.GetMode() != BattleTutorial.MODE_DEFFENCE && mTuto.GetMode() != BattleTutorial.MODE_PLAY) return;
             mTuto.OnPage1Pressed();
         }
         myPlayer.SetBackStep();
     }
     public void OnPressedPause(){
         if(GameData.GetTutorialStatus() == 0) return;
-        if(mode != 1 && mode != 5) return;
+        if(mode != Consts.MODE_GAME && mode != Consts.MODE_TUTO) return;
         OnPause = !OnPause;
         if(OnPause){
             Native.enableDisableAdsTemporary(true);
@@ -631,7 +631,7 @@ public class GameSystem : EL_Singleton<GameSystem> {
     }
 
     public void OnP1ExPressed(){
-        if(mode != 1 && mode != 5) return;
+        if(mode != Consts.MODE_GAME && mode != Consts.MODE_TUTO) return;
         int state = mPlayer1.GetState();
         if(state == (int)PlayerState.ATTACK || state == Consts.STATE_EXSTOP || state == Consts.STATE_GUARD || state == Consts.STATE_GUARD_SUCCESS || myPlayer.IsResevable()){
             myPlayer.SetAttack(0, 2);
@@ -662,7 +662,7 @@ public class GameSystem : EL_Singleton<GameSystem> {
     }
     public void PlayGame(){ //game started
         OnPause = false;
-        mode = 0;
+        mode = Consts.MODE_INIT;
     }
 
     //stage
@@ -734,10 +734,10 @@ public class GameSystem : EL_Singleton<GameSystem> {
         return worldRange;
     }
 
-    public void PlayBgm(String a){
-        if(GameData.GetUseBGM()) SoundPool.PlayBGM(a);
+    public void PlayBgm(String bgmName){
+        if(GameData.GetUseBGM()) SoundPool.PlayBGM(bgmName);
     }
-    public void PlaySe(int a){
-        if(GameData.GetUseSE())mAudioSource[a].Play();
+    public void PlaySe(int id){
+        if(GameData.GetUseSE())mAudioSource[id].Play();
     }
 }
