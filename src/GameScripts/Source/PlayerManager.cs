@@ -216,11 +216,11 @@ public class PlayerManager : MonoBehaviour {
 	public int DoUpdate () {
 		if(state != Consts.STATE_GUARD) {
 			if(guardGauge < maxGuard) {
-				int a = maxGuard * 1 / 400;
-				if(a < 1) {
+				int refill = maxGuard * 1 / 400;
+				if(refill < 1) {
 					guardGauge ++;
 				}else{
-					guardGauge += maxGuard * 1 / 400;
+					guardGauge += refill;
 				}
 				if(guardGauge > maxGuard) {
 					guardGauge = maxGuard;
@@ -384,17 +384,17 @@ public class PlayerManager : MonoBehaviour {
 				if(Mathf.Abs(mRival.transform.position.x - transform.position.x) > ArtData.Art[currentAttack, atIndex + 8] / 10f) {
 					break;
 				}
-				int s = mRival.GetState();
-				if(s == Consts.STATE_DOWN || s == Consts.STATE_LOSE) {
+				int rivalState = mRival.GetState();
+				if(rivalState == Consts.STATE_DOWN || rivalState == Consts.STATE_LOSE) {
 					break;
 				}
-				if(s == Consts.STATE_GUARD || s == Consts.STATE_GUARD_SUCCESS) {
+				if(rivalState == Consts.STATE_GUARD || rivalState == Consts.STATE_GUARD_SUCCESS) {
 					state = Consts.STATE_ATTACK_FAILED;
-					int g = mWeapon.atk * ArtData.Art[currentAttack, atIndex + 1] / 100;
-					if(g < 1) {
-						g = 1;
+					int guard = mWeapon.atk * ArtData.Art[currentAttack, atIndex + 1] / 100;
+					if(guard < 1) {
+						guard = 1;
 					}
-					mRival.AddGuard(g, ArtData.Art[currentAttack, atIndex + 5], ArtData.Art[currentAttack, atIndex + 2]);
+					mRival.AddGuard(guard, ArtData.Art[currentAttack, atIndex + 5], ArtData.Art[currentAttack, atIndex + 2]);
 					AddEx(1);
 				}else{
 					state = Consts.STATE_ATTACK_SUCCESS;
@@ -439,8 +439,7 @@ public class PlayerManager : MonoBehaviour {
 	}
 	
 	public float GetHpPercent() {
-		float hpWaku = (float)hp / maxHp;
-		return hpWaku;
+		return (float)hp / maxHp;
 	}
 	
 	public void SetAttack(int index, int st) {
@@ -755,7 +754,7 @@ public class PlayerManager : MonoBehaviour {
 	}
 	
 	public bool IsResevable() {
-		return reservState != RESERV_OK ? false : true;
+		return reservState == RESERV_OK;
 	}
 	
 	public void SetBackStep() {
@@ -1107,17 +1106,17 @@ public class PlayerManager : MonoBehaviour {
 		return maxGuard;
 	}
 	
-	public int AddEx(int a) {
-		exGuage += a;
+	public int AddEx(int amount) {
+		exGuage += amount;
 		if(exGuage > 100) {
 			exGuage = 100;
 		}
 		return exGuage;
 	}
 	
-	public void SetState(int s) {
+	public void SetState(int newState) {
 		
-		state = s;
+		state = newState;
 		mTrailR.gameObject.SetActiveRecursively(false);
 		mTrailL.gameObject.SetActiveRecursively(false);
 		mHitEffect[PIYORI].gameObject.SetActiveRecursively(false);
@@ -1232,11 +1231,11 @@ public class PlayerManager : MonoBehaviour {
 		return attr;
 	}
 	
-	public int AddDamage(int damage, int atHosei, int at, int s, int c, int t, int st) {
+	public int AddDamage(int damage, int atHosei, int height, int hitStun, int counterStun, int damageType, int power) {
 		if(EL_Singleton<GameData>.GetInstance().isSuperPower && gs.myPlayer == this) {
 			return 100;
 		}
-		int r = -1;
+		int takenType = -1;
 		
 		if(state == Consts.STATE_DOWN) {
 			return 0;
@@ -1244,26 +1243,26 @@ public class PlayerManager : MonoBehaviour {
 		if(m_AllCnt > 0) {
 			return 0;
 		}
-		if(m_LowCnt > 0 && at == ArtData.low) {
+		if(m_LowCnt > 0 && height == ArtData.low) {
 			return 0;
 		}
-		if(m_HighCnt > 0 && at == ArtData.up) {
+		if(m_HighCnt > 0 && height == ArtData.up) {
 			return 0;
 		}
 		
 		damage = (damage - deffence / 2) * atHosei / 100;
-		if(t == ArtData.slash) {
-			r = ArtData.slash;
+		if(damageType == ArtData.slash) {
+			takenType = ArtData.slash;
 			damage *= def_slash;
-		} else if(t == ArtData.blunt) {
-			r = ArtData.blunt;
+		} else if(damageType == ArtData.blunt) {
+			takenType = ArtData.blunt;
 			damage *= def_blunt;
-		} else if(t == ArtData.depend) {
+		} else if(damageType == ArtData.depend) {
 			if(mRival.mWeapon.attribute.Equals("slash")) {
-				r = ArtData.slash;
+				takenType = ArtData.slash;
 				damage *= def_slash;
 			}else{
-				r = ArtData.blunt;
+				takenType = ArtData.blunt;
 				damage *= def_blunt;
 			}
 		}
@@ -1283,9 +1282,9 @@ public class PlayerManager : MonoBehaviour {
 			SetState(Consts.STATE_LOSE);
 		}else{
 			if(state == Consts.STATE_ATTACK && frame < attackFrame) {
-				stunMaxCnt = c;
-				stunMoveCnt = c;
-				if(c < 15){
+				stunMaxCnt = counterStun;
+				stunMoveCnt = counterStun;
+				if(counterStun < 15){
 					SetState(Consts.STATE_STUN1);
 					stunMoveCnt = 3;
 				}else{
@@ -1293,9 +1292,9 @@ public class PlayerManager : MonoBehaviour {
 				}
 			}else{
 				SetState(Consts.STATE_STUN1);
-				stunMaxCnt = s;
-				stunMoveCnt = s;
-				if(s < 15){
+				stunMaxCnt = hitStun;
+				stunMoveCnt = hitStun;
+				if(hitStun < 15){
 					SetState(Consts.STATE_STUN1);
 					stunMoveCnt = 3;
 				}else{
@@ -1322,18 +1321,14 @@ public class PlayerManager : MonoBehaviour {
 			ex = 1;
 		}
 		AddEx(ex);
-		Vector3 effPos;
-		{
-			Vector3 v = HitEffectPoint[at].position;
-			effPos = new Vector3(v.x, HitEffectPoint[at].position.y, HitEffectPoint[at].position.z);
-		}
+		Vector3 effPos = HitEffectPoint[height].position;
 		if(transform.position.x > mRival.transform.position.x) {
 			effPos += Vector3.left * 1f;
 		}else{
 			effPos += Vector3.right * 1f;
 		}
-		if(r == ArtData.slash) {
-			if(st < 100){
+		if(takenType == ArtData.slash) {
+			if(power < 100){
 				HitEffect = mHitEffect[SLASH_L];
 				gs.PlaySe(GameSystem.SE_SLASH1);
 			}else{
@@ -1341,7 +1336,7 @@ public class PlayerManager : MonoBehaviour {
 				gs.PlaySe(GameSystem.SE_SLASH2);
 			}
 		}else{
-			if(st < 100){
+			if(power < 100){
 				gs.PlaySe(GameSystem.SE_BLUNT1);
 				HitEffect = mHitEffect[BLUNT_L];
 			}else{
@@ -1351,7 +1346,7 @@ public class PlayerManager : MonoBehaviour {
 		
 		}
 		HitEffect.SetActiveRecursively(true);
-		HitEffect.transform.parent = HitEffectPoint[at];
+		HitEffect.transform.parent = HitEffectPoint[height];
 		HitEffect.transform.localPosition = Vector3.zero;
 		HitEffect.animation.Stop();
 		HitEffect.animation["EffectOnce"].speed = 0.5f;
@@ -1365,7 +1360,7 @@ public class PlayerManager : MonoBehaviour {
 		return str;
 	}
 	
-	public int AddGuard(int guard, int s, int at) {
+	public int AddGuard(int guard, int guardStun, int height) {
 		guardGauge -= guard;
 		if(guardGauge < 1) {
 			guardGauge = 0;
@@ -1379,11 +1374,11 @@ public class PlayerManager : MonoBehaviour {
 			HitEffect.animation.Play();
 			gs.PlaySe(GameSystem.SE_CRASH);
 		}else{
-			stunMaxCnt = s;
+			stunMaxCnt = guardStun;
 			SetState(Consts.STATE_GUARD_SUCCESS);
 			HitEffect = mHitEffect[GUARD];
 			HitEffect.SetActiveRecursively(true);
-			HitEffect.transform.position = new Vector3(mGuard.transform.position.x, HitEffectPoint[at].position.y, HitEffectPoint[at].position.z);
+			HitEffect.transform.position = new Vector3(mGuard.transform.position.x, HitEffectPoint[height].position.y, HitEffectPoint[height].position.z);
 			HitEffect.animation.Stop();
 			HitEffect.animation["EffectOnce"].speed = 0.5f;
 			HitEffect.animation.Play();
