@@ -27,8 +27,8 @@ public class DebugInfo : MonoBehaviour
     {
     }
 	
-    public void SetFps(int a)
+    public void SetFps(int fps)
     {
-		Fps.Text = a+"fps";
+		Fps.Text = fps+"fps";
     }
 }

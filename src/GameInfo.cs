@@ -65,7 +65,7 @@ public class GameInfo : MonoBehaviour {
 			
 		HP_Gauge = gs.mPlayer2.GetHp();
 		MaxHp_Gauge = gs.mPlayer2.GetMaxHp();
-		float HP2_GaugeScale = 1.0f - (float)(HP_Gauge / MaxHp_Gauge);
+		float HP2_GaugeScale = 1.0f - (HP_Gauge / MaxHp_Gauge);
 		P2_Gauge.transform.localScale = new Vector3(HP2_GaugeScale, 1.0f, 1.0f);
 		
 		//EXゲージ
@@ -125,23 +125,23 @@ public class GameInfo : MonoBehaviour {
 		P2_Guard.transform.localScale = new Vector3 (guardScale, 1.0f, 1.0f);
 		
 		//タイム
-		int ind = gs.GetGameTime();
-		if(time_bk != ind)
+		int seconds = gs.GetGameTime();
+		if(time_bk != seconds)
 		{
-			if( ind < 10 ){
-				GameTime.Text = "[#2f0202]0" + ind.ToString();
+			if( seconds < 10 ){
+				GameTime.Text = "[#2f0202]0" + seconds.ToString();
 			}else{
-				GameTime.Text = "[#2f0202]" + ind.ToString();
+				GameTime.Text = "[#2f0202]" + seconds.ToString();
 			}
 		}
-		time_bk = ind;
+		time_bk = seconds;
 		
 		if( tuto ){
 			if( EL_Singleton< StageDataList >.GetInstance().getStagePos(GameData.currentStageData.stage_id) > 3 ){
 				tuto = false;
 				//挑戦したか
-				int t = PlayerPrefs.GetInt("TUTO_PAUSE",0);
-				if(t == 0){
+				int tried = PlayerPrefs.GetInt("TUTO_PAUSE",0);
+				if(tried == 0){
 					mTuto.gameObject.SetActiveRecursively(true);
 				}else{
 					Destroy(mTuto.gameObject);
@@ -160,7 +160,6 @@ public class GameInfo : MonoBehaviour {
 	}
 	
 	public int UpdateButton(){
-		int ret = 0;
 		EL_InputManager.Touch touch;
 		if( EL_InputManager.GetTouch( out touch ) ){
 			if( touch.phase == TouchPhase.Began
@@ -176,11 +175,11 @@ public class GameInfo : MonoBehaviour {
 				}
 			}
 		}
-		return ret;
+		return 0;
 	}
 	
-	public void SetFace(string path, int plaeyer){
-		if(plaeyer == 1){
+	public void SetFace(string path, int player){
+		if(player == 1){
 			Util.changeTexture(P1_Face.gameObject, path);
 		}else{	
 			Util.changeTexture(P2_Face.gameObject, path);
