@@ -191,7 +191,7 @@ public class GameSystem : EL_Singleton<GameSystem> {
                     SetMessage("Message/action");
                     SoundPool.PlaySE("ACTION");
                     mode = Consts.MODE_GAME;
-                    if(GameData.GetTutorialStatus() == 0){
+                    if(GameData.GetTutorialStatus() == GameData.TUTORIALSTATUS_NOTFINISHED){
                         mode = Consts.MODE_TUTO;
                         InitTuto();
                     }
@@ -308,7 +308,7 @@ public class GameSystem : EL_Singleton<GameSystem> {
                     mPlayer2.OnResume();
                     if(exPlayer == 1) mPlayer1.SetOra();
                     else mPlayer2.SetOra();
-                    mode = GameData.GetTutorialStatus() == 0 ? Consts.MODE_TUTO : Consts.MODE_GAME;
+                    mode = GameData.GetTutorialStatus() == GameData.TUTORIALSTATUS_NOTFINISHED ? Consts.MODE_TUTO : Consts.MODE_GAME;
                 }
                 break;
 
@@ -579,7 +579,7 @@ public class GameSystem : EL_Singleton<GameSystem> {
         myPlayer.SetBackStep();
     }
     public void OnPressedPause(){
-        if(GameData.GetTutorialStatus() == 0) return;
+        if(GameData.GetTutorialStatus() == GameData.TUTORIALSTATUS_NOTFINISHED) return;
         if(mode != Consts.MODE_GAME && mode != Consts.MODE_TUTO) return;
         OnPause = !OnPause;
         if(OnPause){

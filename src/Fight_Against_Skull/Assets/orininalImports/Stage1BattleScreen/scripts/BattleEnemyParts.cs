@@ -45,7 +45,7 @@ public class BattleEnemyParts : MonoBehaviour {
 	
 	private bool playerHasTheParts() {
 		AbstractPartsData partsDataFromParts = BattleLogic.detectPartsDataFromPartsId(partsData.id);
-		if(partsDataFromParts != null && partsDataFromParts.getCollectStatus() != 0) {
+		if(partsDataFromParts != null && partsDataFromParts.getCollectStatus() != AbstractPartsData.IS_LOCKED) {
 			return true;
 		}
 		return false;

@@ -99,7 +99,7 @@ public class Menu_BattleResultMenu : Menu {
 	}
 	
 	private void decideWeaponType() {
-		if(droppedPartsData.getPartsType() != 4) {
+		if(droppedPartsData.getPartsType() != AbstractPartsData.PARTSTYPE_WEAPON) {
 			slashDef.gameObject.SetActiveRecursively(true);
 			bluntDef.gameObject.SetActiveRecursively(true);
 			

@@ -32,7 +32,7 @@ public class BattleLogic {
 	 */
 	public void FightWon() {
 		UnityEngine.Debug.Log("Fight Won");
-		EL_Singleton<GameData>.GetInstance().setFightResult(1);
+		EL_Singleton<GameData>.GetInstance().setFightResult(GameData.FIGHT_WON);
 		EL_Singleton<GameData>.GetInstance().incrementFight();
 		
 		StageStarLogic.getInstance().setFightWonResult();
@@ -46,7 +46,7 @@ public class BattleLogic {
 	 */
 	public void FightLost() {
 		UnityEngine.Debug.Log("Fight Lost");
-		EL_Singleton<GameData>.GetInstance().setFightResult(2);
+		EL_Singleton<GameData>.GetInstance().setFightResult(GameData.FIGHT_LOST);
 		EL_Singleton<GameData>.GetInstance().incrementFight();
 
 		StageStarLogic.getInstance().setFightLostResult();
@@ -62,7 +62,7 @@ public class BattleLogic {
 		UnityEngine.Debug.Log("current battle num: " + EL_Singleton<GameData>.GetInstance().crntBattle);
 		int result = EL_Singleton<GameData>.GetInstance().GetBattleResult();
 		
-		if(result == 1) {
+		if(result == GameData.FIGHT_WON) {
 			EL_Singleton<GameSystem>.GetInstance().SetPause(true);
 			if(EL_Singleton<GameData>.GetInstance().crntBattle + 1 < GameData.TOTAL_BATTLES) {
 				UnityEngine.Debug.Log("battle finished!!");
@@ -76,7 +76,7 @@ public class BattleLogic {
 				doStageResults();
 			}
 		}
-		else if(result == 2) {
+		else if(result == GameData.FIGHT_LOST) {
 			EL_Singleton<GameSystem>.GetInstance().SetPause(true);
 			SoundPool.StopBGM();
 			UnityEngine.Debug.Log("lost the battle!");
@@ -113,7 +113,7 @@ public class BattleLogic {
 
 		if(partsData != null) {
 		    AbstractPartsData partsDataFromParts = detectPartsDataFromPartsId(partsData.id);
-			if(partsDataFromParts.getCollectStatus() == 0 && !EL_Singleton<GameData>.GetInstance().getDroppedItemList().Contains(partsData.id)) {
+			if(partsDataFromParts.getCollectStatus() == AbstractPartsData.IS_LOCKED && !EL_Singleton<GameData>.GetInstance().getDroppedItemList().Contains(partsData.id)) {
 				EL_Singleton<GameData>.GetInstance().setDroppedItem(partsData.id);
 				return true;
 			}
@@ -136,10 +136,10 @@ public class BattleLogic {
 			GUIManager.OpenMenu("BattleResultWindow", null, true, false, true);
 		}
 		else {
-			int currknt_stage_pos = (int)EL_Singleton<StageDataList>.GetInstance().getIdArrayPosHash()[GameData.currentStageData.stage_id];
+			int crntStagePos = (int)EL_Singleton<StageDataList>.GetInstance().getIdArrayPosHash()[GameData.currentStageData.stage_id];
 
 			//if stage has remaining and has all items then proceed to next
-			if(this.checkPlayerHasAllEnemyItems() && currknt_stage_pos + 1 < EL_Singleton<StageDataList>.GetInstance().stageArray.Length && EL_Singleton<GameData>.GetInstance().crntFight < 3) {
+			if(checkPlayerHasAllEnemyItems() && crntStagePos + 1 < EL_Singleton<StageDataList>.GetInstance().stageArray.Length && EL_Singleton<GameData>.GetInstance().crntFight < 3) {
 				Menu_ItemUsedMenu.OpenHasAllEnemyItems(1);
 			}
 			else {
@@ -149,8 +149,8 @@ public class BattleLogic {
 	}
 	
 	public static void savePartsStatus2NewlyOpened(AbstractPartsData partsData) {
-		if(partsData.getCollectStatus() == 0) {
-			partsData.setCollectStatus(1);
+		if(partsData.getCollectStatus() == AbstractPartsData.IS_LOCKED) {
+			partsData.setCollectStatus(AbstractPartsData.IS_NEWLYOPEN);
 			EL_Singleton<GameData>.GetInstance().savePartsStatus(partsData);
 		}		
 	}
@@ -174,7 +174,7 @@ public class BattleLogic {
 	}
 	
 	private void enableNextStage() {
-		if(GameData.GetTutorialStatus() != 4)
+		if(GameData.GetTutorialStatus() != GameData.TUTORIALSTATUS_FINISHED)
 			return;
 		
 		StageData stageData = EL_Singleton<GameData>.GetInstance().GetStage();
@@ -187,11 +187,11 @@ public class BattleLogic {
 		}
 		else {
 			StageData nextStage = EL_Singleton<StageDataList>.GetInstance().stageArray[crntStagePos + 1];
-			if(nextStage.getPlayStatus() == 0) {
+			if(nextStage.getPlayStatus() == StageData.IS_CLOSE) {
 				if(crntStagePos == 9) {
 					GO_REVIEW = true;
 				}
-				nextStage.setPlayStatus(1);
+				nextStage.setPlayStatus(StageData.IS_OPEN);
 				EL_Singleton<GameData>.GetInstance().saveStageStatus(nextStage);
 				saveNextStagePageIndex(nextStage);
 			}
@@ -199,8 +199,8 @@ public class BattleLogic {
 	}
 	
 	private void saveNextStagePageIndex(StageData nextStage) {
-		int num = EL_Singleton<StageDataList>.GetInstance().getStagePos(nextStage.stage_id);
-		int pageIndex = num / 10;
+		int stagePos = EL_Singleton<StageDataList>.GetInstance().getStagePos(nextStage.stage_id);
+		int pageIndex = stagePos / StageDataList.MISSIONNUM_PER_PAGE;
 		
 		GameData.SetViewingStageListPage(pageIndex);
 	}
@@ -212,11 +212,11 @@ public class BattleLogic {
 		AbstractPartsData leg = detectPartsDataFromPartsId(GameData.currentEnemyData.legparts_id);
 		AbstractPartsData weapon = detectPartsDataFromPartsId(GameData.currentEnemyData.weapon.id);
 		
-		if(head.getCollectStatus() != 0 &&
-		   body.getCollectStatus() != 0 &&
-		   arm.getCollectStatus() != 0 &&
-		   leg.getCollectStatus() != 0 &&
-		   weapon.getCollectStatus() != 0) {
+		if(head.getCollectStatus() != AbstractPartsData.IS_LOCKED &&
+		   body.getCollectStatus() != AbstractPartsData.IS_LOCKED &&
+		   arm.getCollectStatus() != AbstractPartsData.IS_LOCKED &&
+		   leg.getCollectStatus() != AbstractPartsData.IS_LOCKED &&
+		   weapon.getCollectStatus() != AbstractPartsData.IS_LOCKED) {
 			return true;
 		}
 		 else {

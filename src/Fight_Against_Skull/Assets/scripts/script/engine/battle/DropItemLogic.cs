@@ -49,7 +49,7 @@ public class DropItemLogic {
 			addPartToAvailableList(battleAvailableItemList, stageEnemyArray[i].body);
 			addPartToAvailableList(battleAvailableItemList, stageEnemyArray[i].arm);
 			addPartToAvailableList(battleAvailableItemList, stageEnemyArray[i].leg);
-			if(GameData.GetTutorialStatus() == 4) {
+			if(GameData.GetTutorialStatus() == GameData.TUTORIALSTATUS_FINISHED) {
 				addPartToAvailableList(battleAvailableItemList, stageEnemyArray[i].weapon);				
 			}
 			if(battleAvailableItemList.Count > 0) {
@@ -71,9 +71,9 @@ public class DropItemLogic {
 	}
 	
 	private int getTotalDropps() {
-		int num = EL_Singleton<StageDataList>.GetInstance().getStagePos(stageData.stage_id);
+		int stagePos = EL_Singleton<StageDataList>.GetInstance().getStagePos(stageData.stage_id);
 		int droppsNum = 0;
-		if(num < 5) {
+		if(stagePos < 5) {
 			//before RainReturn chapter
 			droppsNum = UnityEngine.Random.Range(2, 4);
 		}
@@ -107,7 +107,7 @@ public class DropItemLogic {
 	
 	private bool alreadyPlayerHasIt(AbstractPartsData checkingParts) {		
 	    AbstractPartsData partsDataFromParts = BattleLogic.detectPartsDataFromPartsId(checkingParts.id);
-		if(partsDataFromParts.getCollectStatus() == 0) {
+		if(partsDataFromParts.getCollectStatus() == AbstractPartsData.IS_LOCKED) {
 			UnityEngine.Debug.Log("user does not have: " + checkingParts.id);
 			return false;
 		}
@@ -137,7 +137,7 @@ public class DropItemLogic {
 	
 	private bool checkPlayerHasParts(AbstractPartsData checkingParts) {
 		AbstractPartsData partsDataFromParts = BattleLogic.detectPartsDataFromPartsId(checkingParts.id);
-		if(partsDataFromParts.getCollectStatus() != 0) {
+		if(partsDataFromParts.getCollectStatus() != AbstractPartsData.IS_LOCKED) {
 			return true;
 		}
 		return false;
@@ -161,16 +161,14 @@ public class DropItemLogic {
 	
 	private Hashtable stageDropPartsHashtable = new Hashtable();
 	public AbstractPartsData getDropParts(int battleNum) {
-		AbstractPartsData drop = (AbstractPartsData)droppingPartsList[battleNum];
-		return drop;
+		return (AbstractPartsData)droppingPartsList[battleNum];
 	}
 	public List<AbstractPartsData> getDroppingPartsList() {
 		return getPartsListFromHashtable(droppingPartsList);
 	}
 	
 	public AbstractPartsData getDropPartsFromAllPossibilities(int battleNum) {
-		AbstractPartsData dropParts = (AbstractPartsData)stageDropPartsHashtable[battleNum];	
-		return dropParts;
+		return (AbstractPartsData)stageDropPartsHashtable[battleNum];
 	}
 
 }
