@@ -565,8 +565,8 @@ public class GameSystem : EL_Singleton<GameSystem> {
         mCamera.transform.position = new Vector3((mPlayer1.transform.position.x + mPlayer2.transform.position.x)/2, 2, -3);
     }
 
-    public int SetPriority(int a){
-        priority = a;
+    public int SetPriority(int newPriority){
+        priority = newPriority;
         return priority;
     }
 

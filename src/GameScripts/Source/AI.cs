@@ -106,11 +106,11 @@ public class AI {
 
 	//the player's attack is on its way: stepping in, or a hit still to land
 	private bool IsThreat(PlayerManager rival) {
-		int s = rival.GetState();
-		if(s == Consts.STATE_MOVE_F) {
+		int rivalState = rival.GetState();
+		if(rivalState == Consts.STATE_MOVE_F) {
 			return true;
 		}
-		if(s == Consts.STATE_ATTACK || s == Consts.STATE_ATTACK_SUCCESS || s == Consts.STATE_ATTACK_FAILED) {
+		if(rivalState == Consts.STATE_ATTACK || rivalState == Consts.STATE_ATTACK_SUCCESS || rivalState == Consts.STATE_ATTACK_FAILED) {
 			if(rival.GetCurrentHit() < rival.GetTotalHit() - 1) {
 				return true;
 			}
