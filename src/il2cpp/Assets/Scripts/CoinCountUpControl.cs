@@ -46,14 +46,14 @@ public class CoinCountUpControl : MonoBehaviour
     private void checkDisplayStatusAndInstantiate()
     {
         int coin = GameData.GetCoin();
-        if (coin >= 5)
+        if (coin >= CoinState.MAX_COIN)
         {
-            this.displayCoinCounterStatus = 0;
+            this.displayCoinCounterStatus = DISPLAY_NONE;
             this.destroyNoCoinCounter();
         }
         else
         {
-            this.displayCoinCounterStatus = 1;
+            this.displayCoinCounterStatus = DISPLAY_COINCOUNTER;
             this.instantiateNoCoinCounter();
         }
     }
@@ -66,7 +66,7 @@ public class CoinCountUpControl : MonoBehaviour
 
     private void upDateCoinState()
     {
-        if (this.displayCoinCounterStatus != 0)
+        if (this.displayCoinCounterStatus != DISPLAY_NONE)
         {
             this.mainMenuCoinText.Text = string.Format("{0:000}", GameData.GetCoin());
             string time = this.getTime();
@@ -74,10 +74,10 @@ public class CoinCountUpControl : MonoBehaviour
             {
                 this.coinCounterText.Text = string.Format(noCoinStringFormat, time);
             }
-            if (GameData.GetCoin() >= 5)
+            if (GameData.GetCoin() >= CoinState.MAX_COIN)
             {
                 this.destroyNoCoinCounter();
-                displayCoinCounterStatus = 0;
+                displayCoinCounterStatus = DISPLAY_NONE;
             }
         }
     }
@@ -87,10 +87,10 @@ public class CoinCountUpControl : MonoBehaviour
         string timeRemaining = CoinState.getInstance().getTimeRemaining();
         if (timeRemaining != string.Empty)
         {
-            int num3 = Convert.ToInt32(timeRemaining);
-            int num1 = num3 / 60;
-            int num2 = num3 % 60;
-            return string.Format("[#2f0202]{0:00}:{1:00}", num1, num2);
+            int totalSeconds = Convert.ToInt32(timeRemaining);
+            int minutes = totalSeconds / 60;
+            int seconds = totalSeconds % 60;
+            return string.Format("[#2f0202]{0:00}:{1:00}", minutes, seconds);
         }
         return string.Empty;
     }
@@ -102,7 +102,7 @@ public class CoinCountUpControl : MonoBehaviour
 
     public void OnCoinCounterDialogPressed()
     {
-        this.displayCoinCounterStatus = 1;
+        this.displayCoinCounterStatus = DISPLAY_COINCOUNTER;
         this.destroyNoCoinCounter();
     }
 }

@@ -37,7 +37,7 @@ public class Menu_StageClearMenu : Menu
         this.AssignLocalizedStrings();
         EL_Singleton<GameSystem>.GetInstance().SetPause(true);
         this.init();
-        this.displayBlackBg(-150f);
+        this.displayBlackBg(BLACKBG_WINDOW_ZPOS);
         if ((!(this is Menu_DroppedItemListMenu) && !this.noneText.gameObject.active))
         {
             SoundPool.PlaySE("GET");
@@ -98,15 +98,15 @@ public class Menu_StageClearMenu : Menu
             }
             else if (data.getCollectStatus() == 0)
             {
-                GameObject obj3 = UnityEngine.Object.Instantiate(this.enemyPartsImagePrefab) as GameObject;
-                BattleEnemyParts part = obj3.GetComponent<BattleEnemyParts>();
+                GameObject item = UnityEngine.Object.Instantiate(this.enemyPartsImagePrefab) as GameObject;
+                BattleEnemyParts part = item.GetComponent<BattleEnemyParts>();
                 part.setPartsData(data, true);
                 part.displayParts(data);
                 part.transform.parent = this.partsParent;
-                this.droppedPartsList.Add(obj3);
+                this.droppedPartsList.Add(item);
                 BattleLogic.savePartsStatus2NewlyOpened(data);
-                string str3 = AbstractPartsData.getTextureDirectory(data.getPartsType()) + data.getPartsIconName();
-                Util.changeTexture(part.imageUIButtonObject, str3);
+                string iName = AbstractPartsData.getTextureDirectory(data.getPartsType()) + data.getPartsIconName();
+                Util.changeTexture(part.imageUIButtonObject, iName);
             }
         }
     }
@@ -119,13 +119,13 @@ public class Menu_StageClearMenu : Menu
         {
             width = this.droppedPartsList[0].GetComponent<BattleEnemyParts>().getWidth();
         }
-        float num2 = -((width + HORIZONTAL_MARGIN) * (count - 1)) / 2f;
+        float startX = -((width + HORIZONTAL_MARGIN) * (count - 1)) / 2f;
         for (int i = 0; i < count; i++)
         {
-            GameObject obj2 = this.droppedPartsList[i];
-            width = obj2.GetComponent<BattleEnemyParts>().getWidth();
-            float num4 = num2 + ((width + HORIZONTAL_MARGIN) * i);
-            obj2.transform.localPosition = new Vector3(num4, 0, -10);
+            GameObject partsObject = this.droppedPartsList[i];
+            width = partsObject.GetComponent<BattleEnemyParts>().getWidth();
+            float x = startX + ((width + HORIZONTAL_MARGIN) * i);
+            partsObject.transform.localPosition = new Vector3(x, 0, -10);
         }
     }
 
@@ -159,17 +159,16 @@ public class Menu_StageClearMenu : Menu
         
     private void destroyItems(Transform transform)
     {
-        List<GameObject> list = new List<GameObject>();
-        foreach (Transform transform2 in transform)
+        List<GameObject> childList = new List<GameObject>();
+        foreach (Transform child in transform)
         {
-            if (transform2.GetComponent<BattleEnemyParts>() != null)
+            if (child.GetComponent<BattleEnemyParts>() != null)
             {
-                list.Add(transform2.gameObject);
+                childList.Add(child.gameObject);
             }
         }
-        list.ForEach((System.Action<GameObject>) delegate (GameObject child) {
+        childList.ForEach(delegate (GameObject child) {
             UnityEngine.Object.Destroy(child);
-            return;
         });
     }
 
@@ -200,7 +199,7 @@ public class Menu_StageClearMenu : Menu
 
     protected override bool OnMenuButtonPressed(EZGUI_Button iButton)
     {
-        bool flag = false;
+        bool result = false;
         if ((iButton.name == SCREENTAPBUTTON) || (iButton.name == BACK_BUTTON))
         {
             this.Close(true);
@@ -214,18 +213,18 @@ public class Menu_StageClearMenu : Menu
             {
                 GUIManager.OpenMenu("MainMenu", null, true, false);
             }
-            return flag;
+            return result;
         }
         if (iButton.name == FACEBOOK_BUTTON)
         {
             this.postFacebookText();
-            return flag;
+            return result;
         }
         if (iButton.name == TWITTER_BUTTON)
         {
             this.postTwitterText();
         }
-        return flag;
+        return result;
     }
 
     private void postFacebookText()
@@ -233,10 +232,10 @@ public class Menu_StageClearMenu : Menu
         string text = this.getFacebookTwitterText();
         if (Property.release)
         {
-            GameObject obj2 = UnityEngine.Object.Instantiate(this.FBTWBlackScreen) as GameObject;
-            obj2.transform.position = new Vector3(0f, 0f, -260f);
-            obj2.name = "fbtwblackbackground";
-            obj2.transform.parent = this.fbBackGround.transform;
+            GameObject blackScreen = UnityEngine.Object.Instantiate(this.FBTWBlackScreen) as GameObject;
+            blackScreen.transform.position = new Vector3(0f, 0f, -260f);
+            blackScreen.name = "fbtwblackbackground";
+            blackScreen.transform.parent = this.fbBackGround.transform;
             Screen.orientation = ScreenOrientation.Portrait;
             SocialManager.PostFeedFaceBook(GameString.GetString("GameTitle"), text, GameData.currentEnemyData.headparts_id);
         }
@@ -247,10 +246,10 @@ public class Menu_StageClearMenu : Menu
         string text = this.getFacebookTwitterText();
         if (Property.release)
         {
-            GameObject obj2 = UnityEngine.Object.Instantiate(this.FBTWBlackScreen) as GameObject;
-            obj2.transform.position = new Vector3(0f, 0f, -260f);
-            obj2.name = "fbtwblackbackground";
-            obj2.transform.parent = this.fbBackGround.transform;
+            GameObject blackScreen = UnityEngine.Object.Instantiate(this.FBTWBlackScreen) as GameObject;
+            blackScreen.transform.position = new Vector3(0f, 0f, -260f);
+            blackScreen.name = "fbtwblackbackground";
+            blackScreen.transform.parent = this.fbBackGround.transform;
             Screen.orientation = ScreenOrientation.Portrait;
             SocialManager.PostFeedTwitter(text);
         }
@@ -259,14 +258,14 @@ public class Menu_StageClearMenu : Menu
     private string getFacebookTwitterText()
     {
         string format = GameString.GetString("FacebookTwitterText");
-        int num = EL_Singleton<StageDataList>.GetInstance().getStagePos(GameData.currentStageData.stage_id) + 1;
+        int stageNumber = EL_Singleton<StageDataList>.GetInstance().getStagePos(GameData.currentStageData.stage_id) + 1;
         string name = EL_Singleton<EnemyDataList>.GetInstance().getEnemyDataById(GameData.currentStageData.getBossId()).getName();
         int starNum = GameData.currentStageData.getStarNum();
-        string str2 = starNum + "/3";
-        string str4 = EL_Singleton<WeaponDataList>.GetInstance().getParts(GameData.currentPlayerData.weaponparts_id).getName();
-        string str5 = string.Format(format, num, name, str2, str4);
-        Debug.Log(str5);
-        return str5;
+        string starText = starNum + "/3";
+        string weaponName = EL_Singleton<WeaponDataList>.GetInstance().getParts(GameData.currentPlayerData.weaponparts_id).getName();
+        string text = string.Format(format, stageNumber, name, starText, weaponName);
+        Debug.Log(text);
+        return text;
     }
 
     private void OnUpgrade(Menu iMenu)

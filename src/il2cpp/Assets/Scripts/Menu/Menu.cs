@@ -83,23 +83,23 @@ public class Menu : EL_Window
 
     protected virtual bool OnMenuButtonPressed(EZGUI_Button iButton)
     {
-        bool flag = false;
+        bool result = false;
         string name = iButton.name;
-        int num;
-        if ((name != null) && _menuButtonPressedActions.TryGetValue(name, out num))
+        int action;
+        if ((name != null) && _menuButtonPressedActions.TryGetValue(name, out action))
         {
-            switch (num)
+            switch (action)
             {
                 case 0:
                     this.Close(true);
-                    flag = true;
+                    result = true;
                     break;
 
                 default:
                     break;
             }
         }
-        return flag;
+        return result;
     }
 
     protected virtual void OnOpen(Menu iMenu)
