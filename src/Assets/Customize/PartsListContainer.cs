@@ -169,7 +169,7 @@ public class PartsListContainer : MonoBehaviour, PagingInterface
     {
         if(uiButton.name == "BackButton")
         {
-            if(GameData.GetTutorialStatus() != 4)
+            if(GameData.GetTutorialStatus() != GameData.TUTORIAL_FINISH)
             {
                 return;
             }
@@ -178,7 +178,7 @@ public class PartsListContainer : MonoBehaviour, PagingInterface
         }
         else if(uiButton.name == "NextButton")
         {
-            if(GameData.GetTutorialStatus() != 4)
+            if(GameData.GetTutorialStatus() != GameData.TUTORIAL_FINISH)
             {
                 return;
             }
@@ -216,7 +216,7 @@ public class PartsListContainer : MonoBehaviour, PagingInterface
 	// Update is called once per frame
 	void Update ()
     {
-        if(GameData.GetTutorialStatus() != 4)
+        if(GameData.GetTutorialStatus() != GameData.TUTORIAL_FINISH)
         {
             return;
         }
@@ -267,19 +267,19 @@ public class PartsListContainer : MonoBehaviour, PagingInterface
         }
         SoundPool.PlaySE("SELECT");
 
-        if(GameData.GetTutorialStatus() != 4 &&
-           UITutorial.GetInstance().getCurrentTutorial() == 15)
+        if(GameData.GetTutorialStatus() != GameData.TUTORIAL_FINISH &&
+           UITutorial.GetInstance().getCurrentTutorial() == UITutorial.TUTORIALSTATUS_BACK2MAIN1)
         {
             return;
         }
 
-        if(GameData.GetTutorialStatus() != 4 &&
-           UITutorial.GetInstance().getCurrentTutorial() == 16)
+        if(GameData.GetTutorialStatus() != GameData.TUTORIAL_FINISH &&
+           UITutorial.GetInstance().getCurrentTutorial() == UITutorial.TUTORIALSTATUS_BACK2MAIN2)
         {
             return;
         }
 
-        if(GameData.GetTutorialStatus() != 4 &&
+        if(GameData.GetTutorialStatus() != GameData.TUTORIAL_FINISH &&
           partsData.id != "Wknife00")
         {
             return;

@@ -152,7 +152,7 @@ public class Menu_SelectMissionMenu : Menu,PagingInterface
 
         if (iButton.name == BACK2MAIN_BUTTON)
         {
-			if(GameData.GetTutorialStatus() != 4)
+			if(GameData.GetTutorialStatus() != GameData.TUTORIAL_FINISH)
 				return false;
             SoundPool.PlaySE("CANCEL");
 			Close(true);
@@ -160,14 +160,14 @@ public class Menu_SelectMissionMenu : Menu,PagingInterface
         }
         else if (iButton.name == NEXT_BUTTON)
         {
-			if(GameData.GetTutorialStatus() != 4)
+			if(GameData.GetTutorialStatus() != GameData.TUTORIAL_FINISH)
 				return false;
 			SoundPool.PlaySE("SELECT");
 			leftOutAnimation();
         }
 		else if (iButton.name == BACK_BUTTON)
 		{
-			if(GameData.GetTutorialStatus() != 4)
+			if(GameData.GetTutorialStatus() != GameData.TUTORIAL_FINISH)
 				return false;
 			SoundPool.PlaySE("SELECT");
 			rightOutAnimation();
@@ -215,7 +215,7 @@ public class Menu_SelectMissionMenu : Menu,PagingInterface
             return;
         }
 		
-		if(GameData.GetTutorialStatus() != 4)
+		if(GameData.GetTutorialStatus() != GameData.TUTORIAL_FINISH)
 			return;
 		
 		Menu_AlertMenu	lAlert = GUIManager.GetMenu("AlertWindow").GetComponent<Menu_AlertMenu>();

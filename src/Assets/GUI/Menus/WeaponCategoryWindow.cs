@@ -77,7 +77,7 @@ public class WeaponCategoryWindow : Menu
         bool isPause = false;
         if(iButton.name == WeaponCategoryWindow.BACK_BUTTON)
         {
-            if(GameData.GetTutorialStatus() != 4)
+            if(GameData.GetTutorialStatus() != GameData.TUTORIAL_FINISH)
             {
                 return false;
             }
@@ -85,7 +85,7 @@ public class WeaponCategoryWindow : Menu
         }
         else if (iButton.name == WeaponCategoryWindow.SWORD_LIST)
         {
-            if(GameData.GetTutorialStatus() != 4)
+            if(GameData.GetTutorialStatus() != GameData.TUTORIAL_FINISH)
             {
                 return false;
             }
@@ -100,7 +100,7 @@ public class WeaponCategoryWindow : Menu
         }
         else if (iButton.name == WeaponCategoryWindow.HAMMER_LIST)
         {
-            if(GameData.GetTutorialStatus() != 4)
+            if(GameData.GetTutorialStatus() != GameData.TUTORIAL_FINISH)
             {
                 return false;
             }
@@ -109,7 +109,7 @@ public class WeaponCategoryWindow : Menu
         }
         else if (iButton.name == WeaponCategoryWindow.CLUB_LIST)
         {
-            if(GameData.GetTutorialStatus() != 4)
+            if(GameData.GetTutorialStatus() != GameData.TUTORIAL_FINISH)
             {
                 return false;
             }
@@ -118,7 +118,7 @@ public class WeaponCategoryWindow : Menu
         }
         else if (iButton.name == WeaponCategoryWindow.TWINSWORD_LIST)
         {
-            if(GameData.GetTutorialStatus() != 4)
+            if(GameData.GetTutorialStatus() != GameData.TUTORIAL_FINISH)
             {
                 return false;
             }
@@ -127,7 +127,7 @@ public class WeaponCategoryWindow : Menu
         }
         else if (iButton.name == WeaponCategoryWindow.GlOBE_LIST)
         {
-            if(GameData.GetTutorialStatus() != 4)
+            if(GameData.GetTutorialStatus() != GameData.TUTORIAL_FINISH)
             {
                 return false;
             }

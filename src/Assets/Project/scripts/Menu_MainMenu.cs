@@ -211,7 +211,7 @@ public class Menu_MainMenu : Menu
 			if( GameData.GetTutorialStatus() != GameData.TUTORIAL_FINISH )
 			{
 				if( EL_Singleton<UITutorial>.GetInstance().getCurrentTutorial() == UITutorial.TUTORIAL_GO_MISSION_BT
-				   || EL_Singleton<UITutorial>.GetInstance().getCurrentTutorial() == 7 )
+				   || EL_Singleton<UITutorial>.GetInstance().getCurrentTutorial() == UITutorial.TUTORIALSTATUS_WEAPONLISTMENU )
 				{
 					return false;
 				}
@@ -223,7 +223,7 @@ public class Menu_MainMenu : Menu
 				displayDaiplyPresents();
 				SoundPool.PlaySE("SELECT");
 			}
-			else if( GameData.GetTutorialStatus() != GameData.TUTORIAL_FINISH && EL_Singleton<UITutorial>.GetInstance().getCurrentTutorial() == 1 )
+			else if( GameData.GetTutorialStatus() != GameData.TUTORIAL_FINISH && EL_Singleton<UITutorial>.GetInstance().getCurrentTutorial() == UITutorial.TUTORIALSTATUS_SELECTMISSIONMENU )
 			{
 				
 				UnityEngine.Debug.Log("Destroy tutorial window: " + EL_Singleton<UITutorial>.GetInstance());
@@ -252,7 +252,7 @@ public class Menu_MainMenu : Menu
 			
 			if( GameData.GetTutorialStatus() != GameData.TUTORIAL_FINISH )
 			{
-				if( EL_Singleton<UITutorial>.GetInstance().getCurrentTutorial() == 1
+				if( EL_Singleton<UITutorial>.GetInstance().getCurrentTutorial() == UITutorial.TUTORIALSTATUS_SELECTMISSIONMENU
 				   || EL_Singleton<UITutorial>.GetInstance().getCurrentTutorial() == UITutorial.TUTORIAL_GO_MISSION_BT )
 				{
 					return false;
@@ -281,7 +281,7 @@ public class Menu_MainMenu : Menu
 			UnityEngine.Debug.Log( "WEAPONCUSTOM_BUTTON" );
 
 			if( GameData.GetTutorialStatus() != GameData.TUTORIAL_FINISH
-			   && EL_Singleton<UITutorial>.GetInstance().getCurrentTutorial() == 1 )
+			   && EL_Singleton<UITutorial>.GetInstance().getCurrentTutorial() == UITutorial.TUTORIALSTATUS_SELECTMISSIONMENU )
 			{
 				return false;
 			}
@@ -458,7 +458,7 @@ public class Menu_MainMenu : Menu
 			{
 				if( GameData.GetTutorialStatus() != GameData.TUTORIAL_FINISH
 				   && (EL_Singleton<UITutorial>.GetInstance().getCurrentTutorial() == UITutorial.TUTORIAL_ENHANCE_INFO 
-				    || EL_Singleton<UITutorial>.GetInstance().getCurrentTutorial() == 16) )
+				    || EL_Singleton<UITutorial>.GetInstance().getCurrentTutorial() == UITutorial.TUTORIALSTATUS_BACK2MAIN2) )
 				{
 					return;
 				}
@@ -556,8 +556,8 @@ public class Menu_MainMenu : Menu
 	{
 		if( GameData.GetTutorialStatus() != GameData.TUTORIAL_FINISH )
 		{
-			if( EL_Singleton<UITutorial>.GetInstance().getCurrentTutorial() == 0
-			  || EL_Singleton<UITutorial>.GetInstance().getCurrentTutorial() == 1 )
+			if( EL_Singleton<UITutorial>.GetInstance().getCurrentTutorial() == UITutorial.TUTORIALSTATUS_START
+			  || EL_Singleton<UITutorial>.GetInstance().getCurrentTutorial() == UITutorial.TUTORIALSTATUS_SELECTMISSIONMENU )
 			{
 				EL_Singleton<UITutorial>.GetInstance().startTutorial();
 			}else if( EL_Singleton<UITutorial>.GetInstance().getCurrentTutorial() == UITutorial.TUTORIAL_GO_MISSION_BT )

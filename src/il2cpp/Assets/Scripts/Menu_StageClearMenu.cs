@@ -84,7 +84,7 @@ public class Menu_StageClearMenu : Menu
         if (((GameData.currentStageData.specialparts != null) && (GameData.currentStageData.specialparts != string.Empty)) && (GameData.currentStageData.specialparts != "0"))
         {
             AbstractPartsData data = BattleLogic.detectPartsDataFromPartsId(GameData.currentStageData.specialparts);
-            if (GameData.GetTutorialStatus() != 4)
+            if (GameData.GetTutorialStatus() != GameData.TUTORIAL_FINISH)
             {
                 GameObject item = UnityEngine.Object.Instantiate(this.enemyPartsImagePrefab) as GameObject;
                 BattleEnemyParts component = item.GetComponent<BattleEnemyParts>();
@@ -205,7 +205,7 @@ public class Menu_StageClearMenu : Menu
             this.Close(true);
             SoundPool.PlaySE("SELECT");
             SoundPool.PlayBGM("MENU");
-            if (GameData.GetTutorialStatus() != 4)
+            if (GameData.GetTutorialStatus() != GameData.TUTORIAL_FINISH)
             {
                 GUIManager.OpenMenu("MainMenu", null, true, false);
             }

@@ -105,7 +105,7 @@ public class Menu_DebugMenu : Menu
 		}else if(iButton.name == DISABLETUTORIAL_BUTTON){
 			Debug.Log("disable tutorial");
 			
-			GameData.SetTutorialStatus(4);
+			GameData.SetTutorialStatus(GameData.TUTORIAL_FINISH);
 			
 		}else if(iButton.name == FINISHSTATUSON_BUTTON){
 			Debug.Log("finish status on: "+stageId);
