@@ -106,7 +106,7 @@ public class PartsListContainer : MonoBehaviour, PagingInterface
             int itemmax = HeadPartsDataList.GetInstance().dataArray.Length;
             ITEMNUM_PER_PAGE = ITEM_Y_MAX;
             pagingUtil.init(itemmax ,ITEMNUM_PER_PAGE);
-            int pageNumberOnSave = (int)GameData.GetViewingPartsListPage();
+            int pageNumberOnSave = GameData.GetViewingPartsListPage();
             Debug.Log("parts list currently viewing page: " + pageNumberOnSave);
             pagingUtil.setCurrentPageNumber(pageNumberOnSave);
             activateCategories(true);
@@ -116,7 +116,7 @@ public class PartsListContainer : MonoBehaviour, PagingInterface
             int weapon_itemmax = WeaponDataList.GetInstance().dataArray.Length;
             ITEMNUM_PER_PAGE = 4 * ITEM_Y_MAX;
             pagingUtil.init(weapon_itemmax ,ITEMNUM_PER_PAGE);
-            int pageNumberOnSave = (int)GameData.GetViewingWeaponListPage();
+            int pageNumberOnSave = GameData.GetViewingWeaponListPage();
             Debug.Log("weapon list currently viewing page: " + pageNumberOnSave);
             pagingUtil.setCurrentPageNumber(pageNumberOnSave);
             activateCategories(false);

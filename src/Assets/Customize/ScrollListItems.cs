@@ -37,13 +37,13 @@ public class ScrollListItems : MonoBehaviour {
 
 		int collectStatus = partsData.getCollectStatus();
 		switch ( collectStatus ) {
-			case 1 :
+			case AbstractPartsData.COLLECTSTATUS_NEW :
 				partsButton.activateNewButton();
 				break;
-			case 3 :
+			case AbstractPartsData.COLLECTSTATUS_EQUIPPED :
 				partsButton.activateEquippedButton();
 				break;
-			case 2 :
+			case AbstractPartsData.COLLECTSTATUS_OPENED :
 				partsButton.activateOpenButton();
 				break;
 			default :

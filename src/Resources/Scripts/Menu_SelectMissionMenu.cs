@@ -256,10 +256,10 @@ public class Menu_SelectMissionMenu : Menu,PagingInterface
     {
         base.Awake();
 
-        float temp1 = SCREEN_WIDTH - (ITEM_WIDTH + HORIZONTAL_SPACING) * MISSION_X_MAX;
-        HORIZONTAL_INDENT = temp1 / 2 + 10.0f;
-        float temp2 = SCREEN_HEIGHT - (ITEM_HEIGHT + VERTICAL_SPACING) * MISSION_Y_MAX;
-        VERTICAL_INDENT = temp2 / 2 + 10.0f;
+        float spareWidth = SCREEN_WIDTH - (ITEM_WIDTH + HORIZONTAL_SPACING) * MISSION_X_MAX;
+        HORIZONTAL_INDENT = spareWidth / 2 + 10.0f;
+        float spareHeight = SCREEN_HEIGHT - (ITEM_HEIGHT + VERTICAL_SPACING) * MISSION_Y_MAX;
+        VERTICAL_INDENT = spareHeight / 2 + 10.0f;
     }
 
     public bool IsHavingSubMenu()

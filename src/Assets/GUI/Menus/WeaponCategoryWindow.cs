@@ -74,7 +74,7 @@ public class WeaponCategoryWindow : Menu
     }
     protected override bool OnMenuButtonPressed(EZGUI_Button iButton)
     {
-        bool isPause = false;
+        bool result = false;
         if(iButton.name == WeaponCategoryWindow.BACK_BUTTON)
         {
             if(GameData.GetTutorialStatus() != GameData.TUTORIAL_FINISH)
@@ -89,12 +89,12 @@ public class WeaponCategoryWindow : Menu
             {
                 return false;
             }
-            mainMenuObject.animateMenuButtonContainer( mainMenuObject.getPartsCategoryButtonContainer(), 1);
+            mainMenuObject.animateMenuButtonContainer( mainMenuObject.getPartsCategoryButtonContainer(), Menu_MainMenu.MENUBUTTONCONTAINER_CLOSE);
             mainMenuObject.listParts(PartsListContainer.WEAPON_PARTS_SWORD);
         }
         else if (iButton.name == WeaponCategoryWindow.BIGSWORD_LIST)
         {
-            mainMenuObject.animateMenuButtonContainer(mainMenuObject.getPartsCategoryButtonContainer(), 1);
+            mainMenuObject.animateMenuButtonContainer(mainMenuObject.getPartsCategoryButtonContainer(), Menu_MainMenu.MENUBUTTONCONTAINER_CLOSE);
             mainMenuObject.listParts(PartsListContainer.WEAPON_PARTS_SWORD);
             UITutorial.GetInstance().goWeaponListTutorial();
         }
@@ -104,7 +104,7 @@ public class WeaponCategoryWindow : Menu
             {
                 return false;
             }
-            mainMenuObject.animateMenuButtonContainer( mainMenuObject.getPartsCategoryButtonContainer(), 1);
+            mainMenuObject.animateMenuButtonContainer( mainMenuObject.getPartsCategoryButtonContainer(), Menu_MainMenu.MENUBUTTONCONTAINER_CLOSE);
             mainMenuObject.listParts(PartsListContainer.WEAPON_PARTS_SWORD);
         }
         else if (iButton.name == WeaponCategoryWindow.CLUB_LIST)
@@ -113,7 +113,7 @@ public class WeaponCategoryWindow : Menu
             {
                 return false;
             }
-            mainMenuObject.animateMenuButtonContainer( mainMenuObject.getPartsCategoryButtonContainer(), 1);
+            mainMenuObject.animateMenuButtonContainer( mainMenuObject.getPartsCategoryButtonContainer(), Menu_MainMenu.MENUBUTTONCONTAINER_CLOSE);
             mainMenuObject.listParts(PartsListContainer.WEAPON_PARTS_SWORD);
         }
         else if (iButton.name == WeaponCategoryWindow.TWINSWORD_LIST)
@@ -122,7 +122,7 @@ public class WeaponCategoryWindow : Menu
             {
                 return false;
             }
-            mainMenuObject.animateMenuButtonContainer( mainMenuObject.getPartsCategoryButtonContainer(), 1);
+            mainMenuObject.animateMenuButtonContainer( mainMenuObject.getPartsCategoryButtonContainer(), Menu_MainMenu.MENUBUTTONCONTAINER_CLOSE);
             mainMenuObject.listParts(PartsListContainer.WEAPON_PARTS_SWORD);
         }
         else if (iButton.name == WeaponCategoryWindow.GlOBE_LIST)
@@ -131,11 +131,11 @@ public class WeaponCategoryWindow : Menu
             {
                 return false;
             }
-            mainMenuObject.animateMenuButtonContainer( mainMenuObject.getPartsCategoryButtonContainer(), 1);
+            mainMenuObject.animateMenuButtonContainer( mainMenuObject.getPartsCategoryButtonContainer(), Menu_MainMenu.MENUBUTTONCONTAINER_CLOSE);
             mainMenuObject.listParts(PartsListContainer.WEAPON_PARTS_SWORD);
         }
         GUIManager.CloseSecondaryPopUpMenu("WeaponCategoryWindow", null, true);
-        return isPause;
+        return result;
     }
 
 

@@ -272,7 +272,7 @@ public class Menu_MainMenu : Menu
 			if( customMenuButtonContainer == null && !mainMenuButtonContainer.GetComponent<Animation>().isPlaying )
 			{
 				animateMenuButtonContainer(mainMenuButtonContainer, MENUBUTTONCONTAINER_CLOSE);
-				listParts(0);
+				listParts(PartsListContainer.HEAD_PARTS);
 				displayStatus = DISPLAYSTATUS_PARTSLIST;
 			}
 		}
@@ -291,7 +291,7 @@ public class Menu_MainMenu : Menu
 			if( customMenuButtonContainer == null && !mainMenuButtonContainer.GetComponent<Animation>().isPlaying )
 			{
 				animateMenuButtonContainer(mainMenuButtonContainer, MENUBUTTONCONTAINER_CLOSE);
-				listParts(4);
+				listParts(PartsListContainer.WEAPON_PARTS_SWORD);
 				displayStatus = DISPLAYSTATUS_PARTSLIST;
 			}
 
@@ -423,7 +423,7 @@ public class Menu_MainMenu : Menu
 			if( !partsCategoryButtonContainer.GetComponent<Animation>().isPlaying )
 			{
 				animateMenuButtonContainer(partsCategoryButtonContainer, MENUBUTTONCONTAINER_CLOSE);
-				listParts(0);
+				listParts(PartsListContainer.HEAD_PARTS);
 			}
 		}else if(uiButton.name == BODY_BUTTON)
 		{
@@ -432,7 +432,7 @@ public class Menu_MainMenu : Menu
 			if( !partsCategoryButtonContainer.GetComponent<Animation>().isPlaying )
 			{
 				animateMenuButtonContainer(partsCategoryButtonContainer, MENUBUTTONCONTAINER_CLOSE);
-				listParts(1);
+				listParts(PartsListContainer.BODY_PARTS);
 			}
 		}else if(uiButton.name == ARM_BUTTON)
 		{
@@ -441,7 +441,7 @@ public class Menu_MainMenu : Menu
 			if( !partsCategoryButtonContainer.GetComponent<Animation>().isPlaying )
 			{
 				animateMenuButtonContainer(partsCategoryButtonContainer, MENUBUTTONCONTAINER_CLOSE);
-				listParts(2);
+				listParts(PartsListContainer.ARM_PARTS);
 			}
 		}else if(uiButton.name == LEG_BUTTON)
 		{
@@ -450,7 +450,7 @@ public class Menu_MainMenu : Menu
 			if( !partsCategoryButtonContainer.GetComponent<Animation>().isPlaying )
 			{
 				animateMenuButtonContainer(partsCategoryButtonContainer, MENUBUTTONCONTAINER_CLOSE);
-				listParts(3);
+				listParts(PartsListContainer.LEG_PARTS);
 			}
 		}else if(uiButton.name == WEAPON_BUTTON)
 		{
