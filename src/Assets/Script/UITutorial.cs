@@ -305,7 +305,7 @@ public class UITutorial : EL_Singleton<UITutorial> {
 			GameData.SetTutorialStatus(TUTORIALSTATUS_CUSTOMIZEMENU);
 			currentTutorial = TUTORIALSTATUS_FINISHED;
 			StageData data = EL_Singleton<StageDataList>.GetInstance().stageArray[1];
-			data.setPlayStatus(1);
+			data.setPlayStatus(StageData.IS_OPEN);
 			EL_Singleton<GameData>.GetInstance().saveStageStatus(data);
 			GameData.Save(false);
 			Native.TrackPageView("TUTOLIAL");

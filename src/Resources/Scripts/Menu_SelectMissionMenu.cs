@@ -71,8 +71,8 @@ public class Menu_SelectMissionMenu : Menu,PagingInterface
         AssignLocalizedStrings();
 		
 		StageData firstStageData = StageDataList.GetInstance().stageArray[0];
-		if(firstStageData.getPlayStatus() == 0) {
-			firstStageData.setPlayStatus(1);
+		if(firstStageData.getPlayStatus() == StageData.IS_CLOSE) {
+			firstStageData.setPlayStatus(StageData.IS_OPEN);
 			GameData.GetInstance().saveStageStatus(firstStageData);
 		}
 		

@@ -27,7 +27,7 @@ public class MissionButton : MonoBehaviour {
 		string headIconPath = getBossHeadIconPath ();
 		Util.changeTexture (bossImage, headIconPath);
 		
-		if(stageData.getPlayStatus () == 1) {
+		if(stageData.getPlayStatus () == StageData.IS_OPEN) {
 			//　まだ未プレイのステージ
 			
 			starContainerObject.SetActiveRecursively(false);
@@ -37,7 +37,7 @@ public class MissionButton : MonoBehaviour {
 			newObject.GetComponent<Animation>().animation.Play("newIconAnimation");
 			
 			bossImage.GetComponent<UIButton>().Color = new Color(255, 255, 255, 255);
-		} else if(stageData.getPlayStatus () == 0) {
+		} else if(stageData.getPlayStatus () == StageData.IS_CLOSE) {
 			//　未プレイではないが、プレイできないステージ
 			
 			starContainerObject.SetActiveRecursively(false);

@@ -50,11 +50,11 @@ public class MissionButtonContainer : MonoBehaviour {
 		EL_Singleton<GameData>.GetInstance ().SetStage (missionButton.getStageData ());		
 
 		//ステージを new から played に
-		if (missionButton.getStageData ().getPlayStatus () == 1) {
+		if (missionButton.getStageData ().getPlayStatus () == StageData.IS_OPEN) {
 			//Trackingログ /firstplayed/<stage_id>
 			Native.TrackPageView ("/firstplayed/" + missionButton.getStageData ().stage_id);
 		}
-		missionButton.getStageData ().setPlayStatus (2);
+		missionButton.getStageData ().setPlayStatus (StageData.IS_PLAYED);
 
 		EL_Singleton<GameData>.GetInstance ().saveStageStatus (missionButton.getStageData ());		
 		

@@ -11,7 +11,7 @@ public class MissionButtonOnPress : MonoBehaviour {
 	}
 
 	protected void OnPressed() {
-		if(missionButton.getStageData ().getPlayStatus() != 0) {
+		if(missionButton.getStageData ().getPlayStatus() != StageData.IS_CLOSE) {
 			SendMessageUpwards ("OnPressMissionButton", missionButton);
 			SoundPool.PlaySE ("SELECT");
 		}

@@ -111,7 +111,7 @@ public class Menu_DebugMenu : Menu
 			Debug.Log("finish status on: "+stageId);
 			
 			StageData data = StageDataList.GetInstance().stageArray[stageId];			
-			data.setPlayStatus(2);
+			data.setPlayStatus(StageData.IS_PLAYED);
 			GameData.GetInstance().saveStageStatus(data);
 			stageId = Math.Min(stageId + 1, StageDataList.GetInstance().stageArray.Length - 1);
 			
@@ -157,7 +157,7 @@ public class Menu_DebugMenu : Menu
 		//stage
 		StageData[] stageDataArray= StageDataList.GetInstance().stageArray;
 		foreach(StageData data in stageDataArray){
-			data.setPlayStatus(1);
+			data.setPlayStatus(StageData.IS_OPEN);
 			GameData.GetInstance().saveStageStatus(data);	
 		}
 	}
