@@ -98,7 +98,7 @@ public class PartsDetailWindow : MonoBehaviour {
 	public void OnPartsDetailWindowButtonPressed(UIButton uiButton) {
         if (uiButton.name == BACK_BUTTON)
         {
-            if(GameData.GetTutorialStatus()!=TutorialManager.TutorialType.GameOver){
+            if(GameData.GetTutorialStatus()!=GameData.TUTORIAL_FINISH){
                 return;
             }
             
@@ -146,7 +146,7 @@ public class PartsDetailWindow : MonoBehaviour {
 			
 			if(pbp.getFlag()==PartsButtonParent.PARTSBUTTON_EQUIPPED && partsData.getPartsType() == data.getPartsType()){
 				pbp.activateOpenButton();
-				data.setCollectStatus(PartsCollectStatus.IS_OPENED);
+				data.setCollectStatus(AbstractPartsData.IS_OPENED);
 				EL_Singleton<GameData>.GetInstance().savePartsStatus(data);
 			}
 		}
@@ -160,16 +160,16 @@ public class PartsDetailWindow : MonoBehaviour {
 		AbstractPartsData equippedPartsData=null;
 		
 		switch(partsData.getPartsType()){
-			case 0 :
+			case AbstractPartsData.PARTSTYPE_HEAD :
 				equippedPartsData = GameData.currentPlayerData.head;
 				break;
-			case 1 :
+			case AbstractPartsData.PARTSTYPE_BODY :
 				equippedPartsData = GameData.currentPlayerData.body;
 				break;
-			case 2 :
+			case AbstractPartsData.PARTSTYPE_ARM :
 				equippedPartsData = GameData.currentPlayerData.arm;
 				break;
-			case 3 :
+			case AbstractPartsData.PARTSTYPE_LEG :
 				equippedPartsData = GameData.currentPlayerData.leg;
 				break;
 			default: //WeaponData
@@ -179,11 +179,11 @@ public class PartsDetailWindow : MonoBehaviour {
 		
 		
 		if(equippedPartsData!=null){
-			equippedPartsData.setCollectStatus(PartsCollectStatus.IS_OPENED);
+			equippedPartsData.setCollectStatus(AbstractPartsData.IS_OPENED);
 			EL_Singleton<GameData>.GetInstance().savePartsStatus(equippedPartsData);
 			Debug.Log("set "+equippedPartsData.id+" to IS_OPENED");
 			
-			partsData.setCollectStatus(PartsCollectStatus.IS_EQUIPPED);
+			partsData.setCollectStatus(AbstractPartsData.IS_EQUIPPED);
 			EL_Singleton<GameData>.GetInstance().savePartsStatus(partsData);
 			Debug.Log("set "+partsData.id+" to IS_EQUIPPED");
 		}else{
@@ -199,19 +199,19 @@ public class PartsDetailWindow : MonoBehaviour {
 	 * */
 	private void updatePlayerStatus(){
 		switch(partsData.getPartsType()){
-			case 0 :
+			case AbstractPartsData.PARTSTYPE_HEAD :
 				GameData.currentPlayerData.headparts_id=partsData.id;
 				Debug.Log("head parts changed: "+partsData.id);
 				break;
-			case 1 :
+			case AbstractPartsData.PARTSTYPE_BODY :
 				GameData.currentPlayerData.bodyparts_id=partsData.id;
 				Debug.Log("body parts changed: "+partsData.id);
 				break;
-			case 2 :
+			case AbstractPartsData.PARTSTYPE_ARM :
 				GameData.currentPlayerData.armparts_id=partsData.id;
 				Debug.Log("arm parts changed: "+partsData.id);
 				break;
-			case 3 :
+			case AbstractPartsData.PARTSTYPE_LEG :
 				GameData.currentPlayerData.legparts_id=partsData.id;
 				Debug.Log("leg parts changed: "+partsData.id);
 				break;
@@ -235,7 +235,7 @@ public class PartsDetailWindow : MonoBehaviour {
 	
 	
 	public void animateDetailWindowContainer(GameObject detailWindow, int openOrClose){
-		Animation animation = detailWindow.GetComponent<Animation>() as Animation;
+		Animation animation = detailWindow.GetComponent<Animation>();
 		if(openOrClose == PartsDetailWindow.DETAILWINDOW_OPEN){
 			animation.Play("DroppedPartsListMenu_Open");
 		}else{
@@ -268,7 +268,7 @@ public class PartsDetailWindow : MonoBehaviour {
 	//武器にブラントやスラッシュの属性が置かれていればブラント／スラッシュの文字を表示し、
 	//武器種表記を消す
 	private void decideWeaponType(){
-		if(partsData.getPartsType()!=PartsType.Weapon){
+		if(partsData.getPartsType()!=AbstractPartsData.PARTSTYPE_WEAPON){
 			slashDefObject.gameObject.SetActiveRecursively(true);
 			bluntDefObject.gameObject.SetActiveRecursively(true);
 			

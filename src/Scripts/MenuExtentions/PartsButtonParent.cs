@@ -51,7 +51,7 @@ public class PartsButtonParent : MonoBehaviour {
 		equippedButton.SetActiveRecursively(false);
 		lockedButton.SetActiveRecursively(false);
 		
-		Animation animation = newButton.transform.Find("NewIcon").gameObject.GetComponent<Animation>() as Animation;
+		Animation animation = newButton.transform.Find("NewIcon").gameObject.GetComponent<Animation>();
 		animation.animation.wrapMode = WrapMode.Loop;
 		
 		//通常時、黒枠部分は見えないように色を変える

@@ -27,7 +27,7 @@
          
          getNewInfo();
 
-         if(GameData.GetTutorialStatus()==TutorialManager.TutorialType.GameOver){
+         if(GameData.GetTutorialStatus()==GameData.TUTORIAL_FINISH){
              EL_Singleton<UITutorial>.GetInstance().destroyAllObject();
          }
          AssignLocalizedStrings();
