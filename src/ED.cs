@@ -68,7 +68,7 @@ public class ED : EL_Singleton<ED>
 
         if (BattleLogic.getInstance().checkPlayerHasAllEnemyItems())
         {
-        	Menu_ItemUsedMenu.OpenHasAllEnemyItems (1);
+        	Menu_ItemUsedMenu.OpenHasAllEnemyItems (Menu_ItemUsedMenu.STAGE_CLEAR);
         }
     }
 

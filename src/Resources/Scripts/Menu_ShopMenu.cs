@@ -104,21 +104,21 @@ public class Menu_ShopMenu : Menu {
 		else if(iButton.name ==  ITEMSHOP_COIN){
 			SoundPool.PlaySE("SELECT");
 			GUIManager.OpenSecondaryPopUpMenu("ItemBuyWindow", null,true );
-			GUIManager.GetMenu("ItemBuyWindow").GetComponent<Menu_ItemBuyMenu>().setShopType(ItemStoreHelper.ShopType.COIN);
+			GUIManager.GetMenu("ItemBuyWindow").GetComponent<Menu_ItemBuyMenu>().setShopType(Menu_ItemBuyMenu.SHOPTYPE_COIN);
 			GUIManager.GetMenu("ItemBuyWindow").GetComponent<Menu_ItemBuyMenu>().setChangingTexts(coinNumText,boosterNumText,dropNumText,true);
 		}
 		else if (iButton.name ==  ITEMSHOP_BOOSTER)
 		{
 			SoundPool.PlaySE("SELECT");
 			GUIManager.OpenSecondaryPopUpMenu("ItemBuyWindow", null,true );
-			GUIManager.GetMenu("ItemBuyWindow").GetComponent<Menu_ItemBuyMenu>().setShopType(ItemStoreHelper.ShopType.BOOSTER);
+			GUIManager.GetMenu("ItemBuyWindow").GetComponent<Menu_ItemBuyMenu>().setShopType(Menu_ItemBuyMenu.SHOPTYPE_BOOSTER);
 			GUIManager.GetMenu("ItemBuyWindow").GetComponent<Menu_ItemBuyMenu>().setChangingTexts(coinNumText,boosterNumText,dropNumText,true);
 		}
 		else if (iButton.name ==  ITEMSHOP_DROP)
 		{
 			SoundPool.PlaySE("SELECT");
 			GUIManager.OpenSecondaryPopUpMenu("ItemBuyWindow", null,true );
-			GUIManager.GetMenu("ItemBuyWindow").GetComponent<Menu_ItemBuyMenu>().setShopType(ItemStoreHelper.ShopType.DROP);
+			GUIManager.GetMenu("ItemBuyWindow").GetComponent<Menu_ItemBuyMenu>().setShopType(Menu_ItemBuyMenu.SHOPTYPE_DROP);
 			GUIManager.GetMenu("ItemBuyWindow").GetComponent<Menu_ItemBuyMenu>().setChangingTexts(coinNumText,boosterNumText,dropNumText,true);
 		}
 		else if (iButton.name ==  ITEMSHOP_REMOVEAD)

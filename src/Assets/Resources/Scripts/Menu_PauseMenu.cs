@@ -100,7 +100,7 @@ public class Menu_PauseMenu : Menu
 		{
 			SoundPool.PlaySE("SELECT");
 			GUIManager.OpenSecondaryPopUpMenu("ItemBuyWindow", null,true );
-			GUIManager.GetMenu("ItemBuyWindow").GetComponent<Menu_ItemBuyMenu>().setShopType(ItemStoreHelper.ShopType.BOOSTER);
+			GUIManager.GetMenu("ItemBuyWindow").GetComponent<Menu_ItemBuyMenu>().setShopType(Menu_ItemBuyMenu.SHOPTYPE_BOOSTER);
 			GUIManager.GetMenu("ItemBuyWindow").GetComponent<Menu_ItemBuyMenu>().setChangingTexts(null,boosterNumText,null,false);
 		}
 		else if (iButton.name == BOOSTUSE_BUTTON)
@@ -126,7 +126,7 @@ public class Menu_PauseMenu : Menu
 		{
 			SoundPool.PlaySE("SELECT");
 			GUIManager.OpenSecondaryPopUpMenu("ItemBuyWindow", null,true );
-			GUIManager.GetMenu("ItemBuyWindow").GetComponent<Menu_ItemBuyMenu>().setShopType(ItemStoreHelper.ShopType.DROP);
+			GUIManager.GetMenu("ItemBuyWindow").GetComponent<Menu_ItemBuyMenu>().setShopType(Menu_ItemBuyMenu.SHOPTYPE_DROP);
 			GUIManager.GetMenu("ItemBuyWindow").GetComponent<Menu_ItemBuyMenu>().setChangingTexts(null,null,dropNumText,false);
 		}
 		else if (iButton.name == DROPUSE_BUTTON)

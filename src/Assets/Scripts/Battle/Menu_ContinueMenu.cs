@@ -87,7 +87,7 @@ public class Menu_ContinueMenu : Menu
 			SoundPool.PlaySE("SELECT");
 			//see Menu_ItemBuyMenu!
 			GUIManager.OpenSecondaryPopUpMenu("ItemBuyWindow", null, true);
-			GUIManager.GetMenu("ItemBuyWindow").GetComponent<Menu_ItemBuyMenu>().setShopType(ShopType.SHOP_PARTS);
+			GUIManager.GetMenu("ItemBuyWindow").GetComponent<Menu_ItemBuyMenu>().setShopType(Menu_ItemBuyMenu.SHOPTYPE_COIN);
 			GUIManager.GetMenu("ItemBuyWindow").GetComponent<Menu_ItemBuyMenu>().setChangingTexts(hasCoinText, null, null, false);
 		}
 		

@@ -334,15 +334,3 @@ public class Menu_ItemBuyMenu : Menu {
 		base.OnClose(iMenu);
 	}
 }
-
-public static class ItemStoreHelper {
-	public static class ShopType {
-		public const int COIN = Menu_ItemBuyMenu.SHOPTYPE_COIN;
-		public const int BOOSTER = Menu_ItemBuyMenu.SHOPTYPE_BOOSTER;
-		public const int DROP = Menu_ItemBuyMenu.SHOPTYPE_DROP;
-	}
-}
-
-public static class ShopType {
-	public const int SHOP_PARTS = Menu_ItemBuyMenu.SHOPTYPE_COIN;
-}

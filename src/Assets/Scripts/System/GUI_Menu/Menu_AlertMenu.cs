@@ -80,7 +80,7 @@ public class Menu_AlertMenu : Menu
 		if(button.name == OK_BUTTON){
 			GUIManager.CloseSecondaryPopUpMenu(ALERT_WINDOW, null, true);					
 			GUIManager.OpenSecondaryPopUpMenu("ItemBuyWindow", null, true);
-			GUIManager.GetMenu("ItemBuyWindow").GetComponent<Menu_ItemBuyMenu>().setShopType(0);
+			GUIManager.GetMenu("ItemBuyWindow").GetComponent<Menu_ItemBuyMenu>().setShopType(Menu_ItemBuyMenu.SHOPTYPE_COIN);
 			GUIManager.GetMenu("ItemBuyWindow").GetComponent<Menu_ItemBuyMenu>().setChangingTexts(coinNumText,null,null,changeOnlyNumber);
 			SoundPool.PlaySE("SELECT");
 			destroyBlackBg();
@@ -112,7 +112,7 @@ public class Menu_AlertMenu : Menu
 		if(button.name == OK_BUTTON){
 			GUIManager.CloseSecondaryPopUpMenu(ALERT_WINDOW, null, true);
 			GUIManager.OpenSecondaryPopUpMenu("ItemBuyWindow", null, true);
-			GUIManager.GetMenu("ItemBuyWindow").GetComponent<Menu_ItemBuyMenu>().setShopType(1);
+			GUIManager.GetMenu("ItemBuyWindow").GetComponent<Menu_ItemBuyMenu>().setShopType(Menu_ItemBuyMenu.SHOPTYPE_BOOSTER);
 			GUIManager.GetMenu("ItemBuyWindow").GetComponent<Menu_ItemBuyMenu>().setChangingTexts(null,boosterNumText, null,false);
 			destroyBlackBg();
 		}else if(button.name == CANCEL_BUTTON || button.name == CLOSE_BUTTON){
@@ -143,7 +143,7 @@ public class Menu_AlertMenu : Menu
 		if(button.name == OK_BUTTON){
 			GUIManager.CloseSecondaryPopUpMenu(ALERT_WINDOW, null, true);					
 			GUIManager.OpenSecondaryPopUpMenu("ItemBuyWindow", null, true);					
-			GUIManager.GetMenu("ItemBuyWindow").GetComponent<Menu_ItemBuyMenu>().setShopType(2);
+			GUIManager.GetMenu("ItemBuyWindow").GetComponent<Menu_ItemBuyMenu>().setShopType(Menu_ItemBuyMenu.SHOPTYPE_DROP);
 			GUIManager.GetMenu("ItemBuyWindow").GetComponent<Menu_ItemBuyMenu>().setChangingTexts(null,null,dropNumText,false);
 			SoundPool.PlaySE("SELECT");
 			destroyBlackBg();
