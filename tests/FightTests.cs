@@ -1,5 +1,5 @@
-// The way into a fight and the fight: mission select (J8), stage start (J9), the fight (J10), the battle
-// tutorial (J20), and the combat rules that rest on the attack data and the AI.
+// The way into a fight and the fight: mission select, stage start, the fight, the battle tutorial, and
+// the combat rules that rest on the attack data and the AI.
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// One short test each for the helper components that no job reaches, built in a loaded scene.
+// One short test each for the helper components that the other tests do not reach, built in a loaded scene.
 using System;
 using System.Collections.Generic;
 using System.IO;

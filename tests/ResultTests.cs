@@ -1,6 +1,5 @@
-// After the fight: the battle result and drops (J11), the stage clear (J12), losing and continuing (J13),
-// the pause menu and items (J14), the ending (J15), and the rules they rest on: stars, the booster and
-// drop unit, "has all items".
+// After the fight: the battle result and drops, the stage clear, losing and continuing, the pause menu
+// and items, the ending, and the rules they rest on: stars, the booster and drop unit, "has all items".
 using System.Linq;
 using UnityEngine;
 using Xunit;

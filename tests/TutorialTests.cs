@@ -1,4 +1,4 @@
-// The UI tutorial (J19): a new player is led from the start dialog through the first mission and its
+// The UI tutorial: a new player is led from the start dialog through the first mission and its
 // battle tutorial to the weapon list, the equip, the presents and Back; then the gated buttons work.
 using UnityEngine;
 using Xunit;
