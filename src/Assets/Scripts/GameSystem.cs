@@ -556,7 +556,7 @@ public class GameSystem : EL_Singleton<GameSystem> {
     }
 
     public void SetZoomCamera(){
-        if(rivalsPlayer.GetState() == (int)PlayerState.HAPPYBIRTHDAY2){
+        if(rivalsPlayer.GetState() == (int)PlayerState.DOWN){
             zoomCnt = FRAME_RATE;
         }
     }

@@ -60,5 +60,5 @@ public enum PlayerState {
 	WIN = Consts.STATE_AFTER, //勝ちポーズ
 	LOSE = Consts.STATE_LOSE,
 	FINAAL = Consts.STATE_AFTER,
-	HAPPYBIRTHDAY2 = Consts.STATE_DOWN
+	DOWN = Consts.STATE_DOWN
 }
