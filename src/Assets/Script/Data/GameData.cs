@@ -846,9 +846,3 @@ public class GameData : EL_Singleton<GameData>
 
 	#endregion ファイル処理
 }
-
-public static class TutorialManager {
-	public static class TutorialType {
-		public const int GameOver = GameData.TUTORIALSTATUS_FINISHED;
-	}
-}
