@@ -21,7 +21,6 @@ public class StageData
 	public const int IS_CLOSE 	= 0;	//開通前
 	public const int IS_OPEN 	= 1; 	//開通
 	public const int IS_PLAYED	= 2;	//プレイ済み
-	public enum PlayStatus { CLOSED = IS_CLOSE, NOW = IS_OPEN }
 	private int playStatus = 0;
 	private int starNum 	 = 0;
 

@@ -334,9 +334,9 @@ public class GameData : EL_Singleton<GameData>
 			string starSlotKey = STAGE_STAR_FORMAT + stageData.stage_id;
 			if(PlayerPrefs.GetInt(statusSlotKey, -1) < 0){
 				if(i == 0){
-					PlayerPrefs.SetInt(statusSlotKey, (int)StageData.PlayStatus.NOW); //ステージ１は常に挑戦OK
+					PlayerPrefs.SetInt(statusSlotKey, StageData.IS_OPEN); //ステージ１は常に挑戦OK
 				}else{
-					PlayerPrefs.SetInt(statusSlotKey, (int)StageData.PlayStatus.CLOSED);
+					PlayerPrefs.SetInt(statusSlotKey, StageData.IS_CLOSE);
 				}
 				PlayerPrefs.SetInt(starSlotKey, 0);
 			}
