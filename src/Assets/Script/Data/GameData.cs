@@ -379,9 +379,9 @@ public class GameData : EL_Singleton<GameData>
 			string slotKey = partsData.getPrefix();
 			if(PlayerPrefs.GetInt(slotKey, -1) < 0){
 				if(i == 0){
-					partsData.setCollectStatus(3);
+					partsData.setCollectStatus(AbstractPartsData.IS_EQUIPPED);
 				}else{
-					partsData.setCollectStatus(0);
+					partsData.setCollectStatus(AbstractPartsData.IS_LOCKED);
 				}
 				PlayerPrefs.SetInt(slotKey, partsData.getCollectStatus());
 			}else{
@@ -668,7 +668,7 @@ public class GameData : EL_Singleton<GameData>
 	private void initialPartsInit(AbstractPartsData partsData)
 	{
 		if(PlayerPrefs.GetInt(partsData.getPrefix(), -1) < 0){
-			partsData.setCollectStatus(3);
+			partsData.setCollectStatus(AbstractPartsData.IS_EQUIPPED);
 			GameData.GetInstance().savePartsStatus(partsData);
 		}
 	}
