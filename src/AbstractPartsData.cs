@@ -117,15 +117,9 @@ public abstract class AbstractPartsData {
     }
 }
 
-public class PartsCollectStatus {
-	public const int IS_OPENED   = AbstractPartsData.IS_OPENED;
-	public const int IS_EQUIPPED = AbstractPartsData.IS_EQUIPPED;
-}
-
 //PlayerManager.mPartsの添字(当たり判定: 上段/下段、カメラ注視点)とパーツ種別
 public class PartsType {
 	public const int BODY   = Consts.PART_HIGH;
 	public const int HEAD   = Consts.PART_LOW;
 	public const int C1     = 2;
-	public const int Weapon = AbstractPartsData.PARTSTYPE_WEAPON;
 }
