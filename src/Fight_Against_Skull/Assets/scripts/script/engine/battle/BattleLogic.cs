@@ -174,7 +174,7 @@ public class BattleLogic {
 	}
 	
 	private void enableNextStage() {
-		if(GameData.GetTutorialStatus() != GameData.TUTORIALSTATUS_FINISHED)
+		if(GameData.GetTutorialStatus() != GameData.TUTORIAL_FINISH)
 			return;
 		
 		StageData stageData = EL_Singleton<GameData>.GetInstance().GetStage();

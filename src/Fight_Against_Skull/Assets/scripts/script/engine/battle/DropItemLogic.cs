@@ -49,7 +49,7 @@ public class DropItemLogic {
 			addPartToAvailableList(battleAvailableItemList, stageEnemyArray[i].body);
 			addPartToAvailableList(battleAvailableItemList, stageEnemyArray[i].arm);
 			addPartToAvailableList(battleAvailableItemList, stageEnemyArray[i].leg);
-			if(GameData.GetTutorialStatus() == GameData.TUTORIALSTATUS_FINISHED) {
+			if(GameData.GetTutorialStatus() == GameData.TUTORIAL_FINISH) {
 				addPartToAvailableList(battleAvailableItemList, stageEnemyArray[i].weapon);				
 			}
 			if(battleAvailableItemList.Count > 0) {
